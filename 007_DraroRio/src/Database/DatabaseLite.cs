@@ -1,0 +1,49 @@
+using System;
+using System.Data.SqlClient;
+using System.Data;
+using System.Windows.Forms;
+using SqLiteInterface.Args;
+using SqLiteInterface;
+
+namespace DraroRio.Database
+{
+    /// <summary>
+    /// SQLite access that passes each call to the grid object of the base class.
+    /// </summary>
+    public class DatabaseLite : DatabaseTemp
+    {
+        private static object syncRoot = new Object();
+
+        /// <summary>
+        /// The schema is built from the company folder and the database name in the settings, with
+        /// an optional schema update delegate.
+        /// </summary>
+        public DatabaseLite(string CompanyFolder, string Owner,
+                            UpdateSchemaDel UpdateSchema = null)
+             : base(new SchemaArgs(CompanyFolder, GeneralSettings.DatabaseName,
+                                   UpdateSchema, true), Owner )
+        { }
+
+        /// <summary>
+        /// The DataSet is passed by ref so that the loader can replace it.
+        /// </summary>
+        public bool PopulateDataset(ref DataSet dsData, string tableName, string strSQL)
+        {
+            return grid.LoadData(ref dsData, tableName, strSQL);
+        }
+
+        public bool UpdateTable( DataRow[] drws )
+        {
+            return grid.Update(drws);
+        }
+
+        /// <summary>
+        /// The criteria are passed on with the command as given.
+        /// </summary>
+        public bool DeleteFromDatabase( string strCmd, params string[] criteria )
+        {
+            return grid.Delete(strCmd, criteria);
+        }
+
+    }
+}

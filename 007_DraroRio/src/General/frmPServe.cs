@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using WaitWindow;
+
+namespace DraroRio.General
+{
+    public partial class frmPServe : Form
+    {
+        private frmContainer mn;
+        bool blChanged = new bool();
+        byte pServe;                                    // Page variable
+        int PageTcpStart;                               // TCP start range
+        int PageTcpEnd;                                 // TCP end range
+
+        public frmPServe(frmContainer Parent)
+        {
+            InitializeComponent();
+            mn = Parent;
+        }
+
+        private void frmPServe_Load(object sender, EventArgs e)
+        {
+            LoadValues();
+        }
+
+        private void LoadValues()
+        {
+            pServe = GeneralSettings.PSERVE;
+            switch (pServe)
+            {
+                case 0:
+                    SetChk(radDisable);
+                    break;
+                case 2:
+                    SetChk(radClient);
+                    break;
+                case 1:
+                // Unknown stored values are shown as server, but pServe keeps the raw value until
+                // a radio button is clicked.
+                default:
+                    SetChk(radServer);
+                    break;
+            }
+
+            txtUDP.Text = GeneralSettings.UDPPort.ToString();
+            txtTcpStart.Text = GeneralSettings.TcpStart.ToString();
+            txtTcpEnd.Text = GeneralSettings.TcpEnd.ToString();
+            chkLogDiscovery.Checked = GeneralSettings.LogUDP;
+            PageTcpStart = GeneralSettings.TcpStart;
+            PageTcpEnd = GeneralSettings.TcpEnd;
+
+            UpdateNetworkAdaptorsList();
+        }
+
+        private void UpdateNetworkAdaptorsList()
+        {
+            cmbNetworkAdaptor.DataSource = null;
+            // The handler is removed while the list is rebound, because binding would otherwise
+            // fire it and overwrite the saved adaptor ID with whatever item comes first.
+            cmbNetworkAdaptor.SelectedIndexChanged -= cmbNetworkAdaptor_SelectedIndexChanged;
+            cmbNetworkAdaptor.DataSource = weldaRix.CommFun.NetworkAdaptors();
+            cmbNetworkAdaptor.DisplayMember = "Value";
+            cmbNetworkAdaptor.ValueMember = "Key";
+            cmbNetworkAdaptor.SelectedIndex = -1;
+            cmbNetworkAdaptor.SelectedIndexChanged += cmbNetworkAdaptor_SelectedIndexChanged;
+            // This runs after the handler is attached, so a match raises the event and writes the
+            // same ID back. The fallback to item 0 below also saves that adaptor as the setting.
+            SeletKeyIndex(GeneralSettings.NetworkAdaptorID);
+            if (cmbNetworkAdaptor.SelectedItem == null && cmbNetworkAdaptor.Items.Count > 0)
+            {
+                //networkAdaptor not in list, default to first
+                cmbNetworkAdaptor.SelectedIndex = 0;
+            }
+        }
+
+        private void cmbNetworkAdaptor_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cmbNetworkAdaptor.SelectedValue != null)
+            {
+                string key = cmbNetworkAdaptor.SelectedValue.ToString();
+                GeneralSettings.NetworkAdaptorID = key;
+            }
+        }
+
+        private void SeletKeyIndex(string key)
+        {
+            foreach (KeyValuePair<string, string> item in cmbNetworkAdaptor.Items)
+            {
+                if (item.Key == key)
+                {
+                    cmbNetworkAdaptor.SelectedItem = item;
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Selects the given mode button, and through its CheckedChanged handler enables or
+        /// disables the matching groups.
+        /// </summary>
+        private void SetChk(RadioButton rad)
+        {
+            // Setting Checked only when it is not already set keeps the CheckedChanged handler
+            // from running a second time.
+            if (!rad.Checked)
+                rad.Checked = true;
+        }
+
+        private void btnClose_Click(object sender, EventArgs e)
+        {
+            // Closing with no recorded change skips both the range check and the save. The adaptor
+            // choice and the UDP port are already written to settings as they change.
+            if (blChanged)
+            {
+                if (ValidTcpRange() == false)
+                {
+                    MessageBox.Show(Language.Translate("Invalid TCP port range!"));
+                    return;
+                }
+                GeneralSettings.PSERVE = pServe;
+                GeneralSettings.Save(true, true);
+                if (radServer.Checked)
+                    mn.UpdateStatusMsg("~[P:" + txtUDP.Text + "]", 7);     // Update peer serve status    
+                else
+                    mn.UpdateStatusMsg("", 7);
+            }
+            Close();
+        }
+
+        private void txtUDP_Validating(object sender, CancelEventArgs e)
+        {
+            // Any integer is accepted here. The UDP port gets no range check before it is saved.
+            int Temp = 0;
+            if (int.TryParse(txtUDP.Text, out Temp))
+            {
+                if (GeneralSettings.UDPPort != Temp)
+                {
+                    GeneralSettings.UDPPort = Temp;
+                    blChanged = true;
+                }
+            }
+            else
+                txtUDP.Text = GeneralSettings.UDPPort.ToString();  // Restore original value
+        }
+
+        private void txtTcpStart_Validating(object sender, CancelEventArgs e)
+        {
+            // TryParse writes straight into the page field and leaves 0 on failure. That 0 is kept
+            // while the text box is restored, so the range check later rejects it.
+            if (int.TryParse(txtTcpStart.Text, out PageTcpStart))
+            {
+                blChanged = true;
+            }
+            else
+                txtTcpStart.Text = GeneralSettings.TcpStart.ToString();
+        }
+
+        private void txtTcpEnd_Validating(object sender, CancelEventArgs e)
+        {
+            if (int.TryParse(txtTcpEnd.Text, out PageTcpEnd))
+            {
+                blChanged = true;
+            }
+            else
+                txtTcpEnd.Text = GeneralSettings.TcpEnd.ToString();
+        }
+
+        private void radServer_Click(object sender, EventArgs e)
+        {
+            // Click can fire on an already-checked button. Comparing with pServe marks the page
+            // changed only when the mode really differs.
+            if (radServer.Checked == true && pServe != 1)
+            {
+                blChanged = true;
+                pServe = 1;     // Server
+            }
+        }
+
+        private void radClient_Click(object sender, EventArgs e)
+        {
+            if (radClient.Checked == true && pServe != 2)
+            {
+                blChanged = true;
+                pServe = 2;     // Client
+            }
+        }
+
+        private void radDisable_Click(object sender, EventArgs e)
+        {
+            if (radDisable.Checked == true && pServe != 0)
+            {
+                blChanged = true;
+                pServe = 0;     // Disable
+            }
+        }
+
+        private bool ValidTcpRange()
+        {
+            // Starts at 2 and loses one per rejected bound, so the range passes only when both
+            // changed bounds are accepted. A bound left unchanged is not checked again.
+            int Pass = 2;
+            // Only server mode uses the TCP range, so off and client mode always pass without
+            // touching the saved range.
+            if (pServe != 1)
+            {
+                return (true);
+            }
+
+            if (PageTcpStart != GeneralSettings.TcpStart)
+            {
+                // The start bound is written to settings as soon as it passes. If the end bound
+                // then fails, the new start stays saved even though the dialog reports an error.
+                if (PageTcpStart > 0)
+                    GeneralSettings.TcpStart = PageTcpStart;
+                else
+                    Pass--;
+            }
+
+            if (PageTcpEnd != GeneralSettings.TcpEnd)
+            {
+                // The end must be strictly above the page start. Example: start 5000 with end 5000
+                // fails, but end 5001 passes.
+                if (PageTcpEnd > PageTcpStart)
+                    GeneralSettings.TcpEnd = PageTcpEnd;
+                else
+                    Pass--;
+            }
+            return (Pass == 2);
+        }
+
+        private void radDisable_CheckedChanged(object sender, EventArgs e)
+        {
+            if (radDisable.Checked)
+            {
+                grpUDP.Enabled = false;
+                grpTCP.Enabled = false;
+                chkLogDiscovery.Enabled = false;
+                // The status-bar slot 7 is cleared right away, before anything is saved. Only
+                // server mode puts the port back, and that happens on close.
+                mn.UpdateStatusMsg(string.Empty, 7);   // Update peer help status    
+            }
+        }
+
+        private void radClient_CheckedChanged(object sender, EventArgs e)
+        {
+            if (radClient.Checked)
+            {
+                grpUDP.Enabled = true;
+                grpTCP.Enabled = false;
+                chkLogDiscovery.Enabled = false;
+                mn.UpdateStatusMsg(string.Empty, 7);   // Update peer help status    
+            }
+        }
+
+        private void radServer_CheckedChanged(object sender, EventArgs e)
+        {
+            if (radServer.Checked)
+            {
+                grpUDP.Enabled = true;
+                grpTCP.Enabled = true;
+                chkLogDiscovery.Enabled = true;
+            }
+        }
+
+        private void chkLogDiscovery_Click(object sender, EventArgs e)
+        {
+            if (GeneralSettings.LogUDP != chkLogDiscovery.Checked)
+            {
+                GeneralSettings.LogUDP = chkLogDiscovery.Checked;
+                blChanged = true;
+            }
+        }
+    }
+}

@@ -305,7 +305,7 @@ namespace SqLiteInterface
         {
             try
             {
-                strFullPath = FilesIinputOutput.SpecialFolder(strFolderName);
+                strFullPath = FilesIinputOutput.SpecialFolder(strFolderName, true);
 
                 if (System.IO.Directory.Exists(strFullPath) == false)
                 {

@@ -265,7 +265,7 @@ namespace SqLiteInterface
                 {
                     // Formats the value through SqLiteFunc, unlike SetSpecial, which inserts the
                     // value text exactly as given.
-                    string s = SqLiteFunc.FormatValue(Sets[i].Value, FormatType.Value);
+                    string s = SqLiteFunc.FormatValue(Sets[i].Value);
                     qValues.Append(Separator + Sets[i].Column.Name + " = " + s);
                     Separator = ", ";
                 }

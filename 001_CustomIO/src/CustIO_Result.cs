@@ -17,10 +17,19 @@ namespace CustomIO
         /// </summary>
         public string Path { get; private set; }
         /// <summary>
+        /// The error text of a failed operation.
+        /// </summary>
+        public string ErrMsg { get; private set; }
+        /// <summary>
         /// Create a new <see cref="CustIO_Result"/> with the specified Status and Path.
         /// </summary>
         /// <param name="Status">Specified status from the operation.</param>
         /// <param name="Path">The path to contain.</param>
-        public CustIO_Result(CustIO_STATUS Status, string Path) { this.Status = Status; this.Path = Path; }
+        /// <param name="ErrMsg">The error text, if any.</param>
+        public CustIO_Result(CustIO_STATUS Status, string Path, string ErrMsg = "") { this.Status = Status; this.Path = Path; this.ErrMsg = ErrMsg; }
+        /// <summary>
+        /// A result for an operation that has not finished: ERROR with no path.
+        /// </summary>
+        public CustIO_Result() : this(CustIO_STATUS.ERROR, string.Empty) { }
     }
 }

@@ -15,6 +15,8 @@ using Microsoft.VisualBasic.FileIO;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using System.Globalization;
+using Xlsx = DocumentFormat.OpenXml.Spreadsheet;
+using Language = DraroRio.Language;
 
 namespace CustomIO
 {
@@ -45,10 +47,19 @@ namespace CustomIO
         private string strFileErr;
         private string _Errors = string.Empty;
         private object ExportLock=new object();
+        /// <summary>
+        /// Field separator of the CSV files written and read.
+        /// </summary>
+        private string CSVSeparator = ",";
 
         public CustIO(Form Owner)
         {
             this.Owner = Owner;
+        }
+        public CustIO(Form Owner, string CSVSeparator)
+        {
+            this.Owner = Owner;
+            this.CSVSeparator = CSVSeparator;
         }
         public CustIO()
         {
@@ -220,7 +231,7 @@ namespace CustomIO
         /// </summary>
         public CustIO_Result EXPORT(
         LogFileType FileType,
-        DataTable dt,
+        object Data,
         string strFilename,
         ref string strPath,
         FileWiteOption WriteOption = FileWiteOption.Append,
@@ -230,6 +241,7 @@ namespace CustomIO
 )
         {
             CustIO_Result crRslt = new CustIO_Result();
+            DataTable dt = (DataTable)Data;
             lock (ExportLock)
             {
                 string strExt = string.Empty;
@@ -243,6 +255,10 @@ namespace CustomIO
                     case LogFileType.XML:
                         strExt = ".xml";
                         ExpFxn = ExportXML1;
+                        break;
+                    case LogFileType.XLSX:
+                        strExt = ".xlsx";
+                        ExpFxn = ExportXlsx1;
                         break;
                     default:
                         strExt = ".csv";
@@ -286,7 +302,8 @@ namespace CustomIO
                                     MakeWriteable(strFullPath);
                                     switch (WriteOption)
                                     {
-                                        case FileWiteOption.Overwrite:
+                                        case FileWiteOption.OverWrite:
+                                        case FileWiteOption.SilentOverWrite:
                                             {
                                                 overWriteFlag = true;
                                                 break;
@@ -319,7 +336,7 @@ namespace CustomIO
                                     break;
                                 default:
                                     Errors = Language.Translate("Error writing file") + "[" + strFullPath + "]";
-                                    return (new CustIO_Result(CustIO_STATUS.ERROR, strFullPath));
+                                    return (new CustIO_Result(CustIO_STATUS.ERROR, strFullPath, _Errors));
                             }
                             // overWriteFlag is passed as NewFile. True means headers are written
                             // and earlier content is dropped.
@@ -334,7 +351,7 @@ namespace CustomIO
                                 }
 
                             }
-                            return (new CustIO_Result(rslt, strFullPath));
+                            return (new CustIO_Result(rslt, strFullPath, _Errors));
                         }
                         catch (Exception X)
                         {
@@ -351,7 +368,7 @@ namespace CustomIO
                     Errors = Language.Translate("Filename cannot be zero length");
                 }
 
-                return (new CustIO_Result(CustIO_STATUS.ERROR, string.Empty));
+                return (new CustIO_Result(CustIO_STATUS.ERROR, string.Empty, _Errors));
             }
         }
         private delegate CustIO_STATUS FileExportDelegate(DataTable dt, string strFullPath, bool NewFile, CustPathStatus CPS,string strSheetName = "");
@@ -395,7 +412,7 @@ namespace CustomIO
             Microsoft.Office.Interop.Excel.Worksheet excelSheet = null;
             Microsoft.Office.Interop.Excel.Range excelRange;
 
-            Microsoft.Office.Interop.Excel.Application excelApp = (Excel.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+            Microsoft.Office.Interop.Excel.Application excelApp = new Excel.Application();
 
             try
             {
@@ -477,6 +494,88 @@ namespace CustomIO
                 System.GC.WaitForPendingFinalizers();
                 System.GC.Collect();
             }
+        }
+
+        /// <summary>
+        /// Writes an .xlsx workbook through OpenXml, so Excel need not be installed. NewFile=true
+        /// recreates the file with a header row; false adds the rows below the last row of the
+        /// first sheet. Numbers are stored as numbers, empty fields are left out, the rest is text.
+        /// </summary>
+        private CustIO_STATUS ExportXlsx1(DataTable dt, string strFullPath, bool NewFile, CustPathStatus CPS, string strSheetName = "")
+        {
+            try
+            {
+                using (SpreadsheetDocument doc = NewFile ? SpreadsheetDocument.Create(strFullPath, SpreadsheetDocumentType.Workbook) : SpreadsheetDocument.Open(strFullPath, true))
+                {
+                    Xlsx.SheetData sheetData;
+                    if (NewFile)
+                    {
+                        WorkbookPart bookPart = doc.AddWorkbookPart();
+                        bookPart.Workbook = new Xlsx.Workbook();
+                        WorksheetPart sheetPart = bookPart.AddNewPart<WorksheetPart>();
+                        sheetData = new Xlsx.SheetData();
+                        sheetPart.Worksheet = new Xlsx.Worksheet(sheetData);
+                        bookPart.Workbook.AppendChild(new Xlsx.Sheets(new Xlsx.Sheet { Id = bookPart.GetIdOfPart(sheetPart), SheetId = 1, Name = strSheetName.Length > 0 ? strSheetName : "Sheet1" }));
+                        var Headers = new object[dt.Columns.Count];
+                        for (int i = 0; i < Headers.Length; i++)
+                        {
+                            Headers[i] = dt.Columns[i].ColumnName;
+                        }
+                        sheetData.AppendChild(XlsxRow(1, Headers));
+                    }
+                    else
+                    {
+                        WorkbookPart bookPart = doc.WorkbookPart;
+                        var sheet = bookPart.Workbook.Sheets.GetFirstChild<Xlsx.Sheet>();
+                        sheetData = ((WorksheetPart)bookPart.GetPartById(sheet.Id)).Worksheet.GetFirstChild<Xlsx.SheetData>();
+                    }
+                    var LastRow = sheetData.LastChild as Xlsx.Row;
+                    uint RowIndex = LastRow == null ? 0 : LastRow.RowIndex.Value;
+                    foreach (DataRow Rw in dt.Rows)
+                    {
+                        sheetData.AppendChild(XlsxRow(++RowIndex, Rw.ItemArray));
+                    }
+                }
+                return (CustIO_STATUS.OK);
+            }
+            catch (Exception X)
+            {
+                Errors = Language.Translate("Error writing file") + " " + strFullPath + " " + X.Message + " Exception type (" + X.GetType().Name + " )";
+                return (CustIO_STATUS.FILE_WRITE_ERROR);
+            }
+        }
+        /// <summary>
+        /// One sheet row with A1-style cell references. NaN and infinities, which a sheet cannot
+        /// hold as numbers, are written as text.
+        /// </summary>
+        private static Xlsx.Row XlsxRow(uint RowIndex, object[] Values)
+        {
+            var Row = new Xlsx.Row { RowIndex = RowIndex };
+            for (int i = 0; i < Values.Length; i++)
+            {
+                if (Convert.IsDBNull(Values[i]) || Values[i] == null)
+                {
+                    continue;
+                }
+                string strCol = string.Empty;
+                for (int n = i + 1; n > 0; n = (n - 1) / 26)
+                {
+                    strCol = (char)('A' + (n - 1) % 26) + strCol;
+                }
+                var Cell = new Xlsx.Cell { CellReference = strCol + RowIndex };
+                TypeCode tc = Convert.GetTypeCode(Values[i]);
+                if (tc >= TypeCode.SByte && tc <= TypeCode.Decimal && !double.IsNaN(Convert.ToDouble(Values[i])) && !double.IsInfinity(Convert.ToDouble(Values[i])))
+                {
+                    Cell.CellValue = new Xlsx.CellValue(Convert.ToString(Values[i], CultureInfo.InvariantCulture));
+                }
+                else
+                {
+                    Cell.DataType = Xlsx.CellValues.InlineString;
+                    Cell.InlineString = new Xlsx.InlineString(new Xlsx.Text(Values[i].ToString()));
+                }
+                Row.AppendChild(Cell);
+            }
+            return (Row);
         }
 
         /// <summary>
@@ -566,7 +665,7 @@ namespace CustomIO
                     strBld.Append(prmTable.Columns[i]);
                     if (i < ColCount - 1)
                     {
-                        strBld.Append(",");
+                        strBld.Append(CSVSeparator);
                     }
                 }
                 strBld.AppendLine();
@@ -612,7 +711,7 @@ namespace CustomIO
 
                         if (j < ColCount - 1)
                         {
-                            strBld.Append(",");
+                            strBld.Append(CSVSeparator);
                         }
                     }
                     strBld.AppendLine();
@@ -707,7 +806,7 @@ namespace CustomIO
                 DataTable csvData = new DataTable();
                 using (TextFieldParser csvReader = new TextFieldParser(csv_file_path))
                 {
-                    csvReader.SetDelimiters(new string[] { "," });
+                    csvReader.SetDelimiters(new string[] { CSVSeparator });
                     // Quoted fields may contain commas; the quotes are removed.
                     csvReader.HasFieldsEnclosedInQuotes = true;
                     string[] colFields = csvReader.ReadFields();
@@ -885,7 +984,7 @@ namespace CustomIO
             {
 
 
-                Excel.Application excelApp = (Excel.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                Excel.Application excelApp = new Excel.Application();
                 try
                 {
                     excelApp.Visible = false;

@@ -26,8 +26,9 @@ namespace ExportData
         /// <param name="strFilter">Filter text</param>
         /// <param name="CreatePrompt">Whether the user is asked before a new file is created   default false</param>
         /// <param name="OverwritePrompt">Whether the user is asked before an existing file is overwritten   default true</param>
+        /// <param name="Owner">Window that owns the dialog   default none</param>
         /// <returns>Path and filename selected by user</returns>
-        public static string GetSavePath(ref string PathName, ref string FileName, string strFilter, bool CreatePrompt = false, bool OverwritePrompt = true)
+        public static string GetSavePath(ref string PathName, ref string FileName, string strFilter, bool CreatePrompt = false, bool OverwritePrompt = true, IWin32Window Owner = null)
         {
             string sReturn = string.Empty;
             GetSavePathErr = string.Empty;
@@ -49,7 +50,7 @@ namespace ExportData
                     Dialog.InitialDirectory = PathName;
                 }
 
-                if (Dialog.ShowDialog() == DialogResult.OK)
+                if (Dialog.ShowDialog(Owner) == DialogResult.OK)
                 {
                     _OpenedBefore = true; // any subsequent times then let dialog open where it left off
 

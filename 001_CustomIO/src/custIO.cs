@@ -651,7 +651,7 @@ namespace CustomIO
             }
         }
         /// <summary>
-        /// Column names are written without quoting, so a name containing a comma shifts the header
+        /// Column names are written without quoting, so a name containing the separator shifts the header
         /// columns. This replaces any existing file.
         /// </summary>
         private bool CreateCsvHeaders(DataTable prmTable, string strLocPath)
@@ -686,7 +686,7 @@ namespace CustomIO
         }
         /// <summary>
         /// Builds all rows in memory and appends them in one write. A field with no value becomes
-        /// an empty field between commas.
+        /// an empty field between separators.
         /// </summary>
         private bool AddCsvBody(DataTable prmTable, string strLocPath)
         {
@@ -704,7 +704,7 @@ namespace CustomIO
                         {
                             var strOut = prmRow[j].ToString();
                             // Only the platform newline is replaced, so a line break stays one
-                            // line in the file. A lone "\n" or a comma in a value is not replaced.
+                            // line in the file. A lone "\n" or a separator in a value is not replaced.
                             strOut = strOut.Replace(Environment.NewLine, "  ");
                             strBld.Append(strOut);
                         }
@@ -807,7 +807,7 @@ namespace CustomIO
                 using (TextFieldParser csvReader = new TextFieldParser(csv_file_path))
                 {
                     csvReader.SetDelimiters(new string[] { CSVSeparator });
-                    // Quoted fields may contain commas; the quotes are removed.
+                    // Quoted fields may contain the separator; the quotes are removed.
                     csvReader.HasFieldsEnclosedInQuotes = true;
                     string[] colFields = csvReader.ReadFields();
                     foreach (string column in colFields)

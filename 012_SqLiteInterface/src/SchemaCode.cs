@@ -449,19 +449,20 @@ namespace SqLiteInterface
 
                 string strError = string.Empty;
                 string strCommand = string.Empty;
+                string strDefault = (column.DefautValue.Length > 0) ? " DEFAULT " + column.DefautValue : string.Empty;
 
                 // You need table
                 if (!TableExists(ref strError, strTable))
                 {
                     strCommand = "CREATE TABLE " + strTable + " (" +
                                        column.Name + " " +
-                                       column.Type + ");";
+                                       column.Type + strDefault + ");";
                 }
                 else if (!ColumnExists(strTable, column.Name, ref strError))
                 {
                     strCommand = "ALTER TABLE " + strTable + " ADD COLUMN " +
                                        column.Name + " " +
-                                       column.Type + ";";
+                                       column.Type + strDefault + ";";
                 }
 
                 // Add to database
@@ -825,8 +826,9 @@ namespace SqLiteInterface
             public string DefautValue = string.Empty;
 
             // tableWhatever.columnName
-            public TableColumns(string parentName, string name, string type, bool index = false, bool unique = true ,bool pk = false)
+            public TableColumns(string parentName, string name, string type, bool index = false, bool unique = true ,bool pk = false, object defaultValue = null)
             {
+                this.DefautValue = defaultValue?.ToString() ?? string.Empty;
                 this.Name = name;
                 this.Type = type;
                 this.Index = index;

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using SqLiteInterface.Schema;
+using static SqLiteInterface.Schema;
 using SqLiteInterface;
 
 namespace DraroRio.Database

@@ -6,7 +6,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using DraroRio;
-using DraroRio.Properties;
 using SqLiteInterface;
 using WaitWindow;
 using static SqLiteInterface.QryBuilder;
@@ -1606,7 +1605,7 @@ namespace DraroRio.Database
                 var dbQ4 = new QryBuilder();
                 dbQ4.Update(tblProductGroups.TableName);
                 dbQ4.Set(new List<ColumnValuePair> { new ColumnValuePair(tblProductGroups.ProdDbID, 0) });
-                dbQ4.Where(tblProductGroups.NodeType.Name + " = " + (byte)Views.Interface.NodeTypes.ProdDbID);
+                dbQ4.Where(tblProductGroups.NodeType.Name + " = " + (byte)enNodeType.ProdDbID);
                 blSuccess = RunCommand(blSuccess, dbQ4.Query());
 
                 if (blSuccess)

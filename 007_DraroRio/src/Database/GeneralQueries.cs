@@ -3,7 +3,7 @@ using System.Data;
 using System.Collections.Generic;
 using System.Linq;
 using SqLiteInterface;
-using SqLiteInterface.Schema;
+using static SqLiteInterface.Schema;
 
 namespace DraroRio.Database
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using SqLiteInterface;
-using SqLiteInterface.Schema;
+using static SqLiteInterface.Schema;
 using DraroRio.Reports.FrameReports;
 
 namespace DraroRio.Database
@@ -347,7 +347,7 @@ namespace DraroRio.Database
 
             Qry.LeftJoin(new ColumnPair(DbSchema.tblProductGroups.ProdDbID, DbSchema.tblCalibration.CalDbID));
             Qry.Where(DbSchema.tblProductGroups.UnitID.FullName + " = " + lngUnitID);
-            Qry.OrderBy(new OrderColumns(DbSchema.tblProductGroups.BranchLevel, ColumnDir.Ascending));
+            Qry.OrderBy(new OrderColumns(DbSchema.tblProductGroups.BranchLevel, ColumnDir.Asc));
 
             return qryDB.GetDataTable(Qry.Query());
         }

@@ -116,7 +116,7 @@ namespace DraroRio.RollReports
                         
                         //One must insert into the required columns. This ensures the correct values goes to the correct column.
                         //Accepts same number of arguments as there are columns.
-                        DatabaseTemp.ColmnData cData = new DatabaseTemp.ColmnData();
+                        DatabaseTemp.ColumnData cData = new DatabaseTemp.ColumnData();
                         cData.Add(DbSchema.tblRoll.ReportType, ReportArgs.ReportType);
                         cData.Add(DbSchema.tblRoll.ProductID, lngProductID);
                         // These numbers are read before the insert, so two callers adding rolls
@@ -168,7 +168,7 @@ namespace DraroRio.RollReports
             // Quotes in the frame name are doubled before it is passed on as a column value.
             strFrameName = strFrameName.Replace("'", "''");
 
-            DatabaseTemp.ColmnData cData = new DatabaseTemp.ColmnData();
+            DatabaseTemp.ColumnData cData = new DatabaseTemp.ColumnData();
             cData.Add(DbSchema.tblFrames.FrameConnection, strConnectionAddress);
             cData.Add(DbSchema.tblFrames.FrameName, strFrameName);
             
@@ -230,7 +230,7 @@ namespace DraroRio.RollReports
         {
             using (DatabaseTemp.Connection cDb = new DatabaseTemp.Connection(scanDB))
             {
-                DatabaseTemp.ColmnData cData = new DatabaseTemp.ColmnData();
+                DatabaseTemp.ColumnData cData = new DatabaseTemp.ColumnData();
                 // RollID and FrameID are read from the current state, so AddRollInfo and
                 // AddFrameToDB must run before readings are added.
                 cData.Add(DbSchema.tblReadings.RollID, RollID);

@@ -600,7 +600,7 @@ namespace DraroRio.Reports.General
             // Grouping by reading time collapses the zone rows joined to one reading back into a
             // single output row.
             qry.GroupBy(tblReadings.ReadingTime, tblUnit.UnitName, tblRecipeNames.RecipeName, tblChannelNames.ChannelName, tblReadings.Average);
-            qry.OrderBy(new OrderColumns(tblReadings.ReadingTime, ColumnDir.Acending));
+            qry.OrderBy(new OrderColumns(tblReadings.ReadingTime, ColumnDir.Asc));
             return DB.GetDataTable(qry.Query());
         }
 
@@ -630,7 +630,7 @@ namespace DraroRio.Reports.General
             qry.LeftJoin(new ColumnPair(tblRoll.UnitID, tblRecipeNames.UnitID), new ColumnPair(tblRoll.RecipeID, tblRecipeNames.RecipeID));
 
             qry.Where(tblReadings.RollID.FullName + " = " + this.RollID + " AND " + tblReadings.ChannelNo.FullName + " = " + Channel);
-            qry.OrderBy(new OrderColumns(tblReadings.ReadingTime, ColumnDir.Acending));
+            qry.OrderBy(new OrderColumns(tblReadings.ReadingTime, ColumnDir.Asc));
             return DB.GetDataTable(qry.Query());
         }
 

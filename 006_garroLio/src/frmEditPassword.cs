@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Language = DraroRio.Language;
 
 namespace garroLio {
     public partial class frmEditPassword : Form {

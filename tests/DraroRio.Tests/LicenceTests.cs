@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using garroLio;
+using Xunit;
+
+namespace DraroRio.Tests
+{
+    public class LicenceTests
+    {
+        private const string SUITE = "DraroRio";
+
+        private static string NewDir()
+        {
+            return Path.Combine(Path.GetTempPath(), "draro-licence-" + Guid.NewGuid().ToString("N"));
+        }
+
+        [Fact]
+        public void Password_WrongIsRefused_RightIsAccepted()
+        {
+            var client = new ValidateClient(SUITE, NewDir());
+            Assert.True(client.Valid);
+
+            Assert.False(client.ValidatePassword("9999"));
+            Assert.Equal(0, client.SelectedUser.PasswordPriv);
+            Assert.True(client.ValidatePassword(client.License.DefaultUser));
+        }
+
+        [Fact]
+        public void Privilege_ComesFromTheUsersPassword()
+        {
+            var client = new ValidateClient(SUITE, NewDir());
+
+            client.ValidatePassword(client.License.DefaultUser);
+            Assert.False(client.SelectedUser.PasswordPriv >= 3);   // frmAnalogSensorOut1's gate
+            client.ValidatePassword("4444");
+            Assert.True(client.SelectedUser.PasswordPriv >= 4);    // frmConstants' gate
+        }
+
+        [Fact]
+        public void EditPassword_NewPasswordWorksAfterARestart()
+        {
+            string dir = NewDir();
+            var client = new ValidateClient(SUITE, dir);
+            Assert.True(client.ValidatePassword("3333"));
+
+            using (var frm = new frmEditPassword(client))
+            {
+                SetText(frm, "txtOrg", "3333");
+                SetText(frm, "txtNew", "2468");
+                SetText(frm, "txtNewConf", "2468");
+                typeof(frmEditPassword).GetMethod("btnSave_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(frm, new object[] { null, EventArgs.Empty });
+            }
+
+            var restarted = new ValidateClient(SUITE, dir);
+            Assert.False(restarted.ValidatePassword("3333"));
+            Assert.True(restarted.ValidatePassword("2468"));
+            Assert.Equal(LicenseDefs.PERM_DIAG, restarted.SelectedUser.PasswordPriv);
+        }
+
+        [Fact]
+        public void Evaluation_IsRefusedOnceExpired()
+        {
+            string dir = NewDir();
+            Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
+
+            var later = new ValidateClient(SUITE, dir, DateTime.Today.AddDays(ValidateClient.EVAL_DAYS + 1));
+            Assert.False(later.Valid);
+            Assert.NotEqual(0, later.ErrCode & ErrorCodes.DAYS_LEFT_EXPIRED.Key);
+            Assert.Contains(ErrorCodes.DAYS_LEFT_EXPIRED.Value, ErrorCodes.ErrorReport());
+        }
+
+        [Fact]
+        public void Evaluation_IsRefusedWhenTheClockIsSetBack()
+        {
+            string dir = NewDir();
+            Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
+
+            var earlier = new ValidateClient(SUITE, dir, DateTime.Today.AddDays(-1));
+            Assert.NotEqual(0, earlier.ErrCode & ErrorCodes.TAMPER_SYSTEM_DATE.Key);
+        }
+
+        [Fact]
+        public void CorruptLicenceFile_IsRefusedNotRestarted()
+        {
+            string dir = NewDir();
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, SUITE + ".lic"), "0123");
+
+            var client = new ValidateClient(SUITE, dir);
+            Assert.NotEqual(0, client.ErrCode & ErrorCodes.CORRUPT_LICENSE_FILE.Key);
+        }
+
+        private static void SetText(Form frm, string strField, string strText)
+        {
+            var box = (TextBox)frm.GetType().GetField(strField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
+            box.Text = strText;
+        }
+    }
+}

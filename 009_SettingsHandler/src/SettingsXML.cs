@@ -287,6 +287,7 @@ namespace SettingsHandler
                 {
                     if (SaveSettingsTable())
                     {
+                        SettingsTable.AcceptChanges();
                         if (ShowMessage)
                             MessageBox.Show(Language.Translate("Settings saved."));
                         // Fire the event - this will tell the Common Settings Manager that a change has been made

@@ -22,5 +22,72 @@ namespace DraroRio
             get => Store.GetString(ID, "DatabaseName", "DraroRio.db3");
             set => Store.SetValue(ID, "DatabaseName", value);
         }
+
+        public static string NativeCulture
+        {
+            get => Store.GetString(ID, "NativeCulture");
+            set => Store.SetValue(ID, "NativeCulture", value);
+        }
+
+        public static string NativeUICulture
+        {
+            get => Store.GetString(ID, "NativeUICulture");
+            set => Store.SetValue(ID, "NativeUICulture", value);
+        }
+
+        public static string SelectedCulture
+        {
+            get => Store.GetString(ID, "SelectedCulture");
+            set => Store.SetValue(ID, "SelectedCulture", value);
+        }
+
+        public static string SelectedUICulture
+        {
+            get => Store.GetString(ID, "SelectedUICulture");
+            set => Store.SetValue(ID, "SelectedUICulture", value);
+        }
+
+        public static bool LogoFromFile
+        {
+            get => Store.GetBool(ID, "LogoFromFile");
+            set => Store.SetValue(ID, "LogoFromFile", value);
+        }
+
+        public static string LogoFilePath
+        {
+            get => Store.GetString(ID, "LogoFilePath");
+            set => Store.SetValue(ID, "LogoFilePath", value);
+        }
+
+        public static string CurrentVersion
+        {
+            get => Store.GetString(ID, "CurrentVersion");
+            set => Store.SetValue(ID, "CurrentVersion", value);
+        }
+
+        public static string LastVersion
+        {
+            get => Store.GetString(ID, "LastVersion");
+            set => Store.SetValue(ID, "LastVersion", value);
+        }
+
+        public static int CommsRetentionDays
+        {
+            get => Store.GetInt(ID, "CommsRetentionDays", 30);
+            set => Store.SetValue(ID, "CommsRetentionDays", value);
+        }
+
+        public static bool CustomReportAvailable
+        {
+            get => Store.GetBool(ID, "CustomReportAvailable");
+            set => Store.SetValue(ID, "CustomReportAvailable", value);
+        }
+
+        /// <summary>Folder (or address) that holds Updater.xml for SoftwareUpdates.</summary>
+        public static string UpgradeFolder
+        {
+            get => Store.GetString(ID, "UpgradeFolder", System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), Application.CompanyName, "Upgrades"));
+            set => Store.SetValue(ID, "UpgradeFolder", value);
+        }
     }
 }

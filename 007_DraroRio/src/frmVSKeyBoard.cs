@@ -136,7 +136,7 @@ namespace DraroRio
             }
             catch (Exception err)
             {
-                mn.UpdateStatusMsg("CheckString:" + err.Message, VSLogLevel.ERROR);
+                mn.UpdateStatusMsg("CheckString:" + err.Message, MsgLevel.Error);
             }
         }
 
@@ -159,7 +159,7 @@ namespace DraroRio
             }
             catch (Exception err)
             {
-                mn.UpdateStatusMsg("CheckString:" + err.Message, VSLogLevel.ERROR);
+                mn.UpdateStatusMsg("CheckString:" + err.Message, MsgLevel.Error);
             }
         }
 

@@ -1,0 +1,85 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DraroRio.Classes;
+
+namespace DraroRio
+{
+    /// <summary>
+    /// The main window: an MDI container with a menu of the screens that no other screen opens,
+    /// and a status line for the screens' messages.
+    /// </summary>
+    public class frmContainer : ThreadSafeForm
+    {
+        /// <summary>Level of the port server's status, shown in its own slot.</summary>
+        private const byte PSERVE_STATUS = 7;
+
+        private MenuStrip mnuMain;
+        private StatusStrip stsMain;
+        private ToolStripStatusLabel labStatus;
+        private ToolStripStatusLabel labPServe;
+
+        public frmContainer()
+        {
+            mnuMain = new MenuStrip();
+            labStatus = new ToolStripStatusLabel { Spring = true, TextAlign = ContentAlignment.MiddleLeft };
+            labPServe = new ToolStripStatusLabel();
+            stsMain = new StatusStrip();
+            stsMain.Items.Add(labStatus);
+            stsMain.Items.Add(labPServe);
+            Controls.Add(stsMain);
+            Controls.Add(mnuMain);
+            MainMenuStrip = mnuMain;
+            IsMdiContainer = true;
+            KeyPreview = true;
+            Text = Application.ProductName;
+            ClientSize = new Size(1024, 700);
+            StartPosition = FormStartPosition.CenterScreen;
+            KeyDown += HotKeys.Test;
+            Load += (s, e) => SoftwareUpdates.Check(false);
+
+            HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
+            HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());
+        }
+
+        /// <summary>
+        /// Shows a message on the status line; thread safe. A leading '~' marks a notice; level
+        /// MsgLevel.Error shows in red, level 7 is the port server's status.
+        /// </summary>
+        public void UpdateStatusMsg(string msg, byte level)
+        {
+            if (!OnSameThread(() => UpdateStatusMsg(msg, level))) return;
+            if (level == PSERVE_STATUS)
+            {
+                labPServe.Text = msg.TrimStart('~');
+                return;
+            }
+            bool blNotice = msg.StartsWith("~");
+            labStatus.Text = blNotice ? msg.Substring(1) : msg;
+            labStatus.ForeColor = (level == MsgLevel.Error && !blNotice) ? Color.Red : SystemColors.ControlText;
+        }
+
+        /// <summary>
+        /// Opens a setup screen, built by Create for this window and a new setup window, as the
+        /// first page of that setup window.
+        /// </summary>
+        public frmSubContainer ShowSetupScreen(Func<frmContainer, frmSubContainer, Form> Create)
+        {
+            frmSubContainer sb = new frmSubContainer();
+            sb.Owner = this;
+            sb.Show();
+            sb.ShowNextForm(Create(this, sb), false);
+            return sb;
+        }
+
+        /// <summary>
+        /// Return moves to the next control of the form (or of the main window's active screen).
+        /// </summary>
+        private void SelectNextControl(object sender)
+        {
+            Form f = (Form)sender;
+            Form Active = f.ActiveMdiChild ?? f;
+            Active.SelectNextControl(Active.ActiveControl, true, true, true, true);
+        }
+    }
+}

@@ -9,6 +9,8 @@ using Xunit;
 
 namespace DraroRio.Tests
 {
+    using MDIChildLayout = SettingsHandler.WindowsLayout.MDIChildLayout;
+
     // Settings live under CommonApplicationData\<company>\Settings; each test uses its own company.
     public class SettingsXmlTests : IDisposable
     {

@@ -5,8 +5,6 @@ using System.Timers;
 
 using weldaRix.Discovery;
 using weldaRix;
-using weldaRix.MeasurementClass;
-using weldaRix.Parameters;
 using weldaRix.Demo;
 using System.Threading;
 

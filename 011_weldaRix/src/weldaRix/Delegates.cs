@@ -1,6 +1,5 @@
 using System.IO.Ports;
 using System.Windows;
-using TraceFunctions;
 using RowLogging;
 using System.Net.Sockets;
 using weldaRix.ConnectionHandling;

@@ -7,8 +7,7 @@ using System.Text;
 using System.Net;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
-using CommDEF;
-using FTD2XX_NET;
+using static weldaRix.CommDEF;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 

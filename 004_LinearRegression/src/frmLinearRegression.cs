@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using System.ComponentModel;
-using HelperClasses;
+using DraroRio;
 using System.Drawing;
 
 namespace LinearRegression

@@ -6,7 +6,7 @@ namespace DraroRio
         public float x { get; set; }
         public float y { get; set; }
    
-        public ReadingPair(float X, float Y, bool Dry)
+        public ReadingPair(float X, float Y, bool Dry = false)
         {
 
             // Dry readings are converted to wet basis. For example, dry 25 gives 100*25/(100+25) =

@@ -618,16 +618,17 @@ namespace LinearRegression
             dtReadings.Columns.Add("MCT", typeof(double));
             dtReadings.Columns.Add("X", typeof(string));
 
+            //Prepopulate with 2 empty rows, before binding: Mono's grid misses the first row
+            //added to an empty bound table.
+            for (int i = 0; i < MIN_CAL_PAIRS; i++)
+                dtReadings.Rows.Add();
+
             custDgvReadings.DataSource = dtReadings;
             custDgvReadings.Columns["X"].ReadOnly = true;
 
             custDgvReadings.Columns["LAB"].Width = 95;
             custDgvReadings.Columns["MCT"].Width = 95;
             custDgvReadings.Columns["X"].Width = 25;
-
-            //Prepopulate with 2 empty rows
-            for (int i = 0; i < MIN_CAL_PAIRS; i++)
-                dtReadings.Rows.Add();
         }
 
         /// <summary>
@@ -647,9 +648,9 @@ namespace LinearRegression
                     LabMct_FiguresChanged = true;
                     // A row is added only when every existing row is complete, so the user never
                     // has more than one blank row.
-                    if (CheckFilledRows(false) == custDgvReadings.Rows.Count) //all rows filled
+                    if (CheckFilledRows(false) == dtReadings.Rows.Count) //all rows filled
                     {
-                        custDgvReadings.Rows.Add();
+                        dtReadings.Rows.Add();
                     }
                 }
                 else

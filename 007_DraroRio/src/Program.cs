@@ -19,15 +19,32 @@ namespace DraroRio
             Application.SetCompatibleTextRenderingDefault(false);
 
             SetCulture.SetInitialCulture();
+            frmContainer main = Start(new garroLio.ValidateClient(Application.ProductName));
+            if (main != null) Application.Run(main);
+        }
+
+        /// <summary>
+        /// The start with this licence: stops (null) with the licence's own message when it is not
+        /// valid; else records the version, shows the splash with the licence, creates or upgrades
+        /// the database and returns the main window.
+        /// </summary>
+        public static frmContainer Start(garroLio.ValidateClient vClient)
+        {
+            if (!vClient.Valid)
+            {
+                MessageBox.Show(garroLio.ErrorCodes.ErrorReport(), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return null;
+            }
             Classes.VersionChanges.Check();
 
-            Splash splash = new Splash();
+            Splash splash = new Splash(Application.ProductName, ApplicationVersion.Value, vClient.License.LicenseType, vClient.License.Key.ExpiryDateString);
             splash.Show();
             Application.DoEvents();
+            new DraroRio.Database.DatabaseLite(Application.CompanyName, "Program", DraroRio.Database.DbSchema.UpdateSchema);
 
-            frmContainer main = new frmContainer();
+            frmContainer main = new frmContainer { vClient = vClient };
             main.Shown += (s, e) => splash.Close();
-            Application.Run(main);
+            return main;
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DraroRio.Classes;
 
@@ -18,6 +20,16 @@ namespace DraroRio
         private StatusStrip stsMain;
         private ToolStripStatusLabel labStatus;
         private ToolStripStatusLabel labPServe;
+
+        /// <summary>
+        /// The licence and the users; Program creates it before the window opens.
+        /// </summary>
+        public garroLio.ValidateClient vClient;
+
+        /// <summary>
+        /// The level (LicenseDefs PERM_) of the user whose password was last accepted.
+        /// </summary>
+        public int Privilege { get { return vClient.SelectedUser.PasswordPriv; } }
 
         public frmContainer()
         {
@@ -40,6 +52,9 @@ namespace DraroRio
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());
+            HotKeys.AddMethod(HotKeyMethod.ShowLicenseReport, o => ShowLicenseReport());
+
+            mnuMain.Items.Add(Language.Translate("Edit Password"), null, (s, e) => { using (var f = new garroLio.frmEditPassword(vClient)) f.ShowDialog(this); });
         }
 
         /// <summary>
@@ -70,6 +85,15 @@ namespace DraroRio
             sb.Show();
             sb.ShowNextForm(Create(this, sb), false);
             return sb;
+        }
+
+        /// <summary>
+        /// The licence report of the start's licence check (garroLio.ErrorCodes.Report()).
+        /// </summary>
+        private void ShowLicenseReport()
+        {
+            var lines = garroLio.ErrorCodes.Report().Rows.Cast<DataRow>().Select(dr => dr["Field"] + ": " + dr["Value"]);
+            MessageBox.Show(this, string.Join(Environment.NewLine, lines), Language.Translate("License"));
         }
 
         /// <summary>

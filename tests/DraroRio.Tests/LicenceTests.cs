@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DraroRio.Classes;
 using garroLio;
 using Xunit;
 
@@ -91,6 +93,101 @@ namespace DraroRio.Tests
 
             var client = new ValidateClient(SUITE, dir);
             Assert.NotEqual(0, client.ErrCode & ErrorCodes.CORRUPT_LICENSE_FILE.Key);
+        }
+
+        [Fact]
+        public void Start_StopsWithTheLicenceMessage_OnceTheEvaluationHasExpired()
+        {
+            string dir = NewDir();
+            Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
+
+            frmContainer main = null;
+            string msg = MessageBoxTexts(() => main = Program.Start(new ValidateClient(SUITE, dir, DateTime.Today.AddDays(ValidateClient.EVAL_DAYS + 1))));
+            Assert.Null(main);
+            Assert.Contains(ErrorCodes.DAYS_LEFT_EXPIRED.Value, msg);
+        }
+
+        [Fact]
+        public void CtrlAltL_ShowsTheEvaluationAndItsExpiry()
+        {
+            var main = new frmContainer { vClient = new ValidateClient(SUITE, NewDir()) };
+            main.Show();
+            try
+            {
+                string msg = MessageBoxTexts(() => HotKeys.Test(main, new KeyEventArgs(Keys.L | Keys.Control | Keys.Alt)));
+                Assert.Contains("Evaluation", msg);
+                Assert.Contains(main.vClient.License.Key.ExpiryDateString, msg);
+            }
+            finally
+            {
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void PasswordKeypad_RefusesAWrongPassword_TheRightOneOpensThePrivilegeGate()
+        {
+            var main = new frmContainer { vClient = new ValidateClient(SUITE, NewDir()) };
+            main.Show();
+            try
+            {
+                frmSubContainer sb = main.ShowSetupScreen((m, s) => new frmClocksAndResets(m, s));
+                string returned = null;
+                var keypad = new frmKeyPad(main, sb, 13, 10, 0, 0, "F1", (v, s) => returned = s);
+                sb.ShowNextForm(keypad, false);
+                Application.DoEvents();
+
+                Press(keypad, "9", "9", "9", "9", "ENT");
+                Assert.False(keypad.IsDisposed);
+                Assert.Null(returned);
+                Assert.False(main.Privilege >= 4);   // frmScanReports' gate
+
+                Press(keypad, "C", "4", "4", "4", "4", "ENT");
+                Application.DoEvents();
+                Assert.True(keypad.IsDisposed);
+                Assert.Equal("OK", returned);
+                Assert.True(main.Privilege >= 4);
+            }
+            finally
+            {
+                main.Close();
+            }
+        }
+
+        /// <summary>
+        /// Touches the keypad's keys (the labels named "lab" + key) through its mouse handlers.
+        /// </summary>
+        private static void Press(frmKeyPad keypad, params string[] keys)
+        {
+            foreach (string key in keys)
+            {
+                Control lab = keypad.Controls.Find("lab" + key, true).Single();
+                foreach (string handler in new[] { "lab_MouseDown", "lab_MouseUp" })
+                    typeof(frmKeyPad).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(keypad, new object[] { lab, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+            }
+        }
+
+        /// <summary>
+        /// Runs action, closing each message box it shows; returns their texts.
+        /// </summary>
+        private static string MessageBoxTexts(Action action)
+        {
+            string texts = string.Empty;
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        texts += f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                        f.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return texts;
         }
 
         private static void SetText(Form frm, string strField, string strText)

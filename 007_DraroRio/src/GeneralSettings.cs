@@ -89,5 +89,40 @@ namespace DraroRio
             get => Store.GetString(ID, "UpgradeFolder", System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), Application.CompanyName, "Upgrades"));
             set => Store.SetValue(ID, "UpgradeFolder", value);
         }
+
+        /// <summary>Point size of the chart titles.</summary>
+        public static float FontSize
+        {
+            get => Store.GetFloat(ID, "FontSize", 12f);
+            set => Store.SetValue(ID, "FontSize", value);
+        }
+
+        /// <summary>ARGB colour of the chart titles.</summary>
+        public static int ChartTitleColor
+        {
+            get => Store.GetInt(ID, "ChartTitleColor", System.Drawing.Color.Black.ToArgb());
+            set => Store.SetValue(ID, "ChartTitleColor", value);
+        }
+
+        /// <summary>Bit mask of the profile charts (bit 0 chart 1) whose values are always labelled.</summary>
+        public static byte DisplayProfileValues
+        {
+            get => Store.GetByte(ID, "DisplayProfileValues", 0);
+            set => Store.SetValue(ID, "DisplayProfileValues", value);
+        }
+
+        /// <summary>Width of the alarm and alert lines on the charts.</summary>
+        public static byte AlarmLineWidth
+        {
+            get => Store.GetByte(ID, "AlarmLineWidth", 2);
+            set => Store.SetValue(ID, "AlarmLineWidth", value);
+        }
+
+        /// <summary>Last web width in mm, the distance axis when no display width is set.</summary>
+        public static float LastStoredWidth
+        {
+            get => Store.GetFloat(ID, "LastStoredWidth", 1000f);
+            set => Store.SetValue(ID, "LastStoredWidth", value);
+        }
     }
 }

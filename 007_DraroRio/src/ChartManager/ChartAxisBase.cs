@@ -22,7 +22,7 @@ namespace DraroRio.ChartManager
 
     public float IndicatorMin { get { return _IndicatorMin; } }
 
-    protected float CalculateInterval(float range, byte divisions)
+    protected float CalculateInterval(float range, float divisions)
     {
       try
       {

@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms.DataVisualization.Charting;
 
-using CommonConstants;
-
 namespace DraroRio.ChartManager
 {
    public class SeriesProfileZones : SeriesManager

@@ -97,10 +97,10 @@ namespace DraroRio
             set => Store.SetValue(ID, "FontSize", value);
         }
 
-        /// <summary>ARGB colour of the chart titles.</summary>
+        /// <summary>ARGB colour of the chart titles (white: the charts are dark, their value labels white).</summary>
         public static int ChartTitleColor
         {
-            get => Store.GetInt(ID, "ChartTitleColor", System.Drawing.Color.Black.ToArgb());
+            get => Store.GetInt(ID, "ChartTitleColor", System.Drawing.Color.White.ToArgb());
             set => Store.SetValue(ID, "ChartTitleColor", value);
         }
 

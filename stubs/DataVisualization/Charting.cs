@@ -429,6 +429,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
             base.OnPaint(e);
             Graphics g = e.Graphics;
             List<Frame> frames = Frames();
+            using (Brush fore = new SolidBrush(ForeColor))
+            using (Pen forePen = new Pen(ForeColor))
             foreach (Frame f in frames)
             {
                 ChartArea a = f.Area;
@@ -438,22 +440,22 @@ namespace System.Windows.Forms.DataVisualization.Charting
                         g.FillRectangle(b, r);
                 if (f.Series.Count > 0)
                 {
-                    g.DrawRectangle(Pens.Black, r);
+                    g.DrawRectangle(forePen, r);
                     string fx = a.AxisX.LabelStyle.Format, fy = a.AxisY.LabelStyle.Format;
-                    g.DrawString(f.X0.ToString(fx == "" ? "G4" : fx) + " .. " + f.X1.ToString(fx == "" ? "G4" : fx) + "  " + a.AxisX.Title, Font, Brushes.Black, r.Left, r.Bottom + 2);
-                    g.DrawString(f.Y1.ToString(fy == "" ? "G4" : fy), Font, Brushes.Black, f.Box.Left, r.Top);
-                    g.DrawString(f.Y0.ToString(fy == "" ? "G4" : fy), Font, Brushes.Black, f.Box.Left, r.Bottom - Font.Height);
-                    g.DrawString(a.AxisY.Title, Font, Brushes.Black, f.Box.Left, r.Top + r.Height / 2);
+                    g.DrawString(f.X0.ToString(fx == "" ? "G4" : fx) + " .. " + f.X1.ToString(fx == "" ? "G4" : fx) + "  " + a.AxisX.Title, Font, fore, r.Left, r.Bottom + 2);
+                    g.DrawString(f.Y1.ToString(fy == "" ? "G4" : fy), Font, fore, f.Box.Left, r.Top);
+                    g.DrawString(f.Y0.ToString(fy == "" ? "G4" : fy), Font, fore, f.Box.Left, r.Bottom - Font.Height);
+                    g.DrawString(a.AxisY.Title, Font, fore, f.Box.Left, r.Top + r.Height / 2);
                     // The labels of the first and last point with an axis label (trend times).
                     foreach (Series s in f.Series)
                     {
                         List<int> labelled = Enumerable.Range(0, s.Points.Count).Where(i => s.Points[i].AxisLabel.Trim() != "").ToList();
                         foreach (int i in labelled.Take(1).Concat(labelled.Skip(1).Reverse().Take(1)))
-                            g.DrawString(s.Points[i].AxisLabel, Font, Brushes.Black, f.Map(PointX(s, i), f.Y0).X - 20, r.Bottom + 2 + Font.Height);
+                            g.DrawString(s.Points[i].AxisLabel, Font, fore, f.Map(PointX(s, i), f.Y0).X - 20, r.Bottom + 2 + Font.Height);
                     }
                 }
                 foreach (CustomLabel l in a.AxisX.CustomLabels.Where(l => l.Text != ""))
-                    g.DrawString(l.Text, Font, Brushes.Black, f.Map((l.FromPosition + l.ToPosition) / 2, f.Y0).X - 10, r.Top + Math.Max(0, r.Height - Font.Height) / 2);
+                    g.DrawString(l.Text, Font, fore, f.Map((l.FromPosition + l.ToPosition) / 2, f.Y0).X - 10, r.Top + Math.Max(0, r.Height - Font.Height) / 2);
 
                 GraphicsState state = g.Save();
                 g.SetClip(r);

@@ -25,7 +25,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public enum GradientStyle { None, LeftRight, TopBottom }
 
-    public enum ChartDashStyle { NotSet, Dash, DashDot, DashDotDot, Dot, Solid }
+    public enum ChartDashStyle { NotSet, Dash, Solid }
 
     public enum ChartElementType { Nothing, PlottingArea, DataPoint }
 
@@ -92,7 +92,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
     public class Grid
     {
         public double Interval { get; set; }
-        public bool Enabled { get; set; } = true;
     }
 
     public class LabelStyle
@@ -126,7 +125,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public string Title { get; set; } = "";
         public TextOrientation TextOrientation { get; set; }
         public Grid MajorGrid { get; } = new Grid();
-        public Grid MinorGrid { get; } = new Grid { Enabled = false };
+        public Grid MinorGrid { get; } = new Grid();
         public LabelStyle LabelStyle { get; } = new LabelStyle();
         public Collection<CustomLabel> CustomLabels { get; } = new Collection<CustomLabel>();
         public Collection<StripLine> StripLines { get; } = new Collection<StripLine>();

@@ -89,5 +89,132 @@ namespace DraroRio
             get => Store.GetString(ID, "UpgradeFolder", System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), Application.CompanyName, "Upgrades"));
             set => Store.SetValue(ID, "UpgradeFolder", value);
         }
+
+        /// <summary>Separator between the fields of exported CSV files.</summary>
+        public static string CSVSeparator
+        {
+            get => Store.GetString(ID, "CSVSeparator", ",");
+            set => Store.SetValue(ID, "CSVSeparator", value);
+        }
+
+        /// <summary>File format of exported raw data and logged tables.</summary>
+        public static CustomIO.LogFileType RawDataFileFormat
+        {
+            get => (CustomIO.LogFileType)Store.GetInt(ID, "RawDataFileFormat", (int)CustomIO.LogFileType.StandardCSV);
+            set => Store.SetValue(ID, "RawDataFileFormat", (int)value);
+        }
+
+        /// <summary>File format of saved roll reports, as SaveFormatNames names it (XML gives PDF).</summary>
+        public static CustomIO.LogFileType RollReportFileFormat
+        {
+            get => (CustomIO.LogFileType)Store.GetInt(ID, "RollReportFileFormat", (int)CustomIO.LogFileType.XML);
+            set => Store.SetValue(ID, "RollReportFileFormat", (int)value);
+        }
+
+        /// <summary>
+        /// The folder for log and report files. A NewPath sets the folder first; a unit address
+        /// gives the unit's folder in it and, with RecipeFolder, the recipe's folder in that.
+        /// </summary>
+        public static string LogPath(string UnitAddress = "", bool RecipeFolder = false, string NewPath = "", string RecipeName = "")
+        {
+            if (NewPath.Length > 0)
+            {
+                Store.SetValue(ID, "LogPath", NewPath);
+            }
+            string Path = Store.GetString(ID, "LogPath", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
+            if (UnitAddress.Length > 0)
+            {
+                Path = System.IO.Path.Combine(Path, UnitAddress);
+                if (RecipeFolder && RecipeName.Length > 0)
+                {
+                    Path = System.IO.Path.Combine(Path, RecipeName);
+                }
+            }
+            return Path;
+        }
+
+        /// <summary>Folder of the comms log files (CommsLogger, frmCommsReport).</summary>
+        public static string CommsLogPath
+        {
+            get => Store.GetString(ID, "CommsLogPath", System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), Application.CompanyName, "CommsLogs"));
+            set => Store.SetValue(ID, "CommsLogPath", value);
+        }
+
+        public static bool RecipeBasedFolderEnabled
+        {
+            get => Store.GetBool(ID, "RecipeBasedFolderEnabled");
+            set => Store.SetValue(ID, "RecipeBasedFolderEnabled", value);
+        }
+
+        /// <summary>Roll report file names start with the frame name.</summary>
+        public static bool LogAddFrameName
+        {
+            get => Store.GetBool(ID, "LogAddFrameName");
+            set => Store.SetValue(ID, "LogAddFrameName", value);
+        }
+
+        /// <summary>Months that logged readings are kept.</summary>
+        public static int LogHistoryPeriod
+        {
+            get => Store.GetInt(ID, "LogHistoryPeriod", 12);
+            set => Store.SetValue(ID, "LogHistoryPeriod", value);
+        }
+
+        public static DataTypes.LogFileNameMethod LogNameMethod
+        {
+            get => (DataTypes.LogFileNameMethod)Store.GetInt(ID, "LogNameMethod");
+            set => Store.SetValue(ID, "LogNameMethod", (int)value);
+        }
+
+        public static int ExpectedRolls
+        {
+            get => Store.GetInt(ID, "ExpectedRolls");
+            set => Store.SetValue(ID, "ExpectedRolls", value);
+        }
+
+        public static int ActualRolls
+        {
+            get => Store.GetInt(ID, "ActualRolls");
+            set => Store.SetValue(ID, "ActualRolls", value);
+        }
+
+        public static long PreviousRollID
+        {
+            get => (long)Store.GetDouble(ID, "PreviousRollID");
+            set => Store.SetValue(ID, "PreviousRollID", value);
+        }
+
+        public static string PreviousOrderNo
+        {
+            get => Store.GetString(ID, "PreviousOrderNo");
+            set => Store.SetValue(ID, "PreviousOrderNo", value);
+        }
+
+        /// <summary>The report browser lists rolls by date first.</summary>
+        public static bool ReportDateTop
+        {
+            get => Store.GetBool(ID, "ReportDateTop");
+            set => Store.SetValue(ID, "ReportDateTop", value);
+        }
+
+        public static bool TouchScreenMode
+        {
+            get => Store.GetBool(ID, "TouchScreenMode");
+            set => Store.SetValue(ID, "TouchScreenMode", value);
+        }
+
+        /// <summary>Failures that are otherwise silent go to the application log.</summary>
+        public static bool VerboseMode
+        {
+            get => Store.GetBool(ID, "VerboseMode");
+            set => Store.SetValue(ID, "VerboseMode", value);
+        }
+
+        /// <summary>Seconds between the saves of a logged table (DatatableLogging).</summary>
+        public static float SensorLoggingInterval
+        {
+            get => Store.GetFloat(ID, "SensorLoggingInterval", 60);
+            set => Store.SetValue(ID, "SensorLoggingInterval", value);
+        }
     }
 }

@@ -19,6 +19,9 @@ namespace DraroRio
         private ToolStripStatusLabel labStatus;
         private ToolStripStatusLabel labPServe;
 
+        /// <summary>The signed-in user's privilege level (garroLio LicenseDefs PERM_ levels); 0 until a user signs in.</summary>
+        public int Privilege { get; set; }
+
         public frmContainer()
         {
             mnuMain = new MenuStrip();
@@ -37,6 +40,7 @@ namespace DraroRio
             StartPosition = FormStartPosition.CenterScreen;
             KeyDown += HotKeys.Test;
             Load += (s, e) => SoftwareUpdates.Check(false);
+            mnuMain.Items.Add("Roll Reports", null, (s, e) => new Reports.FrameReports.frmScanReports(this) { MdiParent = this }.Show());
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());

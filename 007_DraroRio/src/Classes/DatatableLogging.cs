@@ -357,8 +357,7 @@ namespace DraroRio.Classes
                     FileExtenstion = ".XML";
                     break;
                 case (CustomIO.LogFileType.XLSX):
-                    // The XLSX format is given an .XLS extension.
-                    FileExtenstion = ".XLS";
+                    FileExtenstion = ".XLSX";
                     break;
                 default:
                     FileExtenstion = ".CSV";

@@ -45,6 +45,11 @@ namespace DraroRio.Reports.General
                     Extension = ".csv";
                     break;
 
+                case LogFileType.XLSX:
+                    Type = "EXCELOPENXML";
+                    Extension = ".xlsx";
+                    break;
+
                 case LogFileType.TxtReport:
                     Type = "Text";
                     Extension = ".txt";

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
 using SqLiteInterface;
-using SqLiteInterface.Schema;
+using static SqLiteInterface.Schema;
 using CustomIO;
 using DraroRio.Classes;
 using DraroRio.Database;

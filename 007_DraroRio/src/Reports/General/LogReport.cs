@@ -9,13 +9,13 @@ using System.ComponentModel;
 using CustomIO;
 
 using SqLiteInterface;
-using SqLiteInterface.Schema;
+using static SqLiteInterface.Schema;
 
 using DraroRio.Classes;
 using DraroRio.DataTypes;
 using DraroRio.Reports.FrameReports;
 using DraroRio.Database;
-using DraroRio.Database.DbSchema;
+using static DraroRio.Database.DbSchema;
 
 namespace DraroRio.Reports.General
 {
@@ -673,7 +673,7 @@ namespace DraroRio.Reports.General
                 {
                     RollReportDisplay rpt = ReportViewer.rptDisplay;
                     rpt.LoadReport(DatabaseFolder);
-                    rpt.Save(GeneralSettings.LogPath, GeneralSettings.RollReportFileFormat);
+                    rpt.Save(GeneralSettings.LogPath(), GeneralSettings.RollReportFileFormat);
                 }
             }
             catch (Exception ex)
@@ -715,7 +715,7 @@ namespace DraroRio.Reports.General
                         SaveFormatNames Format = new SaveFormatNames(GeneralSettings.RawDataFileFormat);
                         string strFileName = dt.TableName + Format.Extension;
 
-                        string Path = GeneralSettings.LogPath;
+                        string Path = GeneralSettings.LogPath();
 
                         SaveDataTable(dt, strFileName, ref Path);
                         // Path is passed by reference, so the folder listed here is the one the

@@ -216,5 +216,25 @@ namespace DraroRio
             get => Store.GetFloat(ID, "SensorLoggingInterval", 60);
             set => Store.SetValue(ID, "SensorLoggingInterval", value);
         }
+
+        /// <summary>
+        /// Seconds between the saves of a unit's diagnostics log; a NewValue of 0 or more sets it
+        /// first (-1 only reads).
+        /// </summary>
+        public static float DiagsFileSaveInterval(string UnitAddress, float NewValue)
+        {
+            if (NewValue >= 0) Store.SetValue(UnitAddress, "DiagsFileSaveInterval", NewValue);
+            return Store.GetFloat(UnitAddress, "DiagsFileSaveInterval", 60);
+        }
+
+        /// <summary>
+        /// Seconds between the rows of a unit's diagnostics log; a NewValue of 0 or more sets it
+        /// first (-1 only reads).
+        /// </summary>
+        public static float DiagsDataRecordInterval(string UnitAddress, float NewValue)
+        {
+            if (NewValue >= 0) Store.SetValue(UnitAddress, "DiagsDataRecordInterval", NewValue);
+            return Store.GetFloat(UnitAddress, "DiagsDataRecordInterval", 10);
+        }
     }
 }

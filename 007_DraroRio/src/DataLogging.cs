@@ -334,7 +334,7 @@ namespace DraroRio
                     return;
                 }
 
-                String strPathName = GeneralSettings.LogPath;
+                String strPathName = GeneralSettings.LogPath();
 
                 // Rebuilt on every save because the stamp is appended below. A constituent name
                 // that was never set adds nothing after the underscore.
@@ -464,7 +464,7 @@ namespace DraroRio
 
                         // After a successful export the written rows are removed, so the table
                         // only ever holds unsaved rows.
-                        TableHelperClass.Delete(dt, "Saved = true");
+                        Classes.TableHelperClass.Delete(dt, "Saved = true");
                         dt.AcceptChanges();
                     }
                 }

@@ -236,5 +236,12 @@ namespace DraroRio
             if (NewValue >= 0) Store.SetValue(UnitAddress, "DiagsDataRecordInterval", NewValue);
             return Store.GetFloat(UnitAddress, "DiagsDataRecordInterval", 10);
         }
+
+        /// <summary>When logged data starts a new file: 0 every hour, otherwise every day.</summary>
+        public static byte NewFileInterval
+        {
+            get => Store.GetByte(ID, "NewFileInterval", 1);
+            set => Store.SetValue(ID, "NewFileInterval", value);
+        }
     }
 }

@@ -62,7 +62,7 @@ namespace DraroRio.Tests
 
                 grid.ClearSelection();
                 grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["UnitName"].Value.ToString() == "Unit 1").Selected = true;
-                frm.GetType().GetMethod("btnDelete_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { frm, EventArgs.Empty });
+                ((Button)frm.Controls.Find("btnDelete", true).Single()).PerformClick();
 
                 Assert.Equal(new[] { "Delete Comms data. Y/N?", "1 files deleted" }, texts);
                 Assert.False(File.Exists(unit1));

@@ -143,11 +143,6 @@ namespace DraroRio.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        private static void Invoke(object target, string handler)
-        {
-            target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { target, EventArgs.Empty });
-        }
-
         private frmScanReports OpenScanReports(frmContainer main)
         {
             var frm = new frmScanReports(main) { MdiParent = main };
@@ -248,7 +243,7 @@ namespace DraroRio.Tests
                     return status.Length > 0;
                 }))
                 {
-                    Invoke(frm, "btnViewRawData_Click");
+                    Find<Button>(frm, "btnViewRawData").PerformClick();
                 }
 
                 string file = Directory.GetFiles(fx.LogFolder, "Foil " + Format + "*").Single();
@@ -271,7 +266,7 @@ namespace DraroRio.Tests
         public void Delete_OfTheSelectedRoll_RemovesItFromTheDatabaseAndTheList()
         {
             long roll = LogRoll("Delete me").RollID;
-            var main = new frmContainer();
+            var main = new frmContainer { Privilege = garroLio.LicenseDefs.PERM_ENG };
             main.Show();
             var texts = new List<string>();
             Timer boxes = AnswerMessageBoxes(texts, text => text.EndsWith("[Y/N?]") ? "Yes" : "OK");
@@ -281,7 +276,7 @@ namespace DraroRio.Tests
                 var tree = Find<TreeView>(frm, "trvReport");
                 tree.SelectedNode = tree.Nodes.Find(roll.ToString(), true).Single();
 
-                Invoke(frm, "btnDelete_Click");
+                Find<Button>(frm, "btnDelete").PerformClick();
 
                 Assert.Equal(2, texts.Count);
                 Assert.Contains("Scans deleted:] 3", texts[1]);

@@ -34,9 +34,6 @@ namespace DraroRio.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "DraroRioComms-" + Guid.NewGuid().ToString("N"));
             string oldPath = GeneralSettings.CommsLogPath;
-            GeneralSettings.CommsLogPath = folder;
-            string unit1 = WriteLog(folder, "Unit 1");
-            string unit2 = WriteLog(folder, "Unit 2");
             var main = new frmContainer();
             main.Show();
             var texts = new List<string>();
@@ -54,6 +51,9 @@ namespace DraroRio.Tests
             boxes.Start();
             try
             {
+                GeneralSettings.CommsLogPath = folder;
+                string unit1 = WriteLog(folder, "Unit 1");
+                string unit2 = WriteLog(folder, "Unit 2");
                 var frm = new frmCommsReport(main) { MdiParent = main };
                 frm.Show();
                 Application.DoEvents();
@@ -74,7 +74,7 @@ namespace DraroRio.Tests
                 boxes.Stop();
                 main.Close();
                 GeneralSettings.CommsLogPath = oldPath;
-                Directory.Delete(folder, true);
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
             }
         }
     }

@@ -49,6 +49,7 @@ namespace DraroRio
             StartPosition = FormStartPosition.CenterScreen;
             KeyDown += HotKeys.Test;
             Load += (s, e) => SoftwareUpdates.Check(false);
+            mnuMain.Items.Add("Roll Reports", null, (s, e) => new Reports.FrameReports.frmScanReports(this) { MdiParent = this }.Show());
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());

@@ -3,10 +3,23 @@ using System.ComponentModel;
 namespace DraroRio
 {
     /// <summary>
-    /// Declares no values of its own; only the change event for bound controls.
+    /// One analog output: its range, the value it puts out (Source) and its output current.
     /// </summary>
     public class AnalogClass : INotifyPropertyChanged
     {
+        public float Hi;
+        public float Lo;
+        public sbyte Source;
+        public float OutputCurrent;
+
+        public AnalogClass(sbyte sbytIndex)
+        {
+            // Output x starts out driven by source x, over a 0 to 100 range.
+            Source = sbytIndex;
+            Hi = 100f;
+            Lo = 0f;
+        }
+
         #region "INotifyPropertyChanged Support"
         public event PropertyChangedEventHandler PropertyChanged;
 

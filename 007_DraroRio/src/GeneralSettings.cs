@@ -89,5 +89,19 @@ namespace DraroRio
             get => Store.GetString(ID, "UpgradeFolder", System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), Application.CompanyName, "Upgrades"));
             set => Store.SetValue(ID, "UpgradeFolder", value);
         }
+
+        /// <summary>
+        /// The unit system of displayed distances (ImperialMetric.Distance holds it).
+        /// </summary>
+        public static bool Metric
+        {
+            get => ImperialMetric.Distance.Metric;
+            set => ImperialMetric.Distance.Metric = value;
+        }
+
+        /// <summary>
+        /// Per unit (by its address): show the frame's charts mirrored.
+        /// </summary>
+        public static bool ChartFlipRequested(string Address, bool Default = false) => Store.GetBool(Address, "ChartFlipRequested", Default);
     }
 }

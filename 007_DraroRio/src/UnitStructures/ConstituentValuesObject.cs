@@ -8,6 +8,7 @@ namespace DraroRio.UnitStructures
 		// containers for RPC values (reported after each scan)
 		public float Single;
 		public float Average;
+		public float SD;                    // standard deviation of the reading
 
 		public object[] Array;              // array of reading
 

@@ -1,4 +1,3 @@
-using DraroRio.DEFS;
 
 namespace DraroRio.UnitStructures
 {

@@ -1,4 +1,3 @@
-using DraroRio.DEFS;
 using System;
 
 

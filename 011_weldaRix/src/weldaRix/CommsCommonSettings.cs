@@ -28,6 +28,11 @@ namespace weldaRix
         public static string DiscoveryAddress = "127.0.0.1";
 
         /// <summary>
+        /// Folder of the comms trace logs (written when LogUDPComms is set).
+        /// </summary>
+        public static string CommsFilePath = string.Empty;
+
+        /// <summary>
         /// Trace text for the debug window, with its colour.
         /// </summary>
         public static event CommsTraceDelegate CommsTraceEvent;

@@ -3,6 +3,7 @@ using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 using weldaRix;
+using RequestListHandling = weldaRix.RequestListHandling;
 using System.Security.Cryptography;
 
 namespace DraroRio

@@ -1,17 +1,8 @@
 using ImperialMetric;
-using MiscFunctions;
-using MiscFunctions.StringConversion;
 using DraroRio.Database;
-using DraroRio.Recording.Collecting;
-using DraroRio.Recording.Collecting.HiSpeed.Hi_Rpm;
-using DraroRio.Recording.Collecting.HiSpeed.Lo_Rpm;
-using DraroRio.Recording.Collecting.HiSpeed.XmlParse;
-using DraroRio.Recording.Collecting.HiSpeed.XmlParse.MultipleSamp;
 using DraroRio.UnitStructures;
 using weldaRix;
 using weldaRix.RequestListHandling;
-using weldaRix.RequestListHandling.CollectFuncs;
-using weldaRix.RequestListHandling.ReplyFuncs;
 using SqLiteInterface;
 using CustomGridView;
 using System;
@@ -485,7 +476,7 @@ namespace DraroRio
                 }
                 else
                 {
-                    ColumnData Data = new ColumnData();
+                    DatabaseTemp.ColumnData Data = new DatabaseTemp.ColumnData();
                     Data.Add(DbSchema.tblRecipe.RecipeID, intRecIndex, 1);
                     Data.Add(DbSchema.tblRecipe.FrameID, Connection.DB_ID, 1);
                     Data.Add(DbSchema.tblRecipe.ChannelID, bytChannel, 1);

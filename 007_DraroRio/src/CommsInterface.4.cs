@@ -4,17 +4,10 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Data;
 using weldaRix;
-using CommsCluster;
-using FN = FormatNum.cFormatN;
-using ControlDB;
-using ControlDBTools;
+using RequestListHandling = weldaRix.RequestListHandling;
+using ClassDef;
 using ImperialMetric;
-using Sm4;
-using CommsDB;
-using Tombo;
-using CalDll;
 using DraroRio.UnitStructures;
-using DataCacheClasses;
 using DraroRio.Database;
 using SqLiteInterface;
 
@@ -294,7 +287,7 @@ namespace DraroRio
                 if (dt.Rows.Count > 0)
                 {
                     DataRow row = dt.Rows[0];
-                    float fltZone = FN.FloatNZ(row[colZone.Name], 0.0f);
+                    float fltZone = ParseFloatObject(row[colZone.Name], 0.0f);
 
                     Frame.Recipe[RecipeIndex].Channel[Channel].ZoneWidth = Distance.Display_mm(fltZone);
                 }

@@ -1,4 +1,5 @@
 using weldaRix;
+using RequestListHandling = weldaRix.RequestListHandling;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using weldaRix;
+using RequestListHandling = weldaRix.RequestListHandling;
 using DraroRio.UnitStructures;
-using NegotiatingSerialPort;
 using ClassDef;
 
 namespace DraroRio

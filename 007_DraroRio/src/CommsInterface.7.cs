@@ -3,9 +3,9 @@ using System.Collections.Concurrent;
 using System.Windows.Forms;
 using System.Diagnostics;
 using weldaRix;
+using RequestListHandling = weldaRix.RequestListHandling;
 using ClassDef;
 using ImperialMetric;
-using LicenseHeading;
 using CustomIO;
 
 namespace DraroRio

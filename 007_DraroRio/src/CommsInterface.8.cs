@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using weldaRix;
+using RequestListHandling = weldaRix.RequestListHandling;
 using DraroRio.UnitSettings;
 using CallDetails = weldaRix.RequestListHandling.CallDetails;
 

@@ -1,6 +1,7 @@
 using System;
 using DraroRio.UnitStructures;
 using weldaRix;
+using RequestListHandling = weldaRix.RequestListHandling;
 
 namespace DraroRio
 {

@@ -2,6 +2,7 @@ using ClassDef;
 using ImperialMetric;
 using DraroRio.UnitStructures;
 using weldaRix;
+using RequestListHandling = weldaRix.RequestListHandling;
 using System;
 using System.Linq;
 using System.Windows.Forms;

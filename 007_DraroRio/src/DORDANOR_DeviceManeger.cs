@@ -39,7 +39,7 @@ namespace DraroRio
         {
             if (mclsUsb == null)
             {
-                mclsUsb = new CommsInterface(ConnectorType.Usb);
+                mclsUsb = new CommsInterface(ConnectorType.USB);
             }
             return mclsUsb;
         }
@@ -48,7 +48,7 @@ namespace DraroRio
         {
             if (mclsDemo == null)
             {
-                mclsDemo = new CommsInterface(ConnectorType.DemoMode);
+                mclsDemo = new CommsInterface(ConnectorType.Demo);
             }
             return mclsDemo;
         }

@@ -103,5 +103,41 @@ namespace DraroRio
         /// Per unit (by its address): show the frame's charts mirrored.
         /// </summary>
         public static bool ChartFlipRequested(string Address, bool Default = false) => Store.GetBool(Address, "ChartFlipRequested", Default);
+
+        /// <summary>
+        /// The product (family) this installation is for; 0 (CommsCommonSettings.NO_CONSTITUENT)
+        /// when none is set.
+        /// </summary>
+        public static int ProductCode
+        {
+            get => Store.GetInt(ID, "ProductCode", 0);
+            set => Store.SetValue(ID, "ProductCode", value);
+        }
+
+        /// <summary>
+        /// Show the frame's web-break status (a status bit only some frames have).
+        /// </summary>
+        public static bool DisplayWebBreak
+        {
+            get => Store.GetBool(ID, "DisplayWebBreak", false);
+            set => Store.SetValue(ID, "DisplayWebBreak", value);
+        }
+
+        /// <summary>
+        /// Per unit (by its address): the mask of the frame's channels in use.
+        /// </summary>
+        public static byte ScanChannelMask(string Address, byte Default) => Store.GetByte(Address, "ScanChannelMask", Default);
+
+        /// <summary>
+        /// The folder for logs and saved unit settings: the log folder, then (when given) the unit's
+        /// address, the sub folder and, with recipe based folders, the recipe name.
+        /// </summary>
+        public static string LogPath(string UnitAddress, bool RecipeBasedFolder, string SubFolder, string RecipeName)
+        {
+            string strPath = Store.GetString(ID, "LogFolder", System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), Application.CompanyName, "Logs"));
+            foreach (string strPart in new string[] { UnitAddress, SubFolder, RecipeBasedFolder ? RecipeName : string.Empty })
+                if (!string.IsNullOrEmpty(strPart)) strPath = System.IO.Path.Combine(strPath, strPart);
+            return strPath;
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace DraroRio
     {
         private frmContainer mn;
         private frmSubContainer sb;
-        private global::weldaRix.CommsInterface CommsUnit;
+        private CommsInterface CommsUnit;
 
         /// <summary>
         /// Screen with two password-confirmed actions on the active unit: reset product

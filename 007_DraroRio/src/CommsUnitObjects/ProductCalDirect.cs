@@ -5,13 +5,11 @@ namespace DraroRio.CommsUnitObjects
     using System.Globalization;
 
     using DraroRio.Database;
-    using DraroRio.RunVALRIVIA;
     using DraroRio.UnitStructures;
 
     using weldaRix;
     using SqLiteInterface;
-    using CToolV;
-    using DraroRio.ClassDef;
+    using RequestListHandling = weldaRix.RequestListHandling;
 
     /// <summary>
     /// Contain calls for the comms handling of calibration routines

@@ -4,6 +4,8 @@ using DraroRio.UnitStructures;
 
 namespace DraroRio.CommsUnitObjects
 {
+    using RequestListHandling = weldaRix.RequestListHandling;
+
     /// <summary>
     /// Absract base class for ProductCal commands which are not the same for the different product families.
     /// </summary>

@@ -62,5 +62,36 @@ namespace DraroRio.UnitStructures
         public float[] AlarmLo = new float[4];
         public float[] AlertHi = new float[4];
         public float[] AlertLo = new float[4];
+
+        /// <summary>
+        /// Fills the calibration from the block's values: the name (40 bytes of text, zero
+        /// padded), the offset, then span, zero, range hi and lo, alarm hi and lo and alert hi and
+        /// lo of the four constituents, each a big-endian float. Returns the number of values read.
+        /// </summary>
+        public int ParseStream(byte[] bytValues)
+        {
+            const int NameLength = 40;
+            int intCount = 0;
+            if (bytValues.Length < NameLength) return intCount;
+            ProductText = System.Text.Encoding.ASCII.GetString(bytValues, 0, NameLength).TrimEnd('\0', ' ');
+            intCount++;
+            int inx = NameLength;
+            if (inx + 4 > bytValues.Length) return intCount;
+            Offset = ReadSingleBE(bytValues, inx);
+            inx += 4;
+            intCount++;
+            foreach (float[] arr in new float[][] { Span, Zero, RangeHi, RangeLo, AlarmHi, AlarmLo, AlertHi, AlertLo })
+            {
+                for (int i = 0; i < arr.Length && inx + 4 <= bytValues.Length; i++, inx += 4, intCount++)
+                    arr[i] = ReadSingleBE(bytValues, inx);
+            }
+            return intCount;
+        }
+
+        private static float ReadSingleBE(byte[] bytValues, int inx)
+        {
+            byte[] bytFloat = { bytValues[inx + 3], bytValues[inx + 2], bytValues[inx + 1], bytValues[inx] };
+            return System.BitConverter.ToSingle(bytFloat, 0);
+        }
     }
 }

@@ -243,6 +243,37 @@ namespace weldaRix
         }
 
         /// <summary>
+        /// Queues a binary message (built by the caller, checksum included). The reply is complete
+        /// when it holds the length its header gives (RawBinaryResponse.MessageLength); a handler
+        /// reads it with CollectData into a byte[].
+        /// </summary>
+        public bool ReadBin(int InterfaceID, byte DestinationObject, object Sender, byte[] Message, ReturnType RetType, string DisplayCmd, RecProcess innerHand, int innerCount, CallDetails cd = null)
+        {
+            WriteRequest wr = new WriteRequest();
+            wr.Command = new BinaryCommandArgs(Message, InterfaceID, innerHand, innerCount, cd, RetType, DisplayCmd);
+            wr.RequestType = CommCmds.Read;
+            wr.RequestInstance = InterfaceID;
+            wr.wrOuter = cd;
+            RequestList.AddRequest(wr);
+            return true;
+        }
+
+        /// <summary>
+        /// Queues a request that sends nothing and waits for more text from the unit (a unit that
+        /// answers a command in several messages).
+        /// </summary>
+        public bool Listen(int InterfaceID, object Sender, RecProcess innerHand, int innerCount, CallDetails cd = null)
+        {
+            WriteRequest wr = new WriteRequest();
+            wr.Command = new BinaryCommandArgs(new byte[0], InterfaceID, innerHand, innerCount, cd, ReturnType.AscString, "(listen)");
+            wr.RequestType = CommCmds.Read;
+            wr.RequestInstance = InterfaceID;
+            wr.wrOuter = cd;
+            RequestList.AddRequest(wr);
+            return true;
+        }
+
+        /// <summary>
         /// Inside a reply handler: copies the caller's details into cd and the reply into tData
         /// (text, or converted to T, or the raw bytes for byte[]). Returns the reply's length, or
         /// -1 when the request failed or the reply does not convert.
@@ -302,6 +333,12 @@ namespace weldaRix
             {
                 try
                 {
+                    // A listen request sends nothing and only waits for the unit.
+                    if (wr.Command.LengthBytes == 0)
+                    {
+                        Connection.BeginReceive(wr.RequestInstance);
+                        return;
+                    }
                     ConnectionAttemptInfo sent = Connection.Send(wr.Command.SendBytes, 0, wr.Command.LengthBytes, wr.RequestInstance);
                     if (sent.Success) return;
                     strError = sent.Message;
@@ -323,7 +360,7 @@ namespace weldaRix
                 wr = ActiveRequest;
                 if (wr == null) return;
                 if (dataRec.ErrorMessage.Length == 0 && dataRec.Data != null) wr.wrReply.AddRange(dataRec.Data);
-                blComplete = wr.wrReply.Count > 0 && wr.wrReply[wr.wrReply.Count - 1] == CommDEF.AsciiCR;
+                blComplete = ReplyComplete(wr);
             }
 
             if (dataRec.ErrorMessage.Length > 0)
@@ -389,6 +426,20 @@ namespace weldaRix
                 CompletedRequest = previous;
             }
             SendNextRequest("Reply");
+        }
+
+        /// <summary>
+        /// A text reply is complete at its CR; a binary reply when it holds the frame length its
+        /// header gives (byte 3 zero, bytes 1-2 the length).
+        /// </summary>
+        private static bool ReplyComplete(WriteRequest wr)
+        {
+            List<byte> reply = wr.wrReply;
+            if (reply.Count == 0) return false;
+            if (!wr.Command.RetType.ToString().StartsWith("Bin"))
+                return reply[reply.Count - 1] == CommDEF.AsciiCR;
+            if (reply.Count < 4 || reply[3] != 0x00) return false;
+            return reply.Count >= ((reply[1] << 8) | reply[2]);
         }
 
         private static string ReplyText(WriteRequest wr)

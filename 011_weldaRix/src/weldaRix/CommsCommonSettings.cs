@@ -33,6 +33,57 @@ namespace weldaRix
         public static string CommsFilePath = string.Empty;
 
         /// <summary>
+        /// Index in the program's list of connected units of the unit the screens work on.
+        /// </summary>
+        public static int ActiveIndex;
+
+        /// <summary>
+        /// Collects the text of one poll reply for the debug window (when tracing is enabled).
+        /// </summary>
+        public static Settings.DebugTraceClass DebugTrace = new Settings.DebugTraceClass();
+
+        // Objects of a unit and codes of the program's requests.
+        public const byte SENSOR = 1;
+        public const sbyte TOTAL = 3;
+        public const int OK = 0;
+        public const int NO_CONSTITUENT = 0;
+        public const int MAX_CONSTITUENTS = 4;
+        /// <summary>
+        /// Error code of a reply that gave no usable value (e.g. limits that did not parse).
+        /// </summary>
+        public const int OUT_OF_RANGE = 2;
+
+        // Supply voltage limits of a sensor: +5 V (VCC), +15 V (VP), -15 V (VN), each 10%.
+        public const float VCC_LIMIT_MIN = 4.5f;
+        public const float VCC_LIMIT_MAX = 5.5f;
+        public const float VP_LIMIT_MIN = 13.5f;
+        public const float VP_LIMIT_MAX = 16.5f;
+        public const float VN_LIMIT_MIN = -16.5f;
+        public const float VN_LIMIT_MAX = -13.5f;
+
+        /// <summary>
+        /// Compares two firmware versions ("4.02b", "5.06", "1.04"): positive when A is newer
+        /// than B, zero when they are the same, negative when A is older. The number compares
+        /// first, then a trailing letter ("4.02b" is newer than "4.02a", which is newer than
+        /// "4.02"). A version with no number counts as 0.
+        /// </summary>
+        public static double A_Minus_B(string A, string B)
+        {
+            return VersionValue(A) - VersionValue(B);
+        }
+
+        private static double VersionValue(string strVersion)
+        {
+            if (string.IsNullOrEmpty(strVersion)) return 0;
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(strVersion, @"(\d+(?:\.\d+)?)([A-Za-z]?)");
+            if (!m.Success) return 0;
+            double dblValue = double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+            if (m.Groups[2].Value.Length > 0)
+                dblValue += (char.ToLowerInvariant(m.Groups[2].Value[0]) - 'a' + 1) * 0.0001;
+            return dblValue;
+        }
+
+        /// <summary>
         /// Trace text for the debug window, with its colour.
         /// </summary>
         public static event CommsTraceDelegate CommsTraceEvent;

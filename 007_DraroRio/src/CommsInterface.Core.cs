@@ -457,8 +457,8 @@ namespace DraroRio
 
         /// <summary>
         /// Opens the connection commInit describes (a demo unit: CommsType Demo with the unit's
-        /// ParseEngine in Engine). On success the unit joins ConnectedUnits, its versions and name
-        /// are read and the poll starts.
+        /// ParseEngine in Engine). On success the unit joins ConnectedUnits, its versions, name and
+        /// the active calibration's constituents are read and the poll starts.
         /// </summary>
         public bool Connect(CommsInitialiserArgs commInit)
         {
@@ -472,8 +472,18 @@ namespace DraroRio
             GetVersion(ConnectionObject);
             GetVersion(CommsCommonSettings.SENSOR);
             ReadStr(ConnectionObject, null, "UNAME?", ReturnUniqueName, 0, CallBacks());
+            CalSrc.GetCalIndex(null, ReturnActiveCalibration);
             EnableSD();
             return true;
+        }
+
+        /// <summary>
+        /// After connecting: the constituents the active calibration has enabled (the screens
+        /// start from EnabledConstituents).
+        /// </summary>
+        private void ReturnActiveCalibration(int intCount = -1, int ErrCode = 0, object Response = null)
+        {
+            if (ErrCode == 0) GetCalConstituentConfig(Sensor.CalIndex);
         }
 
         /// <summary>

@@ -287,6 +287,7 @@ namespace DraroRio
         private int TrendCounter_ms;
         private DateTime StartTime = DateTime.Now;
         private Timer PollTimer;
+        private readonly object PollLock = new object();
         private int PollPending;
 
         // Third channel (a constituent profiled by the program, not the frame)
@@ -521,7 +522,7 @@ namespace DraroRio
         /// </summary>
         public void EnableSD()
         {
-            lock (StreamLock)
+            lock (PollLock)
             {
                 if (PollTimer == null) PollTimer = new Timer(Poll, null, 0, CurrentSDinterval);
                 else PollTimer.Change(0, CurrentSDinterval);
@@ -533,7 +534,7 @@ namespace DraroRio
         /// </summary>
         public void DisableSD()
         {
-            lock (StreamLock)
+            lock (PollLock)
             {
                 if (PollTimer != null) PollTimer.Change(Timeout.Infinite, Timeout.Infinite);
             }

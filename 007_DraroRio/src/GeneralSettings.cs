@@ -278,5 +278,43 @@ namespace DraroRio
             get => Store.GetByte(ID, "NewFileInterval", 1);
             set => Store.SetValue(ID, "NewFileInterval", value);
         }
+
+        /// <summary>
+        /// The unit system of displayed distances (ImperialMetric.Distance holds it).
+        /// </summary>
+        public static bool Metric
+        {
+            get => ImperialMetric.Distance.Metric;
+            set => ImperialMetric.Distance.Metric = value;
+        }
+
+        /// <summary>
+        /// Per unit (by its address): show the frame's charts mirrored.
+        /// </summary>
+        public static bool ChartFlipRequested(string Address, bool Default = false) => Store.GetBool(Address, "ChartFlipRequested", Default);
+
+        /// <summary>
+        /// The product (family) this installation is for; 0 (CommsCommonSettings.NO_CONSTITUENT)
+        /// when none is set.
+        /// </summary>
+        public static int ProductCode
+        {
+            get => Store.GetInt(ID, "ProductCode", 0);
+            set => Store.SetValue(ID, "ProductCode", value);
+        }
+
+        /// <summary>
+        /// Show the frame's web-break status (a status bit only some frames have).
+        /// </summary>
+        public static bool DisplayWebBreak
+        {
+            get => Store.GetBool(ID, "DisplayWebBreak", false);
+            set => Store.SetValue(ID, "DisplayWebBreak", value);
+        }
+
+        /// <summary>
+        /// Per unit (by its address): the mask of the frame's channels in use.
+        /// </summary>
+        public static byte ScanChannelMask(string Address, byte Default) => Store.GetByte(Address, "ScanChannelMask", Default);
     }
 }

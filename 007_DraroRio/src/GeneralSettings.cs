@@ -103,5 +103,10 @@ namespace DraroRio
         /// Per unit (by its address): show the frame's charts mirrored.
         /// </summary>
         public static bool ChartFlipRequested(string Address, bool Default = false) => Store.GetBool(Address, "ChartFlipRequested", Default);
+
+        /// <summary>
+        /// Per unit (by its address): which of the sensor's readings a frame channel shows.
+        /// </summary>
+        public static int ConstituentSource(string Address, int Channel, int Default) => Store.GetInt(Address, "ConstituentSource" + Channel, Default);
     }
 }

@@ -355,13 +355,13 @@ namespace DraroRio.Demo
                     case Command.AILIM:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = _AILIM.ToString(CultureInfo.InvariantCulture);
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
 
-                                PsFloat vAL = GetFloat(parsedInput.Operand);
+                                psFloat vAL = GetFloat(parsedInput.Operand);
                                 if (vAL.Valid)
                                 {
                                     _AILIM = vAL.fltVal;
@@ -381,9 +381,9 @@ namespace DraroRio.Demo
 
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Recipe[vAL.intVal1].Channel[vAL.intVal2].Alert.Hi.ToString(CultureInfo.InvariantCulture);
@@ -394,9 +394,9 @@ namespace DraroRio.Demo
                                 strResponse = "-1000 1000";
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntIntFlt vAL = IntIntFloat(parsedInput.Operand);
+                                    psIntIntFloat vAL = IntIntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal1].Channel[vAL.intVal2].Alert.Hi = vAL.fltVal;
@@ -413,9 +413,9 @@ namespace DraroRio.Demo
 
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Recipe[vAL.intVal1].Channel[vAL.intVal2].Alert.Lo.ToString(CultureInfo.InvariantCulture);
@@ -426,9 +426,9 @@ namespace DraroRio.Demo
                                 strResponse = "-1000 1000";
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntIntFlt vAL = IntIntFloat(parsedInput.Operand);
+                                    psIntIntFloat vAL = IntIntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal1].Channel[vAL.intVal2].Alert.Lo = vAL.fltVal;
@@ -444,13 +444,13 @@ namespace DraroRio.Demo
                     case Command.ALIM:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = this._ALIM.ToString();
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
 
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                                psInt vAL = GetInt(parsedInput.Operand);
 
                                 if (vAL.Valid)
                                 {
@@ -466,9 +466,9 @@ namespace DraroRio.Demo
                     case Command.ALRHI:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Recipe[vAL.intVal1]
@@ -481,9 +481,9 @@ namespace DraroRio.Demo
                                 strResponse = "-1000 1000";
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntIntFlt vAL = IntIntFloat(parsedInput.Operand);
+                                    psIntIntFloat vAL = IntIntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal1]
@@ -501,17 +501,17 @@ namespace DraroRio.Demo
                     case Command.ALRLO:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                         strResponse = Frame.Recipe[vAL.intVal1].Channel[vAL.intVal2].Alarm.Lo.ToString(CultureInfo.InvariantCulture);
                                     break;
                                 }
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntIntFlt vAL = IntIntFloat(parsedInput.Operand);
+                                    psIntIntFloat vAL = IntIntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal1].Channel[vAL.intVal2].Alarm.Lo = vAL.fltVal;
@@ -531,13 +531,13 @@ namespace DraroRio.Demo
                     case Command.AMLIM:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = this._AMLIM.ToString(CultureInfo.InvariantCulture);
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
 
-                                PsFloat vAL = GetFloat(parsedInput.Operand);
+                                psFloat vAL = GetFloat(parsedInput.Operand);
                                 if (vAL.Valid)
                                 {
                                     _AMLIM = vAL.fltVal;
@@ -556,19 +556,19 @@ namespace DraroRio.Demo
                     case Command.ANALOC:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
                                     // Yields an integer
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Analogs[vAL.intVal].Source.ToString();
                                     }
                                     break;
                                 }
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Analogs[vAL.intVal1].Source = (sbyte)vAL.intVal2;
@@ -582,7 +582,7 @@ namespace DraroRio.Demo
 
                     #region ANDET - Analogue Detected Constituents
                     case Command.ANDET:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = Frame.AnalogsEnabled.ToString("X2");
                         }
@@ -593,18 +593,18 @@ namespace DraroRio.Demo
                     case Command.ANHI:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Analogs[vAL.intVal].Hi.ToString(CultureInfo.InvariantCulture);
                                     }
                                     break;
                                 }
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Analogs[vAL.intVal1].Hi = (sbyte)vAL.intVal2;
@@ -624,18 +624,18 @@ namespace DraroRio.Demo
                     case Command.ANLO:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Analogs[vAL.intVal].Lo.ToString(CultureInfo.InvariantCulture);
                                     }
                                     break;
                                 }
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Analogs[vAL.intVal1].Lo = (sbyte)vAL.intVal2;
@@ -654,14 +654,14 @@ namespace DraroRio.Demo
                     case Command.ANMODE:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 // "X12" pads the mode byte to twelve hex digits.
                                 strResponse = _DemoScanAnMode.ToString("X12");
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
 
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                                psInt vAL = GetInt(parsedInput.Operand);
                                 if (vAL.Valid)
                                 {
                                     _DemoScanAnMode = (byte)vAL.intVal;
@@ -674,9 +674,9 @@ namespace DraroRio.Demo
 
                     #region ANREL - STRING ???
                     case Command.ANREL:
-                        if (parsedInput.RequestType == RequestType.Assignment)
+                        if (parsedInput.RequestType == RequestType.Set)
                         {
-                            PsInt vAL = GetInt(parsedInput.Operand);
+                            psInt vAL = GetInt(parsedInput.Operand);
                             if (vAL.Valid)
                                 strResponse = ValidScanResponse();
                         }
@@ -687,13 +687,13 @@ namespace DraroRio.Demo
                     case Command.ARES:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = this._ARES.ToString();
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
 
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                                psInt vAL = GetInt(parsedInput.Operand);
 
                                 if (vAL.Valid)
                                 {
@@ -707,7 +707,7 @@ namespace DraroRio.Demo
 
                     #region BTYPE - STRING ???
                     case Command.BTYPE:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = Frame.BoardTypeStr;
                         }
@@ -718,13 +718,13 @@ namespace DraroRio.Demo
                     case Command.CAL:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = Frame.RecipeIndex.ToString();
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
 
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                                psInt vAL = GetInt(parsedInput.Operand);
                                 // The index is taken even when the operand fails to parse.
                                 Frame.RecipeIndex = vAL.intVal;
                                 strResponse = ValidScanResponse();
@@ -735,7 +735,7 @@ namespace DraroRio.Demo
 
                     #region CALCNT - STRING ???
                     case Command.CALCNT:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = _DemoRecipeCount.ToString();
                         }
@@ -747,9 +747,9 @@ namespace DraroRio.Demo
                         // Deleting shifts every later recipe down one slot and shrinks the count.
                         // The last recipe cannot be deleted, and an index at or beyond the count
                         // only shrinks the count.
-                        if ((parsedInput.RequestType == RequestType.Assignment) && (_DemoRecipeCount > 1))
+                        if ((parsedInput.RequestType == RequestType.Set) && (_DemoRecipeCount > 1))
                         {
-                            PsInt vAL = GetInt(parsedInput.Operand);
+                            psInt vAL = GetInt(parsedInput.Operand);
 
                             if (vAL.Valid)
                             {
@@ -775,9 +775,9 @@ namespace DraroRio.Demo
                     case Command.CALINX:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -785,9 +785,9 @@ namespace DraroRio.Demo
                                     }
                                 }
                                 break;
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -804,9 +804,9 @@ namespace DraroRio.Demo
                     case Command.CELOV:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -818,9 +818,9 @@ namespace DraroRio.Demo
                                 strResponse = Frame.OverRunLimits.ToString("F1", CultureInfo.InvariantCulture);
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntFloat vAL = IntFloat(parsedInput.Operand);
+                                    psIntFloat vAL = IntFloat(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -837,13 +837,13 @@ namespace DraroRio.Demo
                     case Command.CIR:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = Frame.WebEncoder.Circumference.ToString(CultureInfo.InvariantCulture);
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
 
-                                PsFloat vAL = GetFloat(parsedInput.Operand);
+                                psFloat vAL = GetFloat(parsedInput.Operand);
 
                                 if (vAL.Valid)
                                 {
@@ -857,7 +857,7 @@ namespace DraroRio.Demo
 
                     #region Compile time - hardware specific property
                     case Command.COMPILETIME:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = Frame.CompileTime;
                         }
@@ -866,9 +866,9 @@ namespace DraroRio.Demo
 
                     #region DELMP - STRING ???
                     case Command.DELMP:
-                        if (parsedInput.RequestType == RequestType.Assignment)
+                        if (parsedInput.RequestType == RequestType.Set)
                         {
-                            PsIntInt vAL = IntInt(parsedInput.Operand);
+                            psIntInt vAL = IntInt(parsedInput.Operand);
 
                             if (vAL.Valid)
                             {
@@ -916,7 +916,7 @@ namespace DraroRio.Demo
 
                     #region ESPD - Demo - Measurement Speed in mm/sec
                     case Command.ESPD:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = _DemoESPD.ToString("F2", CultureInfo.InvariantCulture);
                         }
@@ -927,12 +927,12 @@ namespace DraroRio.Demo
                     case Command.FMASK:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = Frame.FaultMask.ToString("X4");
                                 break;
 
-                            case RequestType.Assignment:
-                                PsHex vAL = GetHex(parsedInput.Operand);
+                            case RequestType.Set:
+                                psHex vAL = GetHex(parsedInput.Operand);
 
                                 if (vAL.Valid)
                                 {
@@ -948,9 +948,9 @@ namespace DraroRio.Demo
                     case Command.I:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -959,9 +959,9 @@ namespace DraroRio.Demo
                                     break;
                                 }
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntFloat vAL = IntFloat(parsedInput.Operand);
+                                    psIntFloat vAL = IntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Analogs[vAL.intVal].OutputCurrent = vAL.fltVal;
@@ -975,7 +975,7 @@ namespace DraroRio.Demo
                     
                     #region ID - STRING ???
                     case Command.ID:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = "1";
                         }
@@ -991,9 +991,9 @@ namespace DraroRio.Demo
 
                     #region INSMP - STRING ???
                     case Command.INSMP:
-                        if (parsedInput.RequestType == RequestType.Assignment)
+                        if (parsedInput.RequestType == RequestType.Set)
                         {
-                            PsIntIntFlt vAL = IntIntFloat(parsedInput.Operand);
+                            psIntIntFloat vAL = IntIntFloat(parsedInput.Operand);
 
                             if (vAL.Valid)
                             {
@@ -1012,12 +1012,12 @@ namespace DraroRio.Demo
                     case Command.INV:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = Frame.Inverted ? "1" : "0";
                                 break;
 
-                            case RequestType.Assignment:
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                            case RequestType.Set:
+                                psInt vAL = GetInt(parsedInput.Operand);
                                 if (vAL.Valid)
                                 {
                                     Frame.Inverted = (vAL.intVal == 1);
@@ -1036,9 +1036,9 @@ namespace DraroRio.Demo
                     case Command.IPOS:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -1051,9 +1051,9 @@ namespace DraroRio.Demo
                                 strResponse = Frame.IdlerLimits.ToString("F0", CultureInfo.InvariantCulture);
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntFloat vAL = IntFloat(parsedInput.Operand);
+                                    psIntFloat vAL = IntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         // The new limit becomes a displayed edge at once only when
@@ -1076,7 +1076,7 @@ namespace DraroRio.Demo
                         {
                             // A limits request also jogs, just like the command form. The reply is
                             // "0" even when the frame is moving and the jog is ignored.
-                            if ((parsedInput.RequestType == RequestType.Command) ||
+                            if ((parsedInput.RequestType == RequestType.General) ||
                                 (parsedInput.RequestType == RequestType.Limits))
                             {
                                 DemoJogLeft();
@@ -1089,7 +1089,7 @@ namespace DraroRio.Demo
 
                     #region LEN - Encoder Web Length
                     case Command.LEN:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = Frame.WebEncoder.WebLength.ToString(CultureInfo.InvariantCulture);
                         }
@@ -1098,7 +1098,7 @@ namespace DraroRio.Demo
 
                     #region LENRST - Reset Web Length
                     case Command.LENRST:
-                        if (parsedInput.RequestType == RequestType.Assignment)
+                        if (parsedInput.RequestType == RequestType.Set)
                         {
                             Frame.WebEncoder.WebLength = 0.0f;
 
@@ -1121,9 +1121,9 @@ namespace DraroRio.Demo
 
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -1135,9 +1135,9 @@ namespace DraroRio.Demo
                                     }
                                     break;
                                 }
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal1].MPmode = (vAL.intVal2 == 1);
@@ -1153,9 +1153,9 @@ namespace DraroRio.Demo
 
                     #region MPCNT - STRING ???
                     case Command.MPCNT:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
-                            PsInt vAL = GetInt(parsedInput.Operand);
+                            psInt vAL = GetInt(parsedInput.Operand);
                             if (vAL.Valid)
                             {
                                 int cnt = Frame.Recipe[vAL.intVal].MandPvalues.Count();
@@ -1174,18 +1174,18 @@ namespace DraroRio.Demo
 
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Recipe[vAL.intVal].MPDelay.ToString(CultureInfo.InvariantCulture);
                                     }
                                 }
                                 break;
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntFloat vAL = IntFloat(parsedInput.Operand);
+                                    psIntFloat vAL = IntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal].MPDelay = vAL.fltVal;
@@ -1206,13 +1206,13 @@ namespace DraroRio.Demo
                     case Command.MPEN:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = this._MPEN.ToString();
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         // The value is saved to the unit settings so it survives a
@@ -1238,9 +1238,9 @@ namespace DraroRio.Demo
                     case Command.MPOS:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -1252,9 +1252,9 @@ namespace DraroRio.Demo
                                 strResponse = Frame.MotorLimits.ToString("F0", CultureInfo.InvariantCulture);
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntFloat vAL = IntFloat(parsedInput.Operand);
+                                    psIntFloat vAL = IntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal].MotorLimit = vAL.fltVal;  // directly assign the motor edge
@@ -1273,9 +1273,9 @@ namespace DraroRio.Demo
                     case Command.MPVAL:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -1283,9 +1283,9 @@ namespace DraroRio.Demo
                                     }
                                 }
                                 break;
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntIntFlt vAL = IntIntFloat(parsedInput.Operand);
+                                    psIntIntFloat vAL = IntIntFloat(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -1304,7 +1304,7 @@ namespace DraroRio.Demo
 
                     #region MXCAL - STRING ???
                     case Command.MXCAL:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = "100";
                         }
@@ -1321,7 +1321,7 @@ namespace DraroRio.Demo
                     case Command.NAME:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = DemoDEFS.DemoUnit[this.UnitID].UnitName;
 
                                 break;
@@ -1331,7 +1331,7 @@ namespace DraroRio.Demo
 
                     #region NEWCAL - STRING ???
                     case Command.NEWCAL:
-                        if (parsedInput.RequestType == RequestType.Command)
+                        if (parsedInput.RequestType == RequestType.General)
                         {
                             _DemoRecipeCount++; // no testing for max, model always perfect!
                             strResponse = ValidScanResponse();
@@ -1341,9 +1341,9 @@ namespace DraroRio.Demo
 
                     #region NEWMP - STRING ???
                     case Command.NEWMP:
-                        if (parsedInput.RequestType == RequestType.Assignment)
+                        if (parsedInput.RequestType == RequestType.Set)
                         {
-                            PsIntFloat vAL = IntFloat(parsedInput.Operand);
+                            psIntFloat vAL = IntFloat(parsedInput.Operand);
 
                             if (vAL.Valid)
                             {
@@ -1376,12 +1376,12 @@ namespace DraroRio.Demo
                     case Command.PLCNT:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = Frame.ProductLostCount.ToString();
                                 break;
 
-                            case RequestType.Assignment:
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                            case RequestType.Set:
+                                psInt vAL = GetInt(parsedInput.Operand);
 
                                 if (vAL.Valid)
                                 {
@@ -1401,13 +1401,13 @@ namespace DraroRio.Demo
                     case Command.PLTHR:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = Frame.ProductLostThreshold.ToString(CultureInfo.InvariantCulture);
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsFloat vAL = GetFloat(parsedInput.Operand);
+                                    psFloat vAL = GetFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.ProductLostThreshold = vAL.fltVal;
@@ -1426,14 +1426,14 @@ namespace DraroRio.Demo
                     case Command.PPOS:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = this._PPOS.ToString();
                                 break;
                             case RequestType.Limits:
                                 strResponse = Frame.ParkPosLimits.ToString("F0", CultureInfo.InvariantCulture);
                                 break;
-                            case RequestType.Assignment:
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                            case RequestType.Set:
+                                psInt vAL = GetInt(parsedInput.Operand);
                                 if (vAL.Valid)
                                 {
                                     _PPOS = vAL.intVal;
@@ -1450,13 +1450,13 @@ namespace DraroRio.Demo
                     case Command.PPR:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = Frame.WebEncoder.PulsesPerRev.ToString();
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
 
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                                psInt vAL = GetInt(parsedInput.Operand);
                                 if (vAL.Valid)
                                 {
                                     Frame.WebEncoder.PulsesPerRev = vAL.intVal;
@@ -1472,9 +1472,9 @@ namespace DraroRio.Demo
 
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Recipe[vAL.intVal].Name;
@@ -1485,8 +1485,8 @@ namespace DraroRio.Demo
                                     }
                                 }
                                 break;
-                            case RequestType.Assignment:
-                                PsIntString vAL1 = IntString(parsedInput.Operand);
+                            case RequestType.Set:
+                                psIntString vAL1 = IntString(parsedInput.Operand);
 
                                 // IntString returns null when the operand does not parse. A null
                                 // leaves the name unchanged and the reply stays "?1".
@@ -1509,7 +1509,7 @@ namespace DraroRio.Demo
                         {
                             switch (parsedInput.RequestType)
                             {
-                                case RequestType.Command:
+                                case RequestType.General:
                                 case RequestType.Limits:
                                     DemoJogRight();
                                     strResponse = "0";
@@ -1524,9 +1524,9 @@ namespace DraroRio.Demo
                     case Command.RNGHI: // Can be both query or assignment
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Recipe[vAL.intVal1]
@@ -1538,9 +1538,9 @@ namespace DraroRio.Demo
                                 }
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntIntFlt vAL = IntIntFloat(parsedInput.Operand);
+                                    psIntIntFloat vAL = IntIntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal1]
@@ -1562,9 +1562,9 @@ namespace DraroRio.Demo
                     case Command.RNGLO: // Can be both query or assignment
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Recipe[vAL.intVal1]
@@ -1578,9 +1578,9 @@ namespace DraroRio.Demo
                             case RequestType.Limits:
                                 strResponse = "-1000 1000";
                                 break;
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntIntFlt vAL = IntIntFloat(parsedInput.Operand);
+                                    psIntIntFloat vAL = IntIntFloat(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal1]
@@ -1601,12 +1601,12 @@ namespace DraroRio.Demo
                     case Command.SAC2E:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = _SAC2E.ToString();
                                 break;
 
-                            case RequestType.Assignment:
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                            case RequestType.Set:
+                                psInt vAL = GetInt(parsedInput.Operand);
 
                                 if (vAL.Valid)
                                 {
@@ -1622,7 +1622,7 @@ namespace DraroRio.Demo
 
                     #region SCNT - STRING ???
                     case Command.SCNT:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = Frame.SampleCount.ToString();
                         }
@@ -1658,7 +1658,7 @@ namespace DraroRio.Demo
                     case Command.SER:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = DemoDEFS.DemoUnit[this.UnitID].SerialNumber;
                                 break;
 
@@ -1666,7 +1666,7 @@ namespace DraroRio.Demo
                                 strResponse = this._SerNumLimit.ToString();
                                 break;
                                 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 // The message text, as ParseObject and TrimEnd left it, is stored
                                 // without operand parsing.
                                 DemoDEFS.DemoUnit[this.UnitID].SerialNumber =
@@ -1681,12 +1681,12 @@ namespace DraroRio.Demo
                     case Command.SM:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = this._SM.ToString();
                                 break;
 
-                            case RequestType.Assignment:
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                            case RequestType.Set:
+                                psInt vAL = GetInt(parsedInput.Operand);
                                 // The value is stored even when the operand is invalid.
                                 _SM = (byte)vAL.intVal;
                                 strResponse = ValidScanResponse();
@@ -1703,14 +1703,14 @@ namespace DraroRio.Demo
                     case Command.SMODE:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
                                     int i = (int)Frame.CurrentMode;
                                     strResponse = i.ToString();
                                     break;
                                 }
-                            case RequestType.Assignment:
-                                PsInt vAL = GetInt(parsedInput.Operand);
+                            case RequestType.Set:
+                                psInt vAL = GetInt(parsedInput.Operand);
                                 if (vAL.Valid)
                                 {
                                     Frame.CurrentMode = (ClassDef.ScanMode)vAL.intVal;
@@ -1729,9 +1729,9 @@ namespace DraroRio.Demo
                     case Command.SPD:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsInt vAL = GetInt(parsedInput.Operand);
+                                    psInt vAL = GetInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         // The operand is only validated. The reply always comes
@@ -1744,9 +1744,9 @@ namespace DraroRio.Demo
                                 strResponse = Frame.SpeedLimits.ToString("F0", CultureInfo.InvariantCulture);
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntFloat vAL = IntFloat(parsedInput.Operand);
+                                    psIntFloat vAL = IntFloat(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -1775,7 +1775,7 @@ namespace DraroRio.Demo
 
                     #region STIM - Measurement Time
                     case Command.STIM:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = _DemoScanTimeStored.ToString(CultureInfo.InvariantCulture);
                         }
@@ -1793,9 +1793,9 @@ namespace DraroRio.Demo
                     case Command.TARG:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Recipe[vAL.intVal1]
@@ -1810,9 +1810,9 @@ namespace DraroRio.Demo
                                 strResponse = "-1000 1000";
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntIntFlt vAL = IntIntFloat(parsedInput.Operand);
+                                    psIntIntFloat vAL = IntIntFloat(parsedInput.Operand);
 
                                     if (vAL.Valid)
                                     {
@@ -1843,7 +1843,7 @@ namespace DraroRio.Demo
                     case Command.UNAME:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 strResponse = Frame.Name;
                                 break;
 
@@ -1851,7 +1851,7 @@ namespace DraroRio.Demo
                                 strResponse = Frame.NameLimit.ToString();
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 // Object 1 also takes the name as the unit name, so NAME returns
                                 // it too.
                                 Frame.Name = strInMessage;
@@ -1865,7 +1865,7 @@ namespace DraroRio.Demo
 
                     #region VER
                     case Command.VER:
-                        if (parsedInput.RequestType == RequestType.Query)
+                        if (parsedInput.RequestType == RequestType.Get)
                         {
                             strResponse = Frame.Version;
                         }
@@ -1885,9 +1885,9 @@ namespace DraroRio.Demo
                     case Command.VZCNT:
                         switch (parsedInput.RequestType)
                         {
-                            case RequestType.Query:
+                            case RequestType.Get:
                                 {
-                                    PsIntInt vAL = IntInt(parsedInput.Operand);
+                                    psIntInt vAL = IntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         strResponse = Frame.Recipe[vAL.intVal1]
@@ -1899,9 +1899,9 @@ namespace DraroRio.Demo
                                 }
                                 break;
 
-                            case RequestType.Assignment:
+                            case RequestType.Set:
                                 {
-                                    PsIntIntInt vAL = IntIntInt(parsedInput.Operand);
+                                    psIntIntInt vAL = IntIntInt(parsedInput.Operand);
                                     if (vAL.Valid)
                                     {
                                         Frame.Recipe[vAL.intVal1]

@@ -1488,9 +1488,9 @@ namespace DraroRio.Demo
                             case RequestType.Set:
                                 psIntString vAL1 = IntString(parsedInput.Operand);
 
-                                // IntString returns null when the operand does not parse. A null
-                                // leaves the name unchanged and the reply stays "?1".
-                                if (vAL1 != null)
+                                // An operand that does not parse leaves the name unchanged and
+                                // the reply stays "?1".
+                                if (vAL1.Valid)
                                 {
                                     Frame.Recipe[vAL1.intVal].Name = vAL1.strVal;
                                     strResponse = ValidScanResponse();
@@ -2449,7 +2449,7 @@ namespace DraroRio.Demo
                             _FrameActive = true;
                             // The source of the second channel is reread every tick of the
                             // outbound leg, so a settings change takes effect within one tick.
-                            _Channel2index = (byte)GeneralSettings.ConstituentSource(this.UnitID.ToString(), 1, -1);
+                            _Channel2index = (byte)GeneralSettings.ConstituentSource(this.UnitID.ToString(), 1, _Channel2index);
                             UpdateSampleArray();
                             if (_Position >= Frame.DisplayData.RawIdlerEdgeValue)
                             {

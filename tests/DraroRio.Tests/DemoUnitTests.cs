@@ -52,6 +52,8 @@ namespace DraroRio.Tests
         public void FrameSetting_WrittenIsReadBack()
         {
             var com = ConnectDemo();
+            Assert.Equal("0", Ask(com, 3, "UNAME=Line 4 scanner"));
+            Assert.Equal("Line 4 scanner", Ask(com, 3, "UNAME?"));
             Assert.Equal("0", Ask(com, 3, "TARG=2 0 8.25"));
             Assert.Equal("8.25", Ask(com, 3, "TARG?2 0"));
         }

@@ -1667,10 +1667,9 @@ namespace DraroRio.Demo
                                 break;
                                 
                             case RequestType.Set:
-                                // The message text, as ParseObject and TrimEnd left it, is stored
-                                // without operand parsing.
+                                // The operand is stored as it is, without parsing.
                                 DemoDEFS.DemoUnit[this.UnitID].SerialNumber =
-                                    strInMessage;  // no need to parse, there will be no error
+                                    parsedInput.Operand;  // no need to parse, there will be no error
                                 strResponse = ValidScanResponse();
                                 break;
                         }
@@ -1854,9 +1853,9 @@ namespace DraroRio.Demo
                             case RequestType.Set:
                                 // Object 1 also takes the name as the unit name, so NAME returns
                                 // it too.
-                                Frame.Name = strInMessage;
+                                Frame.Name = parsedInput.Operand;
                                 if (DemoDEFS.DemoUnit[this.UnitID].ObjectNo == 1)
-                                    DemoDEFS.DemoUnit[this.UnitID].UnitName = strInMessage;
+                                    DemoDEFS.DemoUnit[this.UnitID].UnitName = parsedInput.Operand;
                                 strResponse = ValidScanResponse();
                                 break;
                         }

@@ -316,5 +316,10 @@ namespace DraroRio
         /// Per unit (by its address): the mask of the frame's channels in use.
         /// </summary>
         public static byte ScanChannelMask(string Address, byte Default) => Store.GetByte(Address, "ScanChannelMask", Default);
+
+        /// <summary>
+        /// Per unit (by its address): which of the sensor's readings a frame channel shows.
+        /// </summary>
+        public static int ConstituentSource(string Address, int Channel, int Default) => Store.GetInt(Address, "ConstituentSource" + Channel, Default);
     }
 }

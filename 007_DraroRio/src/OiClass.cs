@@ -16,10 +16,10 @@ namespace DraroRio
             // Four analog entries and one fieldbus record are created up front, so Analog[0] to
             // Analog[3] can be indexed right after construction.
             Analog = new List<AnalogClass>();
-            Analog.Add(new AnalogClass());
-            Analog.Add(new AnalogClass());
-            Analog.Add(new AnalogClass());
-            Analog.Add(new AnalogClass());
+            Analog.Add(new AnalogClass(0));
+            Analog.Add(new AnalogClass(1));
+            Analog.Add(new AnalogClass(2));
+            Analog.Add(new AnalogClass(3));
 
             FieldBus = new FieldBusClass();
 

@@ -19,7 +19,7 @@ namespace Steema.TeeChart.Editors
 
     private void InitializeComponent()
     {
-        this.buttonPen1 = new Steema.TeeChart.Editors.ButtonPen();
+        this.buttonPen1 = new Steema.TeeChart.ButtonPen();
         this.SuspendLayout();
         // 
         // buttonPen1

@@ -547,9 +547,7 @@ namespace Steema.TeeChart.Languages
             Texts.ExpireMsg2_WP =
                 "Por favor, pidan la versión COMPLETA a http://www.steema.com/order";
 
-            // ExpireMsg2_WinForm is assigned twice in a row. Only the second assignment's text
-            // remains when the method returns.
-            Texts.ExpireMsg2_WinForm =
+            Texts.ExpireMsg1_WinForm =
                 "Esta versión de EVALUACIÓN de TeeChart evaluation ha expirado.";
 
             Texts.ExpireMsg2_WinForm =

@@ -50,6 +50,9 @@ namespace DraroRio
             KeyDown += HotKeys.Test;
             Load += (s, e) => SoftwareUpdates.Check(false);
             mnuMain.Items.Add("Roll Reports", null, (s, e) => new Reports.FrameReports.frmScanReports(this) { MdiParent = this }.Show());
+            mnuMain.Items.Add("Constants", null, (s, e) => ShowSetupScreen((m, sb) => new frmConstants(m, sb)));
+            mnuMain.Items.Add("Diagnostics", null, (s, e) => ShowSetupScreen((m, sb) => new frmDiagnostics2(m, sb)));
+            mnuMain.Items.Add("Factory", null, (s, e) => ShowSetupScreen((m, sb) => new frmFactory(m, sb)));
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());

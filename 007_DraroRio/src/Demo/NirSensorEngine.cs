@@ -44,6 +44,11 @@ namespace DraroRio.Demo
         private static readonly float[] Readings = { 12.0f, 48.0f, 20.0f, 35.0f };
 
         /// <summary>
+        /// Words in the AGC curve (binary 14/1).
+        /// </summary>
+        private const int AgcTracePoints = 85;
+
+        /// <summary>
         /// Values the sensor holds before anything is written; any other query answers "0".
         /// </summary>
         private static readonly Dictionary<string, string> DefaultValues = new Dictionary<string, string>()
@@ -57,7 +62,8 @@ namespace DraroRio.Demo
             { "GAIN?", "1" }, { "FGAIN?", "1" }, { "TSPAN?", "1" }, { "DIG?", "2" },
             { "VCC?", "5.02" }, { "VP?", "15.10" }, { "VN?", "-15.05" }, { "TEMP?", "35.2" }, { "BTEMP?", "34.8" },
             { "VCCALRL?", "4.5" }, { "VCCALRH?", "5.5" }, { "VPALRL?", "13.5" }, { "VPALRH?", "16.5" },
-            { "VNALRL?", "-16.5" }, { "VNALRH?", "-13.5" }, { "FMASK?", "FFFF" }, { "EMASK?", "FFFF" }
+            { "VNALRL?", "-16.5" }, { "VNALRH?", "-13.5" }, { "FMASK?", "FFFF" }, { "EMASK?", "FFFF" },
+            { "COOL?", "42.5" }, { "RPM?", "3000" }, { "MAXSIG?", "4.1" }, { "GSTATE?", "4" }
         };
 
         /// <summary>
@@ -143,7 +149,9 @@ namespace DraroRio.Demo
                         break;
 
                     case RequestType.General:
-                        // Actions (RESET, EEPROM, GRAB, BENCH, NEWCAL, ...): nothing to simulate.
+                        // Actions (RESET, GRAB, BENCH, NEWCAL, ...): nothing to simulate, but EEPROM
+                        // reloads the sensor's defaults.
+                        if (strCommand == "EEPROM") StartEngine();
                         strResponse = "0";
                         break;
                 }
@@ -156,7 +164,8 @@ namespace DraroRio.Demo
         }
 
         /// <summary>
-        /// Reads 10/1 (readings) and 11/3 (status); any other object answers with no data.
+        /// Reads 10/1 (readings), 11/3 (status) and 14/1 (the AGC curve: 85 words, volts x 819);
+        /// any other object answers with no data.
         /// </summary>
         public override byte[] ParseBinaryMessage(byte[] bytMessage)
         {
@@ -175,6 +184,13 @@ namespace DraroRio.Demo
             {
                 Index = AddToArray(bytResponse, ConvertToBytes(Status), Index);
                 bytResponse[Index++] = SampleMode;
+            }
+            else if (BinObj == 14 && BinAttr == 1)
+            {
+                // The gain settling: the signal rises to 2.5 V.
+                bytResponse = new byte[2 * AgcTracePoints];
+                for (int i = 0; i < AgcTracePoints; i++)
+                    Index = AddToArray(bytResponse, ConvertToBytes((ushort)(819 * 2.5 * (1 - Math.Exp(-i / 12.0)))), Index);
             }
             return PackageArray(bytResponse, Index, 1);
         }

@@ -87,7 +87,7 @@ namespace DraroRio.Tests
         }
 
         /// <summary>Runs the message loop until the condition holds (or fails after 20 s).</summary>
-        private static void WaitFor(Func<bool> Condition)
+        internal static void WaitFor(Func<bool> Condition)
         {
             DateTime end = DateTime.Now.AddSeconds(20);
             while (!Condition())

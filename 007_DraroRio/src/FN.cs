@@ -20,5 +20,20 @@ namespace DraroRio
             }
             HiddenTabPages.Clear();
         }
+
+        /// <summary>A value as text with the given number of decimals (current culture).</summary>
+        public static string FormatFloat2String(float Value, int Decimals)
+        {
+            return Value.ToString("F" + Decimals, System.Globalization.CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>The number at the end of a control's name (radConst2 gives 2).</summary>
+        public static int NumberFromControlName(Control Ctrl)
+        {
+            string strName = Ctrl.Name;
+            int i = strName.Length;
+            while (i > 0 && char.IsDigit(strName[i - 1])) i--;
+            return int.Parse(strName.Substring(i));
+        }
     }
 }

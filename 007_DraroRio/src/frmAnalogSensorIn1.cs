@@ -304,11 +304,11 @@ namespace DraroRio
             int unitMax = CommsUnit.TemperatureUnitMax;
             //Set up the screen parameters
             int unitMIn = 1;
-            frmKeyBoard.ReturnStringDel callBackFunction = ReturnSetUnits;
+            frmVSKeyBoard.ReturnStringDel callBackFunction = ReturnSetUnits;
             string currVal = Sensor.Constituent[3].Units; 
             string ttl = Language.Translate("An Input Units");
 
-            frmKeyBoard gp = new frmKeyBoard(this.mn, sb, unitMax, unitMIn, callBackFunction, currVal, ttl);
+            frmVSKeyBoard gp = new frmVSKeyBoard(this.mn, unitMax, unitMIn, callBackFunction, currVal, ttl);
             sb.ShowNextForm(gp, false);
         }
 

@@ -134,20 +134,18 @@ namespace DraroRio
 
         private void LoadLimits()
         {
-            sbyte retVal;
-            retVal = CommsUnit.GetAnalogHiLimits(1);
-            retVal = CommsUnit.GetAnalogLoLimits(1);
+            CommsUnit.GetAnalogHiLimits(1);
+            CommsUnit.GetAnalogLoLimits(1);
         }
         private void LoadScreenValues(int intCount = -1, int ErrCode = 0, object Response = null)
         {
-            sbyte retVal;
-            retVal = CommsUnit.GetSensorAnalogsEnabled();
-            retVal = CommsUnit.GetSourceConstituent(1, CommsUnit.SelectedAnalogOutput);
-            retVal = CommsUnit.GetAnalogHi(1, CommsUnit.SelectedAnalogOutput);
-            retVal = CommsUnit.GetAnalogLo(1, CommsUnit.SelectedAnalogOutput);
+            CommsUnit.GetSensorAnalogsEnabled();
+            CommsUnit.GetSourceConstituent(1, CommsUnit.SelectedAnalogOutput);
+            CommsUnit.GetAnalogHi(1, CommsUnit.SelectedAnalogOutput);
+            CommsUnit.GetAnalogLo(1, CommsUnit.SelectedAnalogOutput);
             // The screen is redrawn only from the output-mode reply. The earlier requests are sent
             // first so their data is expected to be in Sensor when that reply arrives.
-            retVal = CommsUnit.GetOutputMode(1, this, UpdateScreen);
+            CommsUnit.GetOutputMode(1, this, UpdateScreen);
         }
         void UpdateScreen(int intCount = -1, int ErrCode = 0, object Response = null)
         {
@@ -181,9 +179,8 @@ namespace DraroRio
         }
         private void MoistureDataReceived(object myObject, EventArgs myEventArgs)
         {
-            sbyte retVal;
             //get output current list
-            retVal = CommsUnit.GetOutputCurrent(1, CommsUnit.SelectedAnalogOutput, this, UpdateScreenDel, 1);
+            CommsUnit.GetOutputCurrent(1, CommsUnit.SelectedAnalogOutput, this, UpdateScreenDel, 1);
         }
         void UpdateScreenDel(int intCount = -1, int ErrCode = 0, object Response = null)
         {
@@ -285,11 +282,10 @@ namespace DraroRio
 
         private void ReturnSetAnalogHi(float fltVal, string strVal)
         {
-            sbyte retVal;
             // A value equal to the current one is not sent, so no write goes to the unit.
             if (Sensor.Analogs[CommsUnit.SelectedAnalogOutput].Hi != fltVal)
             {
-                retVal = CommsUnit.SetAnalogHi(1, CommsUnit.SelectedAnalogOutput, fltVal, null, null, 0, true);
+                CommsUnit.SetAnalogHi(1, CommsUnit.SelectedAnalogOutput, fltVal, null, null, 0, true);
             }
         }
 
@@ -310,11 +306,10 @@ namespace DraroRio
 
         private void ReturnSetAnalogLo(float fltVal, string strVal)
         {
-            sbyte retVal;
             // A value equal to the current one is not sent, so no write goes to the unit.
             if (Sensor.Analogs[CommsUnit.SelectedAnalogOutput].Lo != fltVal)
             {
-                retVal = CommsUnit.SetAnalogLo(1, CommsUnit.SelectedAnalogOutput, fltVal, null, null, 0, true);
+                CommsUnit.SetAnalogLo(1, CommsUnit.SelectedAnalogOutput, fltVal, null, null, 0, true);
             }
         }
 

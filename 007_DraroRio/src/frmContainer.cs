@@ -50,6 +50,8 @@ namespace DraroRio
             KeyDown += HotKeys.Test;
             Load += (s, e) => SoftwareUpdates.Check(false);
             mnuMain.Items.Add("Roll Reports", null, (s, e) => new Reports.FrameReports.frmScanReports(this) { MdiParent = this }.Show());
+            mnuMain.Items.Add(Language.Translate("Analog"), null, (s, e) => ShowSetupScreen((m, sb) => new frmAnalog(m, sb)));
+            mnuMain.Items.Add(Language.Translate("Cal Parameters"), null, (s, e) => ShowSetupScreen((m, sb) => new frmEditCal(m, sb, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex).Sensor.CalIndex)));
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Controllers.Miscelaneaous;
 
 namespace DraroRio
 {
@@ -262,10 +261,10 @@ namespace DraroRio
             // so a tap before the limits arrive uses whatever value the sensor object held before.
             int intMaxLength = Sensor.CalNameMax;
             int intMinLength = 1;
-            frmKeyBoard.ReturnStringDel fn = new frmKeyBoard.ReturnStringDel(ReturnSetCalName);
+            frmVSKeyBoard.ReturnStringDel fn = new frmVSKeyBoard.ReturnStringDel(ReturnSetCalName);
             string strName = Sensor.CAL[EditIndex].Name;
             string strRefText = Sensor.CAL[EditIndex].Name;
-            frmKeyBoard frmKeyB = new frmKeyBoard(mn, sb, intMaxLength, intMinLength, fn, strName, strRefText);
+            frmVSKeyBoard frmKeyB = new frmVSKeyBoard(mn, intMaxLength, intMinLength, fn, strName, strRefText);
             sb.ShowNextForm(frmKeyB, false);
         } //labCalName_Click
 

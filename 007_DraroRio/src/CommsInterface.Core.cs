@@ -474,6 +474,7 @@ namespace DraroRio
             GetVersion(CommsCommonSettings.SENSOR);
             ReadStr(ConnectionObject, null, "UNAME?", ReturnUniqueName, 0, CallBacks());
             CalSrc.GetCalIndex(null, ReturnActiveCalibration);
+            GetConstituentNames();
             EnableSD();
             return true;
         }
@@ -1053,6 +1054,24 @@ namespace DraroRio
             string strReply = string.Empty;
             CallDetails cd = new CallDetails();
             if (CollectData(ref strReply, cd) >= 0) Sensor.Constituent[intCount].Units = strReply;
+            CallbackApp(cd);
+        }
+
+        /// <summary>
+        /// The constituents' names ("NAME?n"; input 3, the total: "TNAME?"), which the screens
+        /// show (calibration constituents, analog output sources).
+        /// </summary>
+        public void GetConstituentNames()
+        {
+            for (sbyte i = 0; i < 4; i++)
+                ReadStr(CommsCommonSettings.SENSOR, null, (i == 3) ? "TNAME?" : "NAME?" + i, ReturnConstituentName, i, CallBacks(), 1);
+        }
+
+        private void ReturnConstituentName(int intCount = -1, int ErrCode = 0, object Response = null)
+        {
+            string strReply = string.Empty;
+            CallDetails cd = new CallDetails();
+            if (CollectData(ref strReply, cd) >= 0) Sensor.Constituent[intCount].Name = strReply;
             CallbackApp(cd);
         }
 

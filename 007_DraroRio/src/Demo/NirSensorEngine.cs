@@ -34,7 +34,8 @@ namespace DraroRio.Demo
             "PGAIN", "PREC", "PROD", "RESET", "REV", "RPM", "RTA", "RTARG", "SD", "SER", "SINT",
             "SPAN", "TALRHI", "TALRLO", "TDAMP", "TEMP", "THRZERO", "TNAME", "TSPAN", "TUNITS",
             "TZERO", "UNAME", "UNITS", "VCC", "VCCALRH", "VCCALRL", "VER", "VN", "VNALRH", "VNALRL",
-            "VP", "VPALRH", "VPALRL", "WAVE", "ZERO"
+            "VP", "VPALRH", "VPALRL", "WAVE", "ZERO",
+            "DAC2M", "DAC18M"
         };
 
         /// <summary>
@@ -57,7 +58,8 @@ namespace DraroRio.Demo
             { "GAIN?", "1" }, { "FGAIN?", "1" }, { "TSPAN?", "1" }, { "DIG?", "2" },
             { "VCC?", "5.02" }, { "VP?", "15.10" }, { "VN?", "-15.05" }, { "TEMP?", "35.2" }, { "BTEMP?", "34.8" },
             { "VCCALRL?", "4.5" }, { "VCCALRH?", "5.5" }, { "VPALRL?", "13.5" }, { "VPALRH?", "16.5" },
-            { "VNALRL?", "-16.5" }, { "VNALRH?", "-13.5" }, { "FMASK?", "FFFF" }, { "EMASK?", "FFFF" }
+            { "VNALRL?", "-16.5" }, { "VNALRH?", "-13.5" }, { "FMASK?", "FFFF" }, { "EMASK?", "FFFF" },
+            { "ANDET?", "7" }, { "ANHI?0", "100" }, { "ANHI?1", "100" }, { "ANHI?2", "100" }
         };
 
         /// <summary>
@@ -73,7 +75,8 @@ namespace DraroRio.Demo
             { "C4", "-10000 10000" }, { "C5", "-10000 10000" }, { "C6", "-10000 10000" },
             { "SINT", "0 3600" }, { "BAND", "0 100" }, { "FGAIN", "0 255" }, { "RTARG", "0 6000" },
             { "FILTER", "0 100" }, { "DIG", "0 4" }, { "REV", "1" }, { "NAME", "20" }, { "UNITS", "6" },
-            { "TUNITS", "6" }, { "PROD", "40" }
+            { "TUNITS", "6" }, { "PROD", "40" },
+            { "ANHI", "-1000 1000" }, { "ANLO", "-1000 1000" }, { "DAMP", "0 100" }, { "TDAMP", "0 100" }
         };
         #endregion Local Constants
 

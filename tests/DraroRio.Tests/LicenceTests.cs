@@ -157,7 +157,7 @@ namespace DraroRio.Tests
         /// <summary>
         /// Touches the keypad's keys (the labels named "lab" + key) through its mouse handlers.
         /// </summary>
-        private static void Press(frmKeyPad keypad, params string[] keys)
+        internal static void Press(frmKeyPad keypad, params string[] keys)
         {
             foreach (string key in keys)
             {

@@ -87,7 +87,7 @@ namespace DraroRio.Tests
         }
 
         /// <summary>Runs the message loop until the condition holds (or fails after 20 s).</summary>
-        private static void WaitFor(Func<bool> Condition)
+        internal static void WaitFor(Func<bool> Condition)
         {
             DateTime end = DateTime.Now.AddSeconds(20);
             while (!Condition())
@@ -143,7 +143,7 @@ namespace DraroRio.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        private static garroLio.ValidateClient NewClient() =>
+        internal static garroLio.ValidateClient NewClient() =>
             new garroLio.ValidateClient("DraroRioReportsTest", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
 
         private frmScanReports OpenScanReports(frmContainer main)

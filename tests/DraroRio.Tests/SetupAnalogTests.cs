@@ -1,0 +1,168 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DraroRio.Demo;
+using weldaRix;
+using weldaRix.ConnectionHandling;
+using Xunit;
+
+namespace DraroRio.Tests
+{
+    /// <summary>
+    /// The analog and calibration setup screens with the demo unit connected, driven through their
+    /// own handlers as a user would touch them.
+    /// </summary>
+    public class SetupAnalogTests
+    {
+        static readonly MouseEventArgs Touch = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+
+        /// <summary>A fresh demo unit, made the active one (the screens take the active unit).</summary>
+        static CommsInterface ConnectDemo()
+        {
+            var unit = new CommsInterface(ConnectorType.Demo);
+            Assert.True(unit.Connect(new CommsInitialiserArgs { CommsType = ConnectorType.Demo, Description = DemoDEFS.DemoUnit[0].UnitName, Engine = new ScanEngine(0) }));
+            CommsCommonSettings.ActiveIndex = ConnectedUnits.Items.Add(unit);
+            return unit;
+        }
+
+        static void Close(frmContainer main, CommsInterface unit)
+        {
+            main.Close();
+            unit.DisableSD();
+            unit.ComAsync.Disconnect(unit.InterfaceID);
+            CommsCommonSettings.ActiveIndex = 0;
+        }
+
+        /// <summary>Runs one of the form's event handlers.</summary>
+        static void On(Form frm, string handler, object sender, EventArgs e)
+        {
+            frm.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new[] { sender, e });
+        }
+
+        static T Opened<T>() where T : Form
+        {
+            ReportsTests.WaitFor(() => Application.OpenForms.OfType<T>().Any(f => f.Visible));
+            return Application.OpenForms.OfType<T>().Last(f => f.Visible);
+        }
+
+        static Label Find(Form frm, string name)
+        {
+            return (Label)frm.Controls.Find(name, true).Single();
+        }
+
+        static frmAnalogSensorOut1 OpenAnalogOutputs(frmContainer main)
+        {
+            frmSubContainer sb = main.ShowSetupScreen((m, s) => new frmAnalog(m, s));
+            frmAnalog analog = Opened<frmAnalog>();
+            On(analog, "pbxSensorOut_MouseUp", null, Touch);
+            return Opened<frmAnalogSensorOut1>();
+        }
+
+        static frmEditCal OpenCalFromMenu(frmContainer main)
+        {
+            main.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text.Contains("Cal Parameters")).PerformClick();
+            return Opened<frmEditCal>();
+        }
+
+        [Fact]
+        public void AnalogHi_EnteredOnItsKeypad_IsWrittenToTheUnitAndShownWhenReopened()
+        {
+            CommsInterface unit = ConnectDemo();
+            var main = new frmContainer { vClient = ReportsTests.NewClient() };
+            main.Show();
+            try
+            {
+                frmAnalogSensorOut1 out1 = OpenAnalogOutputs(main);
+                Label hi = Find(out1, "labAnalogHi");
+                ReportsTests.WaitFor(() => hi.Text == 100f.ToString("F2", unit.curCulture) && unit.AnalogLimit.Hi.Max == 1000f);
+
+                On(out1, "labAnalogHi_Click", hi, EventArgs.Empty);
+                frmKeyPad keypad = Opened<frmKeyPad>();
+                LicenceTests.Press(keypad, "5", "5", "ENT");
+                ReportsTests.WaitFor(() => keypad.IsDisposed && unit.Sensor.Analogs[0].Hi == 55f);
+
+                out1.MdiParent.Close();
+                unit.Sensor.Analogs[0].Hi = 0f;   // only the unit still holds 55
+                Label reopened = Find(OpenAnalogOutputs(main), "labAnalogHi");
+                ReportsTests.WaitFor(() => reopened.Text == 55f.ToString("F2", unit.curCulture));
+            }
+            finally { Close(main, unit); }
+        }
+
+        [Fact]
+        public void OutputCalibration_OpensFromTheRightArrow_OnlyFromDiagnosticsPrivilegeUp()
+        {
+            CommsInterface unit = ConnectDemo();
+            var main = new frmContainer { vClient = ReportsTests.NewClient() };
+            main.Show();
+            try
+            {
+                FieldInfo right = typeof(frmSubContainer).GetField("btnRight", BindingFlags.NonPublic | BindingFlags.Instance);
+                Assert.True(main.vClient.ValidatePassword("1111"));
+                frmAnalogSensorOut1 out1 = OpenAnalogOutputs(main);
+                Application.DoEvents();
+                Assert.False(((Button)right.GetValue(out1.MdiParent)).Visible);
+                out1.MdiParent.Close();
+
+                Assert.True(main.vClient.ValidatePassword("3333"));
+                out1 = OpenAnalogOutputs(main);
+                var arrow = (Button)right.GetValue(out1.MdiParent);
+                ReportsTests.WaitFor(() => arrow.Visible);
+                arrow.PerformClick();
+                Opened<frmAnalogSensorOut2>();
+            }
+            finally { Close(main, unit); }
+        }
+
+        [Fact]
+        public void CalSpan_EnteredOnItsKeypad_IsWrittenToTheUnitAndShownWhenReopenedFromTheMenu()
+        {
+            CommsInterface unit = ConnectDemo();
+            var main = new frmContainer { vClient = ReportsTests.NewClient() };
+            main.Show();
+            try
+            {
+                frmEditCal cal = OpenCalFromMenu(main);
+                int edit = unit.Sensor.CalIndex;
+                Label span = Find(cal, "labSpan");
+                ReportsTests.WaitFor(() => Find(cal, "labCalName").Text == "Paper" && unit.Sensor.SpanLimit.Max == 100f);
+
+                On(cal, "labSpan_Click", span, EventArgs.Empty);
+                frmKeyPad keypad = Opened<frmKeyPad>();
+                LicenceTests.Press(keypad, "4", "2", "ENT");
+                Assert.True(keypad.IsDisposed);
+                ReportsTests.WaitFor(() => span.Text == FN.FormatFloat2String(42f, 2));
+
+                cal.MdiParent.Close();
+                unit.Sensor.CAL[edit].Constituent[0].Span = 0f;   // only the unit still holds 42
+                Label reopened = Find(OpenCalFromMenu(main), "labSpan");
+                ReportsTests.WaitFor(() => reopened.Text == FN.FormatFloat2String(42f, 2));
+            }
+            finally { Close(main, unit); }
+        }
+
+        [Fact]
+        public void Keypad_RefusesAnEntryOutsideTheUnitsLimits()
+        {
+            CommsInterface unit = ConnectDemo();
+            var main = new frmContainer { vClient = ReportsTests.NewClient() };
+            main.Show();
+            try
+            {
+                frmEditCal cal = OpenCalFromMenu(main);
+                int edit = unit.Sensor.CalIndex;
+                Label span = Find(cal, "labSpan");
+                ReportsTests.WaitFor(() => Find(cal, "labCalName").Text == "Paper" && unit.Sensor.SpanLimit.Max == 100f);
+
+                On(cal, "labSpan_Click", span, EventArgs.Empty);
+                frmKeyPad keypad = Opened<frmKeyPad>();
+                LicenceTests.Press(keypad, "2", "5", "0", "ENT");   // span limits -100..100
+                Application.DoEvents();
+                Assert.False(keypad.IsDisposed);
+                Assert.Equal(0f, unit.Sensor.CAL[edit].Constituent[0].Span);
+            }
+            finally { Close(main, unit); }
+        }
+    }
+}

@@ -53,6 +53,8 @@ namespace DraroRio
             mnuMain.Items.Add("Constants", null, (s, e) => ShowSetupScreen((m, sb) => new frmConstants(m, sb)));
             mnuMain.Items.Add("Diagnostics", null, (s, e) => ShowSetupScreen((m, sb) => new frmDiagnostics2(m, sb)));
             mnuMain.Items.Add("Factory", null, (s, e) => ShowSetupScreen((m, sb) => new frmFactory(m, sb)));
+            mnuMain.Items.Add(Language.Translate("Analog"), null, (s, e) => ShowSetupScreen((m, sb) => new frmAnalog(m, sb)));
+            mnuMain.Items.Add(Language.Translate("Cal Parameters"), null, (s, e) => ShowSetupScreen((m, sb) => new frmEditCal(m, sb, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex).Sensor.CalIndex)));
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());

@@ -143,7 +143,7 @@ namespace DraroRio.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        private static garroLio.ValidateClient NewClient() =>
+        internal static garroLio.ValidateClient NewClient() =>
             new garroLio.ValidateClient("DraroRioReportsTest", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
 
         private frmScanReports OpenScanReports(frmContainer main)

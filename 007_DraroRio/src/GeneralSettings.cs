@@ -321,5 +321,65 @@ namespace DraroRio
         /// Per unit (by its address): which of the sensor's readings a frame channel shows.
         /// </summary>
         public static int ConstituentSource(string Address, int Channel, int Default) => Store.GetInt(Address, "ConstituentSource" + Channel, Default);
+
+        /// <summary>
+        /// The serial port of a unit reached through its boot loader (frmBooter).
+        /// </summary>
+        public static string CommPortName
+        {
+            get => Store.GetString(ID, "CommPortName", "COM3");
+            set => Store.SetValue(ID, "CommPortName", value);
+        }
+
+        /// <summary>
+        /// Port server mode (frmPServe): 0 off, 1 server (shares this PC's units), 2 client.
+        /// </summary>
+        public static byte PSERVE
+        {
+            get => Store.GetByte(ID, "PSERVE", 0);
+            set => Store.SetValue(ID, "PSERVE", value);
+        }
+
+        /// <summary>
+        /// The UDP port the port server answers discovery queries on (UDPserver.UDPListeningPort).
+        /// </summary>
+        public static int UDPPort
+        {
+            get => Store.GetInt(ID, "UDPPort", 1000);
+            set => Store.SetValue(ID, "UDPPort", value);
+        }
+
+        /// <summary>
+        /// First and last TCP port the port server may share a unit on.
+        /// </summary>
+        public static int TcpStart
+        {
+            get => Store.GetInt(ID, "TcpStart", 10002);
+            set => Store.SetValue(ID, "TcpStart", value);
+        }
+
+        public static int TcpEnd
+        {
+            get => Store.GetInt(ID, "TcpEnd", 10100);
+            set => Store.SetValue(ID, "TcpEnd", value);
+        }
+
+        /// <summary>
+        /// Write the port server's comms to its log files (CommsCommonSettings.LogUDPComms).
+        /// </summary>
+        public static bool LogUDP
+        {
+            get => Store.GetBool(ID, "LogUDP", false);
+            set => Store.SetValue(ID, "LogUDP", value);
+        }
+
+        /// <summary>
+        /// The network adaptor (its id, CommFun.NetworkAdaptors) the port server serves on.
+        /// </summary>
+        public static string NetworkAdaptorID
+        {
+            get => Store.GetString(ID, "NetworkAdaptorID");
+            set => Store.SetValue(ID, "NetworkAdaptorID", value);
+        }
     }
 }

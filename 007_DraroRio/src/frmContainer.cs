@@ -50,6 +50,9 @@ namespace DraroRio
             KeyDown += HotKeys.Test;
             Load += (s, e) => SoftwareUpdates.Check(false);
             mnuMain.Items.Add("Roll Reports", null, (s, e) => new Reports.FrameReports.frmScanReports(this) { MdiParent = this }.Show());
+            mnuMain.Items.Add("Comms Logs", null, (s, e) => new Reports.CommsReports.frmCommsReport(this) { MdiParent = this }.Show());
+            mnuMain.Items.Add("Firmware Upload", null, (s, e) => new frmBooter(this, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex) ?? DORDANOR_DeviceManeger.SerialPort()) { MdiParent = this }.Show());
+            mnuMain.Items.Add("Port Server", null, (s, e) => new General.frmPServe(this) { MdiParent = this }.Show());
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());

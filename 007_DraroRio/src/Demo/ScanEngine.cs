@@ -345,6 +345,11 @@ namespace DraroRio.Demo
                 if (RetVal == 1) // sensor object
                     return Sensor.ParseAsciiMessage(strInMessage);
 
+                // BOOT restarts the frame into its boot loader (frmBooter), which answers only its
+                // own commands until a program is loaded.
+                if (InBootLoader || strInMessage == "BOOT")
+                    return Encoding.UTF8.GetBytes(BootLoaderReply(strInMessage) + "\r");
+
                 // parse the command, enumerate to apply a switch case. The dictionary 
                 // CommandList contains string and enumeration pair
                 ParsedInput parsedInput = ParseOperator(strInMessage, CommandList);
@@ -3079,5 +3084,63 @@ namespace DraroRio.Demo
             //       C      OK
             DEMOSPLICE = 75
         }
+
+        #region Boot loader
+        private volatile bool InBootLoader;
+        /// <summary>
+        /// The boot loader's next message of a reply in two parts (NextMessage), or null.
+        /// </summary>
+        private string BootNext;
+
+        /// <summary>
+        /// BOOT: "Resetting", then the prompt ">". VER?: the boot loader's version ("bl...").
+        /// ERASE: "Erasing", then "Erase Complete". An S-record with a good checksum: "OK"; the
+        /// end record (S7, S8, S9) "Programming Complete", and the frame runs its program again.
+        /// A record with a bad checksum: "Error"; anything else "?1".
+        /// </summary>
+        private string BootLoaderReply(string strInMessage)
+        {
+            if (strInMessage == "BOOT")
+            {
+                InBootLoader = true;
+                BootNext = ">";
+                return "Resetting";
+            }
+            if (strInMessage == "VER?") return "bl 1.02";
+            if (strInMessage == "ERASE")
+            {
+                BootNext = "Erase Complete";
+                return "Erasing";
+            }
+            if (strInMessage.Length >= 4 && strInMessage[0] == 'S' && char.IsDigit(strInMessage[1]))
+            {
+                // The count byte gives the bytes after it; the checksum is the one's complement of
+                // the low byte of the sum of all bytes before it.
+                byte[] bytRecord = new byte[(strInMessage.Length - 2) / 2];
+                byte bytSum = 0;
+                for (int i = 0; i < bytRecord.Length; i++)
+                {
+                    if (!byte.TryParse(strInMessage.Substring(2 + i * 2, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out bytRecord[i]))
+                        return "Error";
+                    if (i < bytRecord.Length - 1) bytSum += bytRecord[i];
+                }
+                if (strInMessage.Length % 2 != 0 || bytRecord.Length != bytRecord[0] + 1 || (byte)~bytSum != bytRecord[bytRecord.Length - 1])
+                    return "Error";
+                if (strInMessage[1] >= '7')
+                {
+                    InBootLoader = false;
+                    return "Programming Complete";
+                }
+                return "OK";
+            }
+            return "?1";
+        }
+
+        public override byte[] NextMessage()
+        {
+            string strNext = System.Threading.Interlocked.Exchange(ref BootNext, null);
+            return strNext == null ? null : Encoding.UTF8.GetBytes(strNext + "\r");
+        }
+        #endregion Boot loader
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using WaitWindow;
+using weldaRix;
 
 namespace DraroRio.General
 {
@@ -13,6 +14,7 @@ namespace DraroRio.General
         byte pServe;                                    // Page variable
         int PageTcpStart;                               // TCP start range
         int PageTcpEnd;                                 // TCP end range
+        private static UDPserver PortServer;            // Running port server, or null
 
         public frmPServe(frmContainer Parent)
         {
@@ -121,12 +123,53 @@ namespace DraroRio.General
                 }
                 GeneralSettings.PSERVE = pServe;
                 GeneralSettings.Save(true, true);
+                StopPortServer();
                 if (radServer.Checked)
+                {
+                    StartPortServer();
                     mn.UpdateStatusMsg("~[P:" + txtUDP.Text + "]", 7);     // Update peer serve status    
+                }
                 else
                     mn.UpdateStatusMsg("", 7);
             }
             Close();
+        }
+
+        /// <summary>
+        /// Starts the port server as the settings say: discovery ("PSCSRV") answers on the UDP
+        /// port, and each connected unit is shared on a port of the TCP range, advertised with the
+        /// network adaptor's address.
+        /// </summary>
+        private void StartPortServer()
+        {
+            CommsCommonSettings.LogUDPComms = GeneralSettings.LogUDP;
+            for (int i = 0; i < ConnectedUnits.Items.Count; i++)
+            {
+                CommsInterface unit = ConnectedUnits.Items.Index(i);
+                string strIP = unit.Connection.Address;
+                PortServer = UDPserver.Instance(strIP, unit.UniqueName, unit.ConnectionType.ToString(), GeneralSettings.UDPPort, GeneralSettings.NetworkAdaptorID,
+                                                new CommDEF.TCPrange(GeneralSettings.TcpStart, GeneralSettings.TcpEnd), GeneralSettings.CommsLogPath);
+                // A frame is polled with "SD?" (DeviceType.USBdev), a sensor with its binary poll.
+                byte bytConObj = unit.ConnectionObject == CommsCommonSettings.SENSOR ? CommsCommonSettings.SENSOR : (byte)DeviceType.USBdev;
+                TCP_Server ts = new TCP_Server(new TCPServerArgs(new KeyValuePair<int, string>(0, Application.ProductVersion), strIP, bytConObj, null, GeneralSettings.CommsLogPath));
+                if (PortServer.AddTcpServer(strIP, ts))
+                {
+                    PortServer.CreatTcpListener(strIP, PortServer.GetPort(strIP));
+                    PortServer.AdvertisePort(strIP);
+                }
+            }
+            if (!string.IsNullOrEmpty(UDPserver.Errors)) mn.UpdateStatusMsg(UDPserver.Errors, MsgLevel.Error);
+        }
+
+        /// <summary>
+        /// Stops sharing the units; the discovery server closes with the last of them.
+        /// </summary>
+        private static void StopPortServer()
+        {
+            if (PortServer == null) return;
+            for (int i = 0; i < ConnectedUnits.Items.Count; i++)
+                PortServer.DeListPort(ConnectedUnits.Items.Index(i).Connection.Address);
+            PortServer = null;
         }
 
         private void txtUDP_Validating(object sender, CancelEventArgs e)

@@ -68,9 +68,24 @@ namespace weldaRix.ConnectionHandling
             FireReceivedEvent(dra);
         }
 
+        /// <summary>
+        /// Waits for more from the unit: a message the engine sends on its own (NextMessage) is
+        /// raised like any reply.
+        /// </summary>
         public override bool BeginReceive(int InstanceID)
         {
-            return Engine != null;
+            ParseEngine engine = Engine;
+            byte[] later = engine != null ? engine.NextMessage() : null;
+            if (later != null)
+            {
+                ThreadPool.QueueUserWorkItem(state =>
+                {
+                    DataReceivedArgs dra = new DataReceivedArgs(InstanceID, "Demo");
+                    dra.CopyData(later, (uint)later.Length);
+                    FireReceivedEvent(dra);
+                });
+            }
+            return engine != null;
         }
 
         public override string GetConnectionDescription()

@@ -750,6 +750,14 @@ namespace weldaRix.Demo
             return (locCkSum);
         }
 
+        /// <summary>
+        /// A message the unit sends on its own after a reply (a reply in several parts, e.g. a
+        /// boot loader's), or null. The demo connection hands it to a request that listens.
+        /// </summary>
+        public virtual byte[] NextMessage()
+        {
+            return null;
+        }
 
     }
 }

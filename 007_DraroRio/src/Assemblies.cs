@@ -17,6 +17,7 @@ namespace DraroRio
         public static void DisplayList()
         {
             Assembly a = typeof(Assemblies).Assembly;
+            lstAssemb.Clear();
 
             // Lists only assemblies this assembly references directly, not their own dependencies.
             foreach (var assemblyName in a.GetReferencedAssemblies())

@@ -57,6 +57,7 @@ namespace DraroRio
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());
             HotKeys.AddMethod(HotKeyMethod.ShowLicenseReport, o => ShowLicenseReport());
+            HotKeys.AddMethod(HotKeyMethod.ShowAssembliesList, o => Assemblies.DisplayList());
 
             mnuMain.Items.Add(Language.Translate("Edit Password"), null, (s, e) => { using (var f = new garroLio.frmEditPassword(vClient)) f.ShowDialog(this); });
         }

@@ -116,6 +116,38 @@ namespace DraroRio.Tests
         }
 
         [Fact]
+        public void CtrlAltA_ListsTheReferencedAssemblies_OnceEachTime()
+        {
+            var main = new frmContainer();
+            main.Show();
+            var shown = new List<string[]>();
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (frmAssemblies f in Application.OpenForms.OfType<frmAssemblies>().Where(f => f.Visible).ToList())
+                {
+                    shown.Add(f.Controls.OfType<ListBox>().Single().Items.Cast<string>().ToArray());
+                    f.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                Classes.HotKeys.Test(main, new KeyEventArgs(Keys.A | Keys.Control | Keys.Alt));
+                Classes.HotKeys.Test(main, new KeyEventArgs(Keys.A | Keys.Control | Keys.Alt));
+                Assert.Equal(2, shown.Count);
+                Assert.Equal("Referenced assemblies:", shown[0][0]);
+                Assert.Contains(shown[0], l => l.StartsWith("Name=System.Windows.Forms, Version=4.0.0.0"));
+                Assert.Equal(shown[0], shown[1]);
+            }
+            finally
+            {
+                timer.Stop();
+                main.Close();
+            }
+        }
+
+        [Fact]
         public void PortServer_StartedFromItsSettings_SharesTheUnitOnLoopback_AndStopsWhenTurnedOff()
         {
             string loopback = NetworkInterface.GetAllNetworkInterfaces().First(n => n.NetworkInterfaceType == NetworkInterfaceType.Loopback).Id;

@@ -151,7 +151,7 @@ namespace DraroRio.Tests
         public void PortServer_StartedFromItsSettings_SharesTheUnitOnLoopback_AndStopsWhenTurnedOff()
         {
             string loopback = NetworkInterface.GetAllNetworkInterfaces().First(n => n.NetworkInterfaceType == NetworkInterfaceType.Loopback).Id;
-            var old = new object[] { GeneralSettings.PSERVE, GeneralSettings.UDPPort, GeneralSettings.TcpStart, GeneralSettings.TcpEnd, GeneralSettings.NetworkAdaptorID };
+            var old = new object[] { GeneralSettings.PSERVE, GeneralSettings.UDPPort, GeneralSettings.TcpStart, GeneralSettings.TcpEnd, GeneralSettings.NetworkAdaptorID, UDPserver.UDPListeningPort };
             CommsInterface unit = ConnectDemo();
             var main = new frmContainer();
             main.Show();
@@ -205,6 +205,7 @@ namespace DraroRio.Tests
                 GeneralSettings.TcpEnd = (int)old[3];
                 GeneralSettings.NetworkAdaptorID = (string)old[4];
                 GeneralSettings.Save(false, false);
+                UDPserver.UDPListeningPort = (int)old[5];
             }
         }
     }

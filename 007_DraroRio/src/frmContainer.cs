@@ -55,10 +55,14 @@ namespace DraroRio
             mnuMain.Items.Add("Factory", null, (s, e) => ShowSetupScreen((m, sb) => new frmFactory(m, sb)));
             mnuMain.Items.Add(Language.Translate("Analog"), null, (s, e) => ShowSetupScreen((m, sb) => new frmAnalog(m, sb)));
             mnuMain.Items.Add(Language.Translate("Cal Parameters"), null, (s, e) => ShowSetupScreen((m, sb) => new frmEditCal(m, sb, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex).Sensor.CalIndex)));
+            mnuMain.Items.Add("Comms Logs", null, (s, e) => new Reports.CommsReports.frmCommsReport(this) { MdiParent = this }.Show());
+            mnuMain.Items.Add("Firmware Upload", null, (s, e) => new frmBooter(this, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex) ?? DORDANOR_DeviceManeger.SerialPort()) { MdiParent = this }.Show());
+            mnuMain.Items.Add("Port Server", null, (s, e) => new General.frmPServe(this) { MdiParent = this }.Show());
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());
             HotKeys.AddMethod(HotKeyMethod.ShowLicenseReport, o => ShowLicenseReport());
+            HotKeys.AddMethod(HotKeyMethod.ShowAssembliesList, o => Assemblies.DisplayList());
 
             mnuMain.Items.Add(Language.Translate("Edit Password"), null, (s, e) => { using (var f = new garroLio.frmEditPassword(vClient)) f.ShowDialog(this); });
         }

@@ -1,6 +1,5 @@
 using System;
 using weldaRix;
-using DraroRio.SensorModes;
 using System.Drawing;
 
 namespace DraroRio.SensorCode.SensorModes

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Threading.Tasks;
 using weldaRix.Demo;
 
 namespace DraroRio.Demo
@@ -15,6 +16,9 @@ namespace DraroRio.Demo
     /// of the operand (calibration, constituent, channel) select the value, the rest is the value.
     /// A value outside the limits the sensor gives for X ("X?*") is refused with "?2". Each
     /// accepted value moves the settings checksum on.
+    /// BENCH takes a bench sample: the sample mode (status 11/3) is 1 (initialising) for the bench
+    /// delay ("BDELAY", seconds), 2 (sampling) for the bench time ("BTIME"), then 0 with the
+    /// sample's averages ("AVG?n") the readings.
     /// </summary>
     public class NirSensorEngine : ParseEngine
     {
@@ -57,7 +61,8 @@ namespace DraroRio.Demo
             { "GAIN?", "1" }, { "FGAIN?", "1" }, { "TSPAN?", "1" }, { "DIG?", "2" },
             { "VCC?", "5.02" }, { "VP?", "15.10" }, { "VN?", "-15.05" }, { "TEMP?", "35.2" }, { "BTEMP?", "34.8" },
             { "VCCALRL?", "4.5" }, { "VCCALRH?", "5.5" }, { "VPALRL?", "13.5" }, { "VPALRH?", "16.5" },
-            { "VNALRL?", "-16.5" }, { "VNALRH?", "-13.5" }, { "FMASK?", "FFFF" }, { "EMASK?", "FFFF" }
+            { "VNALRL?", "-16.5" }, { "VNALRH?", "-13.5" }, { "FMASK?", "FFFF" }, { "EMASK?", "FFFF" },
+            { "BTIME?", "5" }, { "BDELAY?", "1" }
         };
 
         /// <summary>
@@ -143,7 +148,8 @@ namespace DraroRio.Demo
                         break;
 
                     case RequestType.General:
-                        // Actions (RESET, EEPROM, GRAB, BENCH, NEWCAL, ...): nothing to simulate.
+                        // Actions (RESET, EEPROM, GRAB, NEWCAL, ...): nothing else to simulate.
+                        if (strCommand == "BENCH") StartBench();
                         strResponse = "0";
                         break;
                 }
@@ -177,6 +183,33 @@ namespace DraroRio.Demo
                 bytResponse[Index++] = SampleMode;
             }
             return PackageArray(bytResponse, Index, 1);
+        }
+
+        /// <summary>
+        /// Runs a bench sample unless one is running.
+        /// </summary>
+        private void StartBench()
+        {
+            if (SampleMode != 0) return;
+            int intDelay, intTime;
+            lock (ValuesLock)
+            {
+                int.TryParse(Values["BDELAY?"], NumberStyles.Integer, CultureInfo.InvariantCulture, out intDelay);
+                int.TryParse(Values["BTIME?"], NumberStyles.Integer, CultureInfo.InvariantCulture, out intTime);
+            }
+            SampleMode = 1;
+            Task.Run(async () =>
+            {
+                await Task.Delay(Math.Max(intDelay, 0) * 1000);
+                SampleMode = 2;
+                await Task.Delay(Math.Max(intTime, 0) * 1000);
+                lock (ValuesLock)
+                {
+                    for (int i = 0; i < Readings.Length; i++)
+                        Values["AVG?" + i] = Readings[i].ToString("F3", CultureInfo.InvariantCulture);
+                }
+                SampleMode = 0;
+            });
         }
 
         /// <summary>

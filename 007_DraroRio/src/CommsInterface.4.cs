@@ -903,6 +903,16 @@ namespace DraroRio
             WriteCmd((int)SPComPro.SP_Codes.MAN, null, "DEMOWEBBREAK", new RecProcess(DefaultReply), 0, NewCallbacks);
         }
 
+        /// <summary>
+        /// Starts the demo frame scanning when it is idle ("START"), else stops it ("STOP").
+        /// </summary>
+        public void ToggleDemoScan(Object obj = null, RecProcess outCall = null, int intCount = 0, bool confirmCommand = false)
+        {
+            RequestListHandling.CallDetails NewCallbacks = CallBacks(obj, outCall, intCount, confirmCommand);
+
+            WriteCmd((int)SPComPro.SP_Codes.MAN, null, Frame.ControlState == ScanControlState.IDLE ? "START" : "STOP", new RecProcess(DefaultReply), 0, NewCallbacks);
+        }
+
         public void ToggleDemoSplice(Object obj = null, RecProcess outCall = null, int intCount = 0, bool confirmCommand = false)
         {
             RequestListHandling.CallDetails NewCallbacks = CallBacks(obj, outCall, intCount, confirmCommand);

@@ -297,6 +297,7 @@ namespace DraroRio
         public object[] SecondChannelStaticArr = new object[1];
         private float[] ChannelAverage = new float[3];
         private ZoneBufferClass ZoneBuffer = new ZoneBufferClass();
+        private float[][] FirstProfileHalf = new float[2][];
 
         private DataTable _ScanLogParameterTable;
 
@@ -659,7 +660,7 @@ namespace DraroRio
         public int CollectData<T>(ref T tData, CallDetails cd = null)
         {
             Type t = typeof(T);
-            if (t != typeof(WordAndByte) && t != typeof(FourFloatsTwoWords) && t != typeof(ushort[]) && t != typeof(CalStruct))
+            if (t != typeof(WordAndByte) && t != typeof(FourFloatsTwoWords) && t != typeof(ushort[]) && t != typeof(float[]) && t != typeof(CalStruct))
                 return ComAsync.CollectData(ref tData, cd);
 
             byte[] bytReply = null;
@@ -693,6 +694,15 @@ namespace DraroRio
                     wrdValues[i] = (ushort)((bytValues[2 * i] << 8) | bytValues[2 * i + 1]);
                 tData = (T)(object)wrdValues;
                 return wrdValues.Length;
+            }
+            if (t == typeof(float[]))
+            {
+                // Big-endian floats, as the unit sends them.
+                float[] fltValues = new float[bytValues.Length / 4];
+                for (int i = 0; i < fltValues.Length; i++)
+                    fltValues[i] = BitConverter.ToSingle(new byte[] { bytValues[4 * i + 3], bytValues[4 * i + 2], bytValues[4 * i + 1], bytValues[4 * i] }, 0);
+                tData = (T)(object)fltValues;
+                return fltValues.Length;
             }
             CalStruct cs = new CalStruct();
             int intValues = cs.ParseStream(bytValues);
@@ -840,6 +850,49 @@ namespace DraroRio
                 ZoneTxf zt = (ZoneTxf)cd.DataStructure;
                 Frame.Recipe[zt.RecipeIndex].Channel[zt.Channel].Zones = (byte)zt.ZoneCount;
             }
+            CallbackApp(cd);
+        }
+
+        /// <summary>
+        /// The frame's profile of its last scan for channel 0 or 1 into Frame.ZoneDataArray[Channel]
+        /// (one value per zone) and the scan's average ("MAVG?" channel 0, "TAVG?" channel 1) into
+        /// Frame.ChannelAvgArr[Channel][0]; the caller is called back after the average. The zones
+        /// come as floats in two binary reads of object 16: zones 0-49 and 50-99, attributes 0xC
+        /// and 0xD for channel 0, 0xE and 0xF for channel 1; a shorter profile ends early.
+        /// </summary>
+        public void GetScanProfile(byte Channel, object obj = null, RecProcess outCall = null, int intCount = 0, bool ConfirmCommand = false)
+        {
+            byte bytAttr = (byte)(0xC + 2 * Channel);
+            BinRead(ConnectionObject, null, 16, bytAttr, ReturnType.BinSingleArr, "SCAN_PROFILE", ReturnScanProfile, 2 * Channel, CallBacks(), null);
+            BinRead(ConnectionObject, null, 16, (byte)(bytAttr + 1), ReturnType.BinSingleArr, "SCAN_PROFILE", ReturnScanProfile, 2 * Channel + 1, CallBacks(), null);
+            ReadFloat(ConnectionObject, null, Channel == 0 ? "MAVG?" : "TAVG?", ReturnScanAverage, Channel, CallBacks(obj, outCall, intCount, ConfirmCommand));
+        }
+
+        /// <summary>
+        /// Reply to a profile read: intCount is twice the channel, plus 1 for the second half.
+        /// </summary>
+        private void ReturnScanProfile(int intCount = -1, int ErrCode = 0, object Response = null)
+        {
+            float[] fltZones = null;
+            if (CollectData(ref fltZones) < 0) fltZones = new float[0];
+            int intChannel = intCount / 2;
+            if (intCount % 2 == 0)
+            {
+                FirstProfileHalf[intChannel] = fltZones;
+                return;
+            }
+            float[] fltFirst = FirstProfileHalf[intChannel] ?? new float[0];
+            object[] Zones = new object[fltFirst.Length + fltZones.Length];
+            for (int i = 0; i < fltFirst.Length; i++) Zones[i] = fltFirst[i];
+            for (int i = 0; i < fltZones.Length; i++) Zones[fltFirst.Length + i] = fltZones[i];
+            Frame.ZoneDataArray[intChannel] = Zones;
+        }
+
+        private void ReturnScanAverage(int intCount = -1, int ErrCode = 0, object Response = null)
+        {
+            float fltReply = 0;
+            CallDetails cd = new CallDetails();
+            if (CollectData(ref fltReply, cd) >= 0) Frame.ChannelAvgArr[intCount][0] = fltReply;
             CallbackApp(cd);
         }
 

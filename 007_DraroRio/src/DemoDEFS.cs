@@ -22,5 +22,20 @@ namespace DraroRio
                 new DemoUnitClass(3, "Demo Scanner 2", "DEMO-0002")
             };
         }
+
+        /// <summary>
+        /// The demo units for discovery (AutoDiscover's DemoListDelegate): name and serial number
+        /// of each, in DemoUnit's order.
+        /// </summary>
+        public static string[,] DemoList()
+        {
+            string[,] List = new string[DemoUnit.Length, 2];
+            for (int i = 0; i < DemoUnit.Length; i++)
+            {
+                List[i, 0] = DemoUnit[i].UnitName;
+                List[i, 1] = DemoUnit[i].SerialNumber;
+            }
+            return List;
+        }
     }
 }

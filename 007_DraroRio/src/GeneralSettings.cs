@@ -321,5 +321,28 @@ namespace DraroRio
         /// Per unit (by its address): which of the sensor's readings a frame channel shows.
         /// </summary>
         public static int ConstituentSource(string Address, int Channel, int Default) => Store.GetInt(Address, "ConstituentSource" + Channel, Default);
+
+        /// <summary>
+        /// How units are reached (discovery and connecting); the demo units when none is set.
+        /// </summary>
+        public static weldaRix.ConnectorType UnitConnection
+        {
+            get => (weldaRix.ConnectorType)Store.GetInt(ID, "UnitConnection", (int)weldaRix.ConnectorType.Demo);
+            set => Store.SetValue(ID, "UnitConnection", (int)value);
+        }
+
+        /// <summary>Serial port of the serial (RS485) units.</summary>
+        public static string CommPortName
+        {
+            get => Store.GetString(ID, "CommPortName", "COM3");
+            set => Store.SetValue(ID, "CommPortName", value);
+        }
+
+        /// <summary>Baud rate of the serial and USB units.</summary>
+        public static int BaudRate
+        {
+            get => Store.GetInt(ID, "BaudRate", 115200);
+            set => Store.SetValue(ID, "BaudRate", value);
+        }
     }
 }

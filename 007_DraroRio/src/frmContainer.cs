@@ -50,10 +50,15 @@ namespace DraroRio
             KeyDown += HotKeys.Test;
             Load += (s, e) => SoftwareUpdates.Check(false);
             mnuMain.Items.Add("Roll Reports", null, (s, e) => new Reports.FrameReports.frmScanReports(this) { MdiParent = this }.Show());
+            mnuMain.Items.Add(Language.Translate("Connect"), null, (s, e) => ConnectUnits.Rescan(this));
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());
             HotKeys.AddMethod(HotKeyMethod.ShowLicenseReport, o => ShowLicenseReport());
+            HotKeys.AddMethod(HotKeyMethod.ToggleDemoMode, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoScan());
+            HotKeys.AddMethod(HotKeyMethod.DemoWebBreak, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoWebBreak());
+            HotKeys.AddMethod(HotKeyMethod.DemoWebSplice, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoSplice());
+            HotKeys.AddMethod(HotKeyMethod.ToggleRollReport, o => (ActiveMdiChild as frmUnit)?.ToggleRollLogging());
 
             mnuMain.Items.Add(Language.Translate("Edit Password"), null, (s, e) => { using (var f = new garroLio.frmEditPassword(vClient)) f.ShowDialog(this); });
         }

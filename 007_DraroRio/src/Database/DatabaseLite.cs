@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Data;
+using System.Data.SQLite;
 using System.Windows.Forms;
 using SqLiteInterface.Args;
 using SqLiteInterface;
@@ -43,6 +44,22 @@ namespace DraroRio.Database
         public bool DeleteFromDatabase( string strCmd, params string[] criteria )
         {
             return grid.Delete(strCmd, criteria);
+        }
+
+        /// <summary>
+        /// Runs one statement whose values are its parameters @p0, @p1, ... (Values in that
+        /// order); gives the first column of the first row, or null when there is none.
+        /// </summary>
+        public object ExecuteScalarWithValues(string strSql, params object[] Values)
+        {
+            using (SQLiteConnection sqlConn = new SQLiteConnection(ConnectionString))
+            using (SQLiteCommand command = new SQLiteCommand(strSql, sqlConn))
+            {
+                for (int i = 0; i < Values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, Values[i]);
+                sqlConn.Open();
+                return command.ExecuteScalar();
+            }
         }
 
     }

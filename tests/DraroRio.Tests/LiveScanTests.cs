@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+using DraroRio.Classes;
 using DraroRio.Demo;
 using DraroRio.SensorCode.SensorModes;
 using DraroRio.UnitStructures;
@@ -26,6 +29,102 @@ namespace DraroRio.Tests
             request((c, e, r) => { err = e; done.Set(); });
             Assert.True(done.Wait(10000), "no reply");
             return err;
+        }
+
+        /// <summary>Runs the message loop until the condition holds (or fails after the given seconds).</summary>
+        static void WaitFor(Func<bool> Condition, int Seconds, string What)
+        {
+            DateTime end = DateTime.Now.AddSeconds(Seconds);
+            while (!Condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out: " + What);
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        static Color Expected(double Value, double AlarmLo, double AlertLo, double AlertHi, double AlarmHi)
+        {
+            if (Value > AlertLo && Value < AlertHi) return StatusColours.Okay;
+            return Value > AlarmLo && Value < AlarmHi ? StatusColours.Warning : StatusColours.Alarm;
+        }
+
+        /// <summary>
+        /// The main window's Connect finds the demo units (the default connection type), connects
+        /// the first and opens its window. Ctrl+Alt+D starts the demo frame scanning; each scan's
+        /// profile and average reach the charts, which take the alarm limits of the unit's recipe
+        /// (demo recipe 1, channel 0: alarm 6..12, alert 7..11) and follow limits the program
+        /// changes on the unit.
+        /// </summary>
+        [Fact]
+        public void Connect_OpensTheDemoUnitsWindowWhoseChartsFollowItsScansAndLimits()
+        {
+            GeneralSettings.UnitConnection = ConnectorType.Demo;
+            var main = new frmContainer();
+            main.Show();
+            CommsInterface unit = null;
+            try
+            {
+                main.MainMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == "[Connect]").PerformClick();
+                frmUnit window = null;
+                WaitFor(() => (window = main.MdiChildren.OfType<frmUnit>().FirstOrDefault()) != null, 20, "unit window");
+                unit = window.Unit;
+                Assert.Same(DORDANOR_DeviceManeger.DemoPort(), unit);
+                Assert.Equal(DemoDEFS.DemoUnit[0].UnitName, window.Text);
+
+                // The fastest demo speed: a traverse takes about a second (and gives fewer zones).
+                Assert.Equal(0, Call(r => unit.WriteCmd(3, null, "SPD=1 6.5", r, 0, unit.CallBacks())));
+                window.Activate();
+                HotKeys.Test(main, new KeyEventArgs(Keys.D | Keys.Control | Keys.Alt));
+
+                Chart chart = window.Controls.OfType<Chart>().Single();
+                Series profile = chart.Series["Series0_1"], trend = chart.Series["Series1_1"];
+                WaitFor(() => profile.Points.Count > 1 && trend.Points.Count(p => !p.IsEmpty) >= 2, 60, "profiles and averages");
+                Assert.Equal(new double[] { 12, 6, 11, 7 }, chart.ChartAreas[0].AxisY.StripLines.Select(l => l.IntervalOffset).ToArray());
+                Assert.All(profile.Points, p => Assert.Equal(Expected(p.YValues[0], 6, 7, 11, 12), p.Color));
+
+                // Lower upper limits set through the program: the charts follow.
+                Assert.Equal(0, Call(r => unit.SetScanAlert(1, 1, 0, 8f, null, r)));
+                Assert.Equal(0, Call(r => unit.SetScanAlarm(1, 1, 0, 8.5f, null, r)));
+                WaitFor(() => chart.ChartAreas[0].AxisY.StripLines[0].IntervalOffset == 8.5 && chart.ChartAreas[0].AxisY.StripLines[2].IntervalOffset == 8, 20, "new alarm lines");
+                int points = trend.Points.Count(p => !p.IsEmpty);
+                WaitFor(() => trend.Points.Count(p => !p.IsEmpty) > points, 20, "next scan");
+                Assert.All(profile.Points, p => Assert.Equal(Expected(p.YValues[0], 6, 7, 8, 8.5), p.Color));
+                Assert.Contains(profile.Points, p => p.Color == StatusColours.Alarm);
+            }
+            finally
+            {
+                if (unit != null)
+                {
+                    Call(r => unit.WriteCmd(3, null, "STOP", r, 0, unit.CallBacks()));
+                    unit.DisableSD();
+                    unit.ComAsync.Disconnect(unit.InterfaceID);
+                }
+                main.Close();
+            }
+        }
+
+        /// <summary>
+        /// Green strictly inside the alert limits, yellow strictly inside the alarm limits, red
+        /// otherwise; the range and target come with the limits. Each channel keeps its own.
+        /// </summary>
+        [Fact]
+        public void ScanAlarms_ColourAValueByItsChannelsAlertAndAlarmLimits()
+        {
+            var alarms = new ScanAlarms(3);
+            var channel = new ChannelClass(1) { Target = 9 };
+            channel.Range.Hi = 14; channel.Range.Lo = 4;
+            channel.Alarm.Hi = 12; channel.Alarm.Lo = 6;
+            channel.Alert.Hi = 11; channel.Alert.Lo = 7;
+            alarms.SetAlarms(1, channel);
+            Assert.Equal(new[] { 14f, 4f, 9f }, new[] { alarms.Range[1].Hi, alarms.Range[1].Lo, alarms.Target[1] });
+
+            var label = new Label();
+            var colours = new[] { 9f, 7f, 11.5f, 6.5f, 12f, 5f }.Select(v => { alarms.UpdateControl(label, v, 1); return label.ForeColor; });
+            Assert.Equal(new[] { StatusColours.Okay, StatusColours.Warning, StatusColours.Warning, StatusColours.Warning, StatusColours.Alarm, StatusColours.Alarm }, colours.ToArray());
+            alarms.UpdateControl(label, 7.5f, 0, 2);
+            Assert.Equal(StatusColours.Alarm, label.ForeColor);
+            Assert.Equal(7.5f.ToString("F2"), label.Text);
         }
 
         /// <summary>

@@ -83,14 +83,14 @@ namespace DraroRio.Tests
                 Assert.Equal(new double[] { 12, 6, 11, 7 }, chart.ChartAreas[0].AxisY.StripLines.Select(l => l.IntervalOffset).ToArray());
                 Assert.All(profile.Points, p => Assert.Equal(Expected(p.YValues[0], 6, 7, 11, 12), p.Color));
 
-                // Lower upper limits set through the program: the charts follow.
-                Assert.Equal(0, Call(r => unit.SetScanAlert(1, 1, 0, 8f, null, r)));
-                Assert.Equal(0, Call(r => unit.SetScanAlarm(1, 1, 0, 8.5f, null, r)));
-                WaitFor(() => chart.ChartAreas[0].AxisY.StripLines[0].IntervalOffset == 8.5 && chart.ChartAreas[0].AxisY.StripLines[2].IntervalOffset == 8, 20, "new alarm lines");
+                // Upper limits set through the program below every reading (the demo's are about 6
+                // to 12): the charts follow, each zone in alarm.
+                Assert.Equal(0, Call(r => unit.SetScanAlert(1, 1, 0, 4f, null, r)));
+                Assert.Equal(0, Call(r => unit.SetScanAlarm(1, 1, 0, 5f, null, r)));
+                WaitFor(() => chart.ChartAreas[0].AxisY.StripLines[0].IntervalOffset == 5 && chart.ChartAreas[0].AxisY.StripLines[2].IntervalOffset == 4, 20, "new alarm lines");
                 int points = trend.Points.Count(p => !p.IsEmpty);
                 WaitFor(() => trend.Points.Count(p => !p.IsEmpty) > points, 20, "next scan");
-                Assert.All(profile.Points, p => Assert.Equal(Expected(p.YValues[0], 6, 7, 8, 8.5), p.Color));
-                Assert.Contains(profile.Points, p => p.Color == StatusColours.Alarm);
+                Assert.All(profile.Points, p => Assert.Equal(StatusColours.Alarm, p.Color));
             }
             finally
             {

@@ -323,7 +323,17 @@ namespace DraroRio
         public static int ConstituentSource(string Address, int Channel, int Default) => Store.GetInt(Address, "ConstituentSource" + Channel, Default);
 
         /// <summary>
-        /// The serial port of a unit reached through its boot loader (frmBooter).
+        /// How units are reached (discovery and connecting); the demo units when none is set.
+        /// </summary>
+        public static weldaRix.ConnectorType UnitConnection
+        {
+            get => (weldaRix.ConnectorType)Store.GetInt(ID, "UnitConnection", (int)weldaRix.ConnectorType.Demo);
+            set => Store.SetValue(ID, "UnitConnection", (int)value);
+        }
+
+        /// <summary>
+        /// The serial port of the serial (RS485) units, and of a unit reached through its boot
+        /// loader (frmBooter).
         /// </summary>
         public static string CommPortName
         {
@@ -380,6 +390,13 @@ namespace DraroRio
         {
             get => Store.GetString(ID, "NetworkAdaptorID");
             set => Store.SetValue(ID, "NetworkAdaptorID", value);
+        }
+
+        /// <summary>Baud rate of the serial and USB units.</summary>
+        public static int BaudRate
+        {
+            get => Store.GetInt(ID, "BaudRate", 115200);
+            set => Store.SetValue(ID, "BaudRate", value);
         }
     }
 }

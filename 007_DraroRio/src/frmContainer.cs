@@ -58,11 +58,16 @@ namespace DraroRio
             mnuMain.Items.Add("Comms Logs", null, (s, e) => new Reports.CommsReports.frmCommsReport(this) { MdiParent = this }.Show());
             mnuMain.Items.Add("Firmware Upload", null, (s, e) => new frmBooter(this, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex) ?? DORDANOR_DeviceManeger.SerialPort()) { MdiParent = this }.Show());
             mnuMain.Items.Add("Port Server", null, (s, e) => new General.frmPServe(this) { MdiParent = this }.Show());
+            mnuMain.Items.Add(Language.Translate("Connect"), null, (s, e) => ConnectUnits.Rescan(this));
 
             HotKeys.AddMethod(HotKeyMethod.SelectNextControl, SelectNextControl);
             HotKeys.AddMethod(HotKeyMethod.ToggleChinesemode, o => SetCulture.ToggleCultureChinese());
             HotKeys.AddMethod(HotKeyMethod.ShowLicenseReport, o => ShowLicenseReport());
             HotKeys.AddMethod(HotKeyMethod.ShowAssembliesList, o => Assemblies.DisplayList());
+            HotKeys.AddMethod(HotKeyMethod.ToggleDemoMode, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoScan());
+            HotKeys.AddMethod(HotKeyMethod.DemoWebBreak, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoWebBreak());
+            HotKeys.AddMethod(HotKeyMethod.DemoWebSplice, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoSplice());
+            HotKeys.AddMethod(HotKeyMethod.ToggleRollReport, o => (ActiveMdiChild as frmUnit)?.ToggleRollLogging());
 
             mnuMain.Items.Add(Language.Translate("Edit Password"), null, (s, e) => { using (var f = new garroLio.frmEditPassword(vClient)) f.ShowDialog(this); });
         }

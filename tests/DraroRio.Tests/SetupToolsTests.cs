@@ -26,6 +26,8 @@ namespace DraroRio.Tests
         /// </summary>
         private static Timer AnswerDialogs(List<string> Texts, string File = null)
         {
+            // Mono's file dialog opens in the desktop folder and refuses any name while that is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
@@ -36,7 +38,7 @@ namespace DraroRio.Tests
                         var field = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                         string text = field == null ? f.Text : (string)field.GetValue(f);
                         Texts.Add(text);
-                        f.Controls.OfType<Button>().First(b => b.Text == (text.EndsWith("?") ? "Yes" : "OK")).PerformClick();
+                        f.BeginInvoke((Action)f.Controls.OfType<Button>().First(b => b.Text == (text.EndsWith("?") ? "Yes" : "OK")).PerformClick);
                     }
                     else if (f.GetType().Name == "DialogForm" && f.Visible)
                     {
@@ -44,7 +46,8 @@ namespace DraroRio.Tests
                         object dlg = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
                         FieldInfo Member(string name) => typeof(FileDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
                         ((ComboBox)Member("fileNameComboBox").GetValue(dlg)).Text = File;
-                        ((Button)Member("openSaveButton").GetValue(dlg)).PerformClick();
+                        // Pressed after this tick returns, so a message box the dialog shows is answered too.
+                        f.BeginInvoke((Action)((Button)Member("openSaveButton").GetValue(dlg)).PerformClick);
                     }
                 }
             };

@@ -56,11 +56,11 @@ namespace DraroRio.Tests
         /// (demo recipe 1, channel 0: alarm 6..12, alert 7..11) and follow limits the program
         /// changes on the unit.
         /// </summary>
-        [Fact(Skip = "Fails on a new machine (a working database): the demo frame then sends no profiles in time; see the live-scan issue")]
+        [Fact]
         public void Connect_OpensTheDemoUnitsWindowWhoseChartsFollowItsScansAndLimits()
         {
             GeneralSettings.UnitConnection = ConnectorType.Demo;
-            var main = new frmContainer();
+            var main = Program.Start(ReportsTests.NewClient());
             main.Show();
             CommsInterface unit = null;
             try

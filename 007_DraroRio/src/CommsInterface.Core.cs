@@ -557,10 +557,35 @@ namespace DraroRio
             Interlocked.Exchange(ref PollPending, 0);
             if (ConnectionObject == CommsCommonSettings.SENSOR)
                 SensorPollResponse(intCount, ErrCode, Response);
-            else if (Frame.FrameType == enFrameType.SFC || CommsCommonSettings.A_Minus_B(UnitDetails[ConnectionObject].Version, "4.03") >= 0)
-                ScanPollResponse403(intCount, ErrCode, Response);
             else
-                ScanPollResponseOrg(intCount, ErrCode, Response);
+            {
+                if (Frame.FrameType == enFrameType.SFC || CommsCommonSettings.A_Minus_B(UnitDetails[ConnectionObject].Version, "4.03") >= 0)
+                    ScanPollResponse403(intCount, ErrCode, Response);
+                else
+                    ScanPollResponseOrg(intCount, ErrCode, Response);
+                // The frame's poll carries no sample mode: its sensor's status is read at the rate
+                // SensorPollResponse reads it (GetStatusEveryPoll, GetStatusByInterval).
+                if (bytStatusCounter++ >= _StatusTrigger)
+                {
+                    bytStatusCounter = 0;
+                    GetSensorStatus(null, FrameSensorStatusRead);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The frame's sensor status is read: the sensor modes' events, as SensorPollResponse fires them.
+        /// </summary>
+        private void FrameSensorStatusRead(int intCount = -1, int ErrCode = 0, object Response = null)
+        {
+            if (ErrCode != 0) return;
+            if (Sensor.OutputMode == 0)
+            {
+                SavedSampleModeStatus = 0;
+                if (LocalSavedSensorStatus != Sensor.Status) FireSensorStatusChanged();
+            }
+            else if (Sensor.OutputMode != 4 && SampleModeStatus != SavedSampleModeStatus)
+                FireSampleModeStatusChanged();
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace DraroRio
 
         public frmContainer()
         {
-            mnuMain = new MenuStrip();
+            mnuMain = new MenuStrip { LayoutStyle = ToolStripLayoutStyle.Flow };
             labStatus = new ToolStripStatusLabel { Spring = true, TextAlign = ContentAlignment.MiddleLeft };
             labPServe = new ToolStripStatusLabel();
             stsMain = new StatusStrip();

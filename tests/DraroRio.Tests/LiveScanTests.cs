@@ -128,15 +128,42 @@ namespace DraroRio.Tests
         }
 
         /// <summary>
-        /// A bench sample taken by BenchMode on the demo unit's sensor, connected to directly (the
-        /// sensor's poll gives the sample mode status): initialising, sampling, then the averages.
+        /// The unit window's Sample on the demo unit (its sensor online): OnlineMode's grab sample
+        /// completes when the sensor's averaging bit, read after the frame's poll, has risen and fallen.
+        /// </summary>
+        [Fact]
+        public void OnlineMode_GrabSampleCompletesThroughTheFrame()
+        {
+            var unit = new CommsInterface(ConnectorType.Demo);
+            Assert.True(unit.Connect(new CommsInitialiserArgs { CommsType = ConnectorType.Demo, Description = "Demo frame", Engine = new ScanEngine(1) }));
+            try
+            {
+                int result = -1;
+                var complete = new ManualResetEventSlim();
+                using (var mode = new OnlineMode(unit, err => { result = err; complete.Set(); }, (msg, colour) => { }))
+                {
+                    Assert.True(mode.Initialise());
+                    Assert.True(complete.Wait(20000), "the grab sample did not complete");
+                }
+                Assert.Equal(0, result);
+                Assert.Equal(12f, unit.Sensor.Constituent[0].Average, 3);
+            }
+            finally
+            {
+                unit.DisableSD();
+                unit.ComAsync.Disconnect(unit.InterfaceID);
+            }
+        }
+
+        /// <summary>
+        /// A bench sample taken by BenchMode on the demo unit's sensor, through the frame (whose poll
+        /// is followed by a read of the sensor's sample mode): initialising, sampling, then the averages.
         /// </summary>
         [Fact]
         public void BenchMode_SampleCompletesWithTheSensorsAverages()
         {
             var unit = new CommsInterface(ConnectorType.Demo);
-            unit.ConnectionObject = CommsCommonSettings.SENSOR;
-            Assert.True(unit.Connect(new CommsInitialiserArgs { CommsType = ConnectorType.Demo, Description = "Demo sensor", Engine = new NirSensorEngine(0) }));
+            Assert.True(unit.Connect(new CommsInitialiserArgs { CommsType = ConnectorType.Demo, Description = "Demo frame", Engine = new ScanEngine(1) }));
             try
             {
                 Assert.Equal(0, Call(r => unit.SetBenchTime(1, null, r)));

@@ -18,7 +18,8 @@ namespace DraroRio.Demo
     /// accepted value moves the settings checksum on.
     /// BENCH takes a bench sample: the sample mode (status 11/3) is 1 (initialising) for the bench
     /// delay ("BDELAY", seconds), 2 (sampling) for the bench time ("BTIME"), then 0 with the
-    /// sample's averages ("AVG?n") the readings.
+    /// sample's averages ("AVG?n") the readings. GRAB averages in the same way, status bit 14 set
+    /// for the grab time ("GTIME").
     /// </summary>
     public class NirSensorEngine : ParseEngine
     {
@@ -70,7 +71,7 @@ namespace DraroRio.Demo
             { "VNALRL?", "-16.5" }, { "VNALRH?", "-13.5" }, { "FMASK?", "FFFF" }, { "EMASK?", "FFFF" },
             { "COOL?", "42.5" }, { "RPM?", "3000" }, { "MAXSIG?", "4.1" }, { "GSTATE?", "4" },
             { "ANDET?", "7" }, { "ANHI?0", "100" }, { "ANHI?1", "100" }, { "ANHI?2", "100" },
-            { "BTIME?", "5" }, { "BDELAY?", "1" }
+            { "BTIME?", "5" }, { "BDELAY?", "1" }, { "GTIME?", "3" }
         };
 
         /// <summary>
@@ -157,10 +158,11 @@ namespace DraroRio.Demo
                         break;
 
                     case RequestType.General:
-                        // Actions (RESET, GRAB, NEWCAL, ...): nothing to simulate, but EEPROM
-                        // reloads the sensor's defaults and BENCH takes a sample.
+                        // Actions (RESET, NEWCAL, ...): nothing to simulate, but EEPROM reloads
+                        // the sensor's defaults, BENCH and GRAB take a sample.
                         if (strCommand == "EEPROM") StartEngine();
                         if (strCommand == "BENCH") StartBench();
+                        if (strCommand == "GRAB") StartGrab();
                         strResponse = "0";
                         break;
                 }
@@ -228,6 +230,29 @@ namespace DraroRio.Demo
                         Values["AVG?" + i] = Readings[i].ToString("F3", CultureInfo.InvariantCulture);
                 }
                 SampleMode = 0;
+            });
+        }
+
+        /// <summary>
+        /// Averages the readings for the grab time ("GTIME", seconds) unless an average is running:
+        /// status bit 14 is set meanwhile, and the sample's averages ("AVG?n") are the readings.
+        /// </summary>
+        private void StartGrab()
+        {
+            if ((Status & 0x4000) != 0) return;
+            int intTime;
+            lock (ValuesLock)
+                int.TryParse(Values["GTIME?"], NumberStyles.Integer, CultureInfo.InvariantCulture, out intTime);
+            Status |= 0x4000;
+            Task.Run(async () =>
+            {
+                await Task.Delay(Math.Max(intTime, 0) * 1000);
+                lock (ValuesLock)
+                {
+                    for (int i = 0; i < Readings.Length; i++)
+                        Values["AVG?" + i] = Readings[i].ToString("F3", CultureInfo.InvariantCulture);
+                }
+                Status &= 0xBFFF;
             });
         }
 

@@ -36,6 +36,7 @@ namespace DraroRio
                 return null;
             }
             Classes.VersionChanges.Check();
+            weldaRix.CommsCommonSettings.CommsFilePath = GeneralSettings.CommsLogPath;
 
             Splash splash = new Splash(Application.ProductName, ApplicationVersion.Value, vClient.License.LicenseType, vClient.License.Key.ExpiryDateString);
             splash.Show();

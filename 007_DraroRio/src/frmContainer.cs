@@ -69,6 +69,8 @@ namespace DraroRio
             HotKeys.AddMethod(HotKeyMethod.DemoWebSplice, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoSplice());
             HotKeys.AddMethod(HotKeyMethod.ToggleRollReport, o => (ActiveMdiChild as frmUnit)?.ToggleRollLogging());
 
+            // The password keypad selects the user (and so the privilege the screens check).
+            mnuMain.Items.Add(Language.Translate("Password"), null, (s, e) => ShowSetupScreen((m, sb) => new frmKeyPad(m, sb, ReturnMethod: (v, t) => UpdateStatusMsg("~" + vClient.SelectedUser.Username, 0))));
             mnuMain.Items.Add(Language.Translate("Edit Password"), null, (s, e) => { using (var f = new garroLio.frmEditPassword(vClient)) f.ShowDialog(this); });
         }
 

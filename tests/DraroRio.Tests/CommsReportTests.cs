@@ -4,21 +4,33 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using DraroRio.Logging;
 using DraroRio.Reports.CommsReports;
+using weldaRix;
+using weldaRix.ConnectionHandling;
 using Xunit;
 
 namespace DraroRio.Tests
 {
     public class CommsReportTests
     {
-        /// <summary>Writes one day's comms log of a unit through the program's CommsLogger.</summary>
+        /// <summary>
+        /// Logs a demo unit's comms as the program does with the port server's logging on: the unit
+        /// connects (its requests are logged) and disconnects (the log is written).
+        /// </summary>
         private static string WriteLog(string Folder, string Unit)
         {
-            var logger = new CommsLogger(Folder, "Comms");
-            logger.Filename = Unit;
-            logger.Record("TX: ?V\r\nRX: 4.03\r\n");
-            logger.CompleteLog();
+            var unit = new CommsInterface(ConnectorType.Demo);
+            weldaRix.CommsCommonSettings.LogUDPComms = true;
+            try
+            {
+                Assert.True(unit.Connect(new CommsInitialiserArgs { CommsType = ConnectorType.Demo, Description = Unit, Engine = new Demo.ScanEngine(1) }));
+            }
+            finally
+            {
+                unit.DisableSD();
+                unit.ComAsync.Disconnect(unit.InterfaceID);
+                weldaRix.CommsCommonSettings.LogUDPComms = false;
+            }
             string file = Path.Combine(Folder, "Comms_" + Unit + "_" + DateTime.Today.ToString("dd_MM_yyyy") + ".txt");
             DateTime end = DateTime.Now.AddSeconds(20);
             while (!File.Exists(file))
@@ -34,7 +46,8 @@ namespace DraroRio.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "DraroRioComms-" + Guid.NewGuid().ToString("N"));
             string oldPath = GeneralSettings.CommsLogPath;
-            var main = new frmContainer();
+            GeneralSettings.CommsLogPath = folder;
+            var main = Program.Start(ReportsTests.NewClient());
             main.Show();
             var texts = new List<string>();
             var boxes = new Timer { Interval = 50 };
@@ -51,7 +64,6 @@ namespace DraroRio.Tests
             boxes.Start();
             try
             {
-                GeneralSettings.CommsLogPath = folder;
                 string unit1 = WriteLog(folder, "Unit 1");
                 string unit2 = WriteLog(folder, "Unit 2");
                 var frm = new frmCommsReport(main) { MdiParent = main };
@@ -74,6 +86,7 @@ namespace DraroRio.Tests
                 boxes.Stop();
                 main.Close();
                 GeneralSettings.CommsLogPath = oldPath;
+                GeneralSettings.Save(false);
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
             }
         }

@@ -131,21 +131,17 @@ namespace DraroRio.Tests
             main.Show();
             try
             {
-                frmSubContainer sb = main.ShowSetupScreen((m, s) => new frmClocksAndResets(m, s));
-                string returned = null;
-                var keypad = new frmKeyPad(main, sb, 13, 10, 0, 0, "F1", (v, s) => returned = s);
-                sb.ShowNextForm(keypad, false);
+                main.MainMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == "[Password]").PerformClick();
                 Application.DoEvents();
+                var keypad = Application.OpenForms.OfType<frmKeyPad>().Last();
 
                 Press(keypad, "9", "9", "9", "9", "ENT");
                 Assert.False(keypad.IsDisposed);
-                Assert.Null(returned);
                 Assert.False(main.Privilege >= 4);   // frmScanReports' gate
 
                 Press(keypad, "C", "4", "4", "4", "4", "ENT");
                 Application.DoEvents();
                 Assert.True(keypad.IsDisposed);
-                Assert.Equal("OK", returned);
                 Assert.True(main.Privilege >= 4);
             }
             finally

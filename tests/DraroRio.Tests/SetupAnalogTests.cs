@@ -23,6 +23,8 @@ namespace DraroRio.Tests
             var unit = new CommsInterface(ConnectorType.Demo);
             Assert.True(unit.Connect(new CommsInitialiserArgs { CommsType = ConnectorType.Demo, Description = DemoDEFS.DemoUnit[0].UnitName, Engine = new ScanEngine(0) }));
             CommsCommonSettings.ActiveIndex = ConnectedUnits.Items.Add(unit);
+            // Connected: the active calibration and its constituents have been read.
+            ReportsTests.WaitFor(() => unit.EnabledConstituents.Count > 0);
             return unit;
         }
 

@@ -139,9 +139,11 @@ namespace DraroRio.Tests
             try
             {
                 unit.DisableSD();
-                Assert.Equal(0, Call(done => unit.GetSensorStatus(null, done)));
-                Assert.Equal(0x1234, unit.Sensor.Status);
-                Assert.Equal(2, unit.SampleModeStatus);
+                // Read in the callback: a poll already sent may still set the status after it.
+                int status = 0, mode = 0;
+                Assert.Equal(0, Call(done => unit.GetSensorStatus(null, (c, e, r) => { status = unit.Sensor.Status; mode = unit.SampleModeStatus; done(c, e, r); })));
+                Assert.Equal(0x1234, status);
+                Assert.Equal(2, mode);
             }
             finally { Close(unit); }
         }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Text;
 using System.Threading;
-using RowLogging;
 using weldaRix.ConnectionHandling;
 using weldaRix.RequestListHandling;
 using weldaRix.ResponseHandling;
@@ -36,7 +35,7 @@ namespace weldaRix
         private readonly ConnectorType ConnectionType;
         private readonly ConnectionHandlerTemplate Connection;
         private readonly RequestListHandler RequestList;
-        private readonly LogFileHandler CommsTrace;
+        private readonly DraroRio.Logging.CommsLogger CommsTrace;
         private readonly object DispatchLock = new object();
         private WriteRequest ActiveRequest;
         private Timer ReplyTimer;
@@ -94,9 +93,9 @@ namespace weldaRix
                     break;
             }
 
-            LogFileHandlerArgs logArgs = new LogFileHandlerArgs(appVersion, LogPath, "COMMS_LOG", ConnectionType.ToString(), "Comms");
-            CommsTrace = new LogFileHandler(logArgs);
-            CommsTrace.DisplayMessageEvent += DisplayStatusEvent;
+            // The comms log files the Comms Logs screen lists: Comms_<unit>_<dd_MM_yyyy>.txt.
+            CommsTrace = new DraroRio.Logging.CommsLogger(LogPath, "Comms") { Filename = ConnectionType.ToString() };
+            CommsTrace.MessageEvent += (s, e) => DisplayStatusMessage(0, e.Message, (byte)CommErrors.MsgErr, false);
         }
 
         #region Connection
@@ -115,6 +114,7 @@ namespace weldaRix
             IsConnected = info.Success;
             if (info.Success)
             {
+                if (!string.IsNullOrEmpty(commInit.Description)) CommsTrace.Filename = commInit.Description;
                 DisplayDebugString(commInit.InterfaceID, info.Description, info.Message, 1);
             }
             else
@@ -161,6 +161,7 @@ namespace weldaRix
         {
             IsConnected = false;
             if (Connection != null) Connection.Disconnect(blFireDisconnectEvent, Caller);
+            if (CommsCommonSettings.LogUDPComms) CommsTrace.CompleteLog();
         }
 
         /// <summary>
@@ -465,11 +466,6 @@ namespace weldaRix
 
         #region Messages
 
-        public void DisplayStatusEvent(DisplayEventArgs e)
-        {
-            DisplayStatusMessage(e.InterfaceInstance, e.Message, e.Type, e.DisplayTrace, e.LogToFile);
-        }
-
         /// <summary>
         /// A status message for the program's status bar, also traced when DispDebug.
         /// </summary>
@@ -493,7 +489,7 @@ namespace weldaRix
             }
             if (CommsCommonSettings.LogUDPComms && WriteToFile)
             {
-                CommsTrace.Record(strId + NewLineChar + ":" + strDisplay, false);
+                CommsTrace.Record(strId + NewLineChar + ":" + strDisplay);
             }
         }
 

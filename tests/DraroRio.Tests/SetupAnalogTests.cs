@@ -118,7 +118,7 @@ namespace DraroRio.Tests
         }
 
         [Fact]
-        public void CalSpan_EnteredOnItsKeypad_IsWrittenToTheUnitAndShownWhenReopenedFromTheMenu()
+        public void CalSpan_EnteredOnItsKeypad_IsRefusedOutsideTheLimits_ElseWrittenToTheUnitAndShownWhenReopenedFromTheMenu()
         {
             CommsInterface unit = ConnectDemo();
             var main = new frmContainer { vClient = ReportsTests.NewClient() };
@@ -132,7 +132,11 @@ namespace DraroRio.Tests
 
                 On(cal, "labSpan_Click", span, EventArgs.Empty);
                 frmKeyPad keypad = Opened<frmKeyPad>();
-                LicenceTests.Press(keypad, "4", "2", "ENT");
+                LicenceTests.Press(keypad, "2", "5", "0", "ENT");   // span limits -100..100: refused
+                Application.DoEvents();
+                Assert.False(keypad.IsDisposed);
+                Assert.Equal(0f, unit.Sensor.CAL[edit].Constituent[0].Span);
+                LicenceTests.Press(keypad, "C", "4", "2", "ENT");
                 Assert.True(keypad.IsDisposed);
                 ReportsTests.WaitFor(() => span.Text == FN.FormatFloat2String(42f, 2));
 
@@ -140,29 +144,6 @@ namespace DraroRio.Tests
                 unit.Sensor.CAL[edit].Constituent[0].Span = 0f;   // only the unit still holds 42
                 Label reopened = Find(OpenCalFromMenu(main), "labSpan");
                 ReportsTests.WaitFor(() => reopened.Text == FN.FormatFloat2String(42f, 2));
-            }
-            finally { Close(main, unit); }
-        }
-
-        [Fact]
-        public void Keypad_RefusesAnEntryOutsideTheUnitsLimits()
-        {
-            CommsInterface unit = ConnectDemo();
-            var main = new frmContainer { vClient = ReportsTests.NewClient() };
-            main.Show();
-            try
-            {
-                frmEditCal cal = OpenCalFromMenu(main);
-                int edit = unit.Sensor.CalIndex;
-                Label span = Find(cal, "labSpan");
-                ReportsTests.WaitFor(() => Find(cal, "labCalName").Text == "Paper" && unit.Sensor.SpanLimit.Max == 100f);
-
-                On(cal, "labSpan_Click", span, EventArgs.Empty);
-                frmKeyPad keypad = Opened<frmKeyPad>();
-                LicenceTests.Press(keypad, "2", "5", "0", "ENT");   // span limits -100..100
-                Application.DoEvents();
-                Assert.False(keypad.IsDisposed);
-                Assert.Equal(0f, unit.Sensor.CAL[edit].Constituent[0].Span);
             }
             finally { Close(main, unit); }
         }

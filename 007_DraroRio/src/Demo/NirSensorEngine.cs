@@ -224,11 +224,7 @@ namespace DraroRio.Demo
                 await Task.Delay(Math.Max(intDelay, 0) * 1000);
                 SampleMode = 2;
                 await Task.Delay(Math.Max(intTime, 0) * 1000);
-                lock (ValuesLock)
-                {
-                    for (int i = 0; i < Readings.Length; i++)
-                        Values["AVG?" + i] = Readings[i].ToString("F3", CultureInfo.InvariantCulture);
-                }
+                StoreAverages();
                 SampleMode = 0;
             });
         }
@@ -247,13 +243,21 @@ namespace DraroRio.Demo
             Task.Run(async () =>
             {
                 await Task.Delay(Math.Max(intTime, 0) * 1000);
-                lock (ValuesLock)
-                {
-                    for (int i = 0; i < Readings.Length; i++)
-                        Values["AVG?" + i] = Readings[i].ToString("F3", CultureInfo.InvariantCulture);
-                }
+                StoreAverages();
                 Status &= 0xBFFF;
             });
+        }
+
+        /// <summary>
+        /// A finished sample's averages ("AVG?n") are the readings.
+        /// </summary>
+        private void StoreAverages()
+        {
+            lock (ValuesLock)
+            {
+                for (int i = 0; i < Readings.Length; i++)
+                    Values["AVG?" + i] = Readings[i].ToString("F3", CultureInfo.InvariantCulture);
+            }
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace DraroRio.Tests
         [Fact]
         public void CommsReport_ListsTheCommsLogs_AndDeletesTheSelectedOne()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "DraroRioComms-" + Guid.NewGuid().ToString("N"));
+            string folder = TestFolders.New("DraroRioComms");
             string oldPath = GeneralSettings.CommsLogPath;
             GeneralSettings.CommsLogPath = folder;
             var main = Program.Start(ReportsTests.NewClient());

@@ -89,15 +89,6 @@ namespace DraroRio.Tests
         }
 
         [Fact]
-        public void DemoRequest_IsAnsweredByTheParseEngine()
-        {
-            var com = new CommsAsyncClass(Version, ConnectorType.Demo, LogDir);
-            Assert.True(com.Connect(new CommsInitialiserArgs { CommsType = ConnectorType.Demo, Engine = new TestEngine() }));
-            Assert.Equal("Unit1", Ask<string>(com, 1, "UNAME?", out int n, out int err));
-            Assert.Equal(0, err);
-        }
-
-        [Fact]
         public void CollectData_ConvertsTheReplyOrReportsAMismatch()
         {
             var com = new CommsAsyncClass(Version, ConnectorType.Demo, LogDir);

@@ -21,7 +21,7 @@ namespace DraroRio.Tests
 
         private static string NewFolder()
         {
-            return Path.Combine(Path.GetTempPath(), "draro-custio-" + Guid.NewGuid().ToString("N"));
+            return TestFolders.New("draro-custio");
         }
 
         // No owner form is given, so no dialog can open; the folder is passed in.

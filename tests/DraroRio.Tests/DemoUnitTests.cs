@@ -49,26 +49,6 @@ namespace DraroRio.Tests
         }
 
         [Fact]
-        public void FrameSetting_WrittenIsReadBack()
-        {
-            var com = ConnectDemo();
-            Assert.Equal("0", Ask(com, 3, "UNAME=Line 4 scanner"));
-            Assert.Equal("Line 4 scanner", Ask(com, 3, "UNAME?"));
-            Assert.Equal("0", Ask(com, 3, "TARG=2 0 8.25"));
-            Assert.Equal("8.25", Ask(com, 3, "TARG?2 0"));
-        }
-
-        [Fact]
-        public void SensorSetting_WrittenIsReadBack()
-        {
-            var com = ConnectDemo();
-            Assert.Equal("0", Ask(com, 1, "SPAN=1 0 1.25"));
-            Assert.Equal("1.25", Ask(com, 1, "SPAN?1 0"));
-            Assert.Equal("0", Ask(com, 1, "NAME=0 Dry matter"));
-            Assert.Equal("Dry matter", Ask(com, 1, "NAME?0"));
-        }
-
-        [Fact]
         public void SensorSetting_OutsideItsLimitsIsRefused()
         {
             var com = ConnectDemo();

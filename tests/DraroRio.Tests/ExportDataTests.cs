@@ -15,7 +15,7 @@ namespace DraroRio.Tests
             dt.Columns.Add("Value");
             dt.Rows.Add("a", "1.5");
             dt.Rows.Add("b", "2.5");
-            string dir = Path.Combine(Path.GetTempPath(), "draro-export-" + System.Guid.NewGuid().ToString("N"));
+            string dir = TestFolders.New("draro-export");
             string path = dir;
 
             Assert.True(ExportData.Export.ExportExcel(dt, "sheet", ref path, "Readings"));
@@ -32,7 +32,7 @@ namespace DraroRio.Tests
         [Fact]
         public void ExportCsv_AppendsToAnExistingFileAndImportsBack()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "draro-csv-" + System.Guid.NewGuid().ToString("N"));
+            string dir = TestFolders.New("draro-csv");
             for (int i = 0; i < 2; i++)
             {
                 var dt = new DataTable();
@@ -58,7 +58,7 @@ namespace DraroRio.Tests
             var dt = new DataTable("Readings");
             dt.Columns.Add("X", typeof(double));
             dt.Rows.Add(1.25);
-            string dir = Path.Combine(Path.GetTempPath(), "draro-xml-" + System.Guid.NewGuid().ToString("N"));
+            string dir = TestFolders.New("draro-xml");
             Assert.True(ExportData.Export.SaveDataTable(dt, dir, "cal.xml"));
 
             var loaded = new DataTable();

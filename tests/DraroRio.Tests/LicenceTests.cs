@@ -15,7 +15,7 @@ namespace DraroRio.Tests
 
         private static string NewDir()
         {
-            return Path.Combine(Path.GetTempPath(), "draro-licence-" + Guid.NewGuid().ToString("N"));
+            return TestFolders.New("draro-licence");
         }
 
         [Fact]

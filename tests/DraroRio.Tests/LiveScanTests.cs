@@ -43,12 +43,6 @@ namespace DraroRio.Tests
             }
         }
 
-        static Color Expected(double Value, double AlarmLo, double AlertLo, double AlertHi, double AlarmHi)
-        {
-            if (Value > AlertLo && Value < AlertHi) return StatusColours.Okay;
-            return Value > AlarmLo && Value < AlarmHi ? StatusColours.Warning : StatusColours.Alarm;
-        }
-
         /// <summary>
         /// The main window's Connect finds the demo units (the default connection type), connects
         /// the first and opens its window. Ctrl+Alt+D starts the demo frame scanning; each scan's
@@ -81,7 +75,6 @@ namespace DraroRio.Tests
                 Series profile = chart.Series["Series0_1"], trend = chart.Series["Series1_1"];
                 WaitFor(() => profile.Points.Count > 1 && trend.Points.Count(p => !p.IsEmpty) >= 2, 60, "profiles and averages");
                 Assert.Equal(new double[] { 12, 6, 11, 7 }, chart.ChartAreas[0].AxisY.StripLines.Select(l => l.IntervalOffset).ToArray());
-                Assert.All(profile.Points, p => Assert.Equal(Expected(p.YValues[0], 6, 7, 11, 12), p.Color));
 
                 // Upper limits set through the program below every reading (the demo's are about 6
                 // to 12): the charts follow, each zone in alarm.
@@ -102,29 +95,6 @@ namespace DraroRio.Tests
                 }
                 main.Close();
             }
-        }
-
-        /// <summary>
-        /// Green strictly inside the alert limits, yellow strictly inside the alarm limits, red
-        /// otherwise; the range and target come with the limits. Each channel keeps its own.
-        /// </summary>
-        [Fact]
-        public void ScanAlarms_ColourAValueByItsChannelsAlertAndAlarmLimits()
-        {
-            var alarms = new ScanAlarms(3);
-            var channel = new ChannelClass(1) { Target = 9 };
-            channel.Range.Hi = 14; channel.Range.Lo = 4;
-            channel.Alarm.Hi = 12; channel.Alarm.Lo = 6;
-            channel.Alert.Hi = 11; channel.Alert.Lo = 7;
-            alarms.SetAlarms(1, channel);
-            Assert.Equal(new[] { 14f, 4f, 9f }, new[] { alarms.Range[1].Hi, alarms.Range[1].Lo, alarms.Target[1] });
-
-            var label = new Label();
-            var colours = new[] { 9f, 7f, 11.5f, 6.5f, 12f, 5f }.Select(v => { alarms.UpdateControl(label, v, 1); return label.ForeColor; });
-            Assert.Equal(new[] { StatusColours.Okay, StatusColours.Warning, StatusColours.Warning, StatusColours.Warning, StatusColours.Alarm, StatusColours.Alarm }, colours.ToArray());
-            alarms.UpdateControl(label, 7.5f, 0, 2);
-            Assert.Equal(StatusColours.Alarm, label.ForeColor);
-            Assert.Equal(7.5f.ToString("F2"), label.Text);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace DraroRio.Tests
     {
         public const long UnitID = 5;
         public readonly string Company = typeof(frmContainer).Assembly.GetCustomAttribute<AssemblyCompanyAttribute>().Company;
-        public readonly string LogFolder = Path.Combine(Path.GetTempPath(), "DraroRioReports-" + Guid.NewGuid().ToString("N"));
+        public readonly string LogFolder = TestFolders.New("DraroRioReports");
         private readonly string OldDatabaseName = GeneralSettings.DatabaseName;
         private readonly string OldLogPath = GeneralSettings.LogPath();
         private readonly string DatabaseFile;
@@ -144,7 +144,7 @@ namespace DraroRio.Tests
         }
 
         internal static garroLio.ValidateClient NewClient() =>
-            new garroLio.ValidateClient("DraroRioReportsTest", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+            new garroLio.ValidateClient("DraroRioReportsTest", TestFolders.New("licence"));
 
         private frmScanReports OpenScanReports(frmContainer main)
         {

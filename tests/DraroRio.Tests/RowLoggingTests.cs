@@ -11,7 +11,7 @@ namespace DraroRio.Tests
     {
         private static string NewFolder()
         {
-            return Path.Combine(Path.GetTempPath(), "draro-log-" + Guid.NewGuid().ToString("N"));
+            return TestFolders.New("draro-log");
         }
 
         private static ILogFileHandler NewHandler(string folder, List<string> messages)

@@ -27,7 +27,7 @@ namespace DraroRio.Tests
 
         public SetupFixture()
         {
-            Main = new frmContainer { vClient = new garroLio.ValidateClient("DraroRio", Path.Combine(Path.GetTempPath(), "draro-setup-" + Guid.NewGuid().ToString("N"))) };
+            Main = new frmContainer { vClient = new garroLio.ValidateClient("DraroRio", TestFolders.New("draro-setup")) };
             Main.Show();
             if (!Unit.Connected)
             {

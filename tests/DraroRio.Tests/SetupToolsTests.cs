@@ -76,7 +76,7 @@ namespace DraroRio.Tests
         [Fact]
         public void Booter_UploadsAnS19File_ThroughTheDemoUnitsBootLoader()
         {
-            string file = Path.Combine(Path.GetTempPath(), "DraroRioBoot-" + Guid.NewGuid().ToString("N") + ".s19");
+            string file = TestFolders.New("DraroRioBoot") + ".s19";
             File.WriteAllText(file, string.Join("\r\n",
                 "S00F000068656C6C6F202020202000003C",
                 "S11F00007C0802A6900100049421FFF07C6C1B787C8C23783C6000003863000026",

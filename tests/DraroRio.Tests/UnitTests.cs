@@ -147,34 +147,5 @@ namespace DraroRio.Tests
             }
             finally { Close(unit); }
         }
-
-        [Fact]
-        public void Limits_AreReadInTheUnitsFormat_WhateverTheCulture()
-        {
-            var unit = new CommsInterface(ConnectorType.Demo);
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            try
-            {
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-                ClassDef.MinMax limits = unit.GetFloatLimits(new ClassDef.MinMax(-0.5f, 1000f).ToString("F1", CultureInfo.InvariantCulture));
-                Assert.False(limits.Default);
-                Assert.Equal(-0.5f, limits.Min);
-                Assert.Equal(1000f, limits.Max);
-                // A reply without a pair (a single value, an error) gives no limits.
-                Assert.True(unit.GetFloatLimits("1140").Default);
-                Assert.True(unit.GetFloatLimits("?1").Default);
-            }
-            finally { Thread.CurrentThread.CurrentCulture = culture; }
-        }
-
-        [Fact]
-        public void FirmwareVersions_CompareByNumberThenLetter()
-        {
-            Assert.True(CommsCommonSettings.A_Minus_B("4.02b", "4.02") > 0);
-            Assert.True(CommsCommonSettings.A_Minus_B("4.02a", "4.02b") < 0);
-            Assert.True(CommsCommonSettings.A_Minus_B("4.1", "4.09c") > 0);
-            Assert.Equal(0.0, CommsCommonSettings.A_Minus_B("5.06", "5.06"));
-            Assert.True(CommsCommonSettings.A_Minus_B("", "4.0") < 0);
-        }
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using garroLio.EncryptionTypes;
+using Microsoft.Win32;
 using Language = DraroRio.Language;
 
 namespace garroLio
@@ -13,7 +14,9 @@ namespace garroLio
     /// (Suite + ".lic" in the vendor's folder under LicenceDirect.SpecialFolder()); a machine with
     /// no file starts an evaluation of EVAL_DAYS days (Key's defaults). Every failure is added to
     /// ErrorCodes; Valid is false when there was one, and ErrorCodes.ErrorReport() names them.
-    /// The file holds each field on its own line through clsEncrypt.
+    /// The file holds each field on its own line through clsEncrypt. Beside it the registry keeps a
+    /// record of the date last used (LocalMachine, SOFTWARE\ the file's folder name \ Suite, value
+    /// REG_DATE), so a machine with the record but no file starts no new evaluation.
     /// </summary>
     public class ValidateClient
     {
@@ -23,8 +26,10 @@ namespace garroLio
         private const string DATE_FORMAT = "dd/MM/yyyy";
         private const string VENDOR_FOLDER = "Sample Vendor";
         private const int KEY_LINES = 7;
+        private const string REG_DATE = "RegDate";
 
         private string strLicenceFile;
+        private string strRegKey;
         private int intErrCode = 0;
 
         public LicenseDetails License;
@@ -42,12 +47,14 @@ namespace garroLio
         public bool Valid { get { return intErrCode == 0; } }
         public int ErrCode { get { return intErrCode; } }
 
-        /// <param name="prmDirectory">Folder of the licence file; empty for the vendor's folder.</param>
+        /// <param name="prmDirectory">Folder of the licence file; empty for the vendor's folder. The
+        /// record's key is named after it.</param>
         /// <param name="prmSystemDate">Date the licence is checked on; null for today.</param>
         public ValidateClient(string prmSuite, string prmDirectory = "", DateTime? prmSystemDate = null)
         {
             if (prmDirectory.Length == 0) prmDirectory = Path.Combine(LicenceDirect.SpecialFolder(), VENDOR_FOLDER);
             strLicenceFile = Path.Combine(prmDirectory, prmSuite + ".lic");
+            strRegKey = @"SOFTWARE\" + Path.GetFileName(prmDirectory) + @"\" + prmSuite;
             Dates.dtTestSystemDate = (prmSystemDate ?? DateTime.Today).Date;
             License = new LicenseDetails(prmSuite);
 
@@ -60,16 +67,33 @@ namespace garroLio
                 AddError(ErrorCodes.BAD_MACHINE_ID);
             }
 
+            string strRegDate = ReadRegDate();
             if (!File.Exists(strLicenceFile))
             {
-                // A new machine: the evaluation starts today.
-                License.Key.ExpiryDateString = DateString(Dates.dtTestSystemDate.AddDays(EVAL_DAYS));
-                License.Key.DateLastUsedString = DateString(Dates.dtTestSystemDate);
-                License.Key.DaysLeft = EVAL_DAYS;
+                if (strRegDate != null)
+                {
+                    // The file was removed: no new evaluation.
+                    AddError(ErrorCodes.LICENSE_FILE_NOT_FOUND);
+                }
+                else
+                {
+                    // A new machine: the evaluation starts today.
+                    License.Key.ExpiryDateString = DateString(Dates.dtTestSystemDate.AddDays(EVAL_DAYS));
+                    License.Key.DateLastUsedString = DateString(Dates.dtTestSystemDate);
+                    License.Key.DaysLeft = EVAL_DAYS;
+                }
             }
             else if (!ReadLicence())
             {
                 AddError(ErrorCodes.CORRUPT_LICENSE_FILE);
+            }
+            else if (strRegDate == null)
+            {
+                AddError(ErrorCodes.NO_REG_DATE);
+            }
+            else if (Valid)
+            {
+                TestRegDate(strRegDate);
             }
 
             if (Valid) TestKey(prmSuite);
@@ -148,6 +172,44 @@ namespace garroLio
             }
         }
 
+        /// <summary>
+        /// The record's date must be the file's date last used.
+        /// </summary>
+        private void TestRegDate(string strRegDate)
+        {
+            try
+            {
+                strRegDate = DateString(ParseDate(clsEncrypt.DecryptString(strRegDate, XOR_KEY)));
+            }
+            catch (Exception)
+            {
+                AddError(ErrorCodes.CORRUPT_REG_DATE);
+                return;
+            }
+            if (strRegDate != License.Key.DateLastUsedString) AddError(ErrorCodes.REG_DATE_TAMPER);
+        }
+
+        /// <summary>
+        /// The record's date as kept (encrypted); null when there is no record, empty when it
+        /// cannot be read.
+        /// </summary>
+        private string ReadRegDate()
+        {
+            try
+            {
+                using (RegistryKey reg = Registry.LocalMachine.OpenSubKey(strRegKey))
+                {
+                    object value = reg == null ? null : reg.GetValue(REG_DATE);
+                    return value == null ? null : value.ToString();
+                }
+            }
+            catch (Exception)
+            {
+                AddError(ErrorCodes.CORRUPT_REG);
+                return string.Empty;
+            }
+        }
+
         private void AddError(KeyValuePair<int, string> code)
         {
             intErrCode |= code.Key;
@@ -204,6 +266,10 @@ namespace garroLio
                     key.ExpiryDateString, key.KeyCode, key.DateLastUsedString, key.DaysLeft.ToString(CultureInfo.InvariantCulture), key.UNQID };
                 foreach (UserDetails user in License.Users) lines.Add(user.Password);
                 File.WriteAllLines(strLicenceFile, lines.ConvertAll(s => clsEncrypt.EncryptString(s, XOR_KEY)));
+                using (RegistryKey reg = Registry.LocalMachine.CreateSubKey(strRegKey))
+                {
+                    reg.SetValue(REG_DATE, clsEncrypt.EncryptString(key.DateLastUsedString, XOR_KEY));
+                }
                 return true;
             }
             catch (Exception)

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using DraroRio.Classes;
 using garroLio;
+using Microsoft.Win32;
 using Xunit;
 
 namespace DraroRio.Tests
@@ -108,6 +109,86 @@ namespace DraroRio.Tests
         }
 
         [Fact]
+        public void Start_IsRefused_NotANewEvaluation_WhenTheLicenceFileIsDeleted()
+        {
+            string dir = NewDir();
+            string file = Path.Combine(dir, SUITE + ".lic");
+            try
+            {
+                Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
+                File.Delete(file);
+
+                frmContainer main = null;
+                var client = new ValidateClient(SUITE, dir, DateTime.Today.AddDays(ValidateClient.EVAL_DAYS + 1));
+                string msg = MessageBoxTexts(() => main = Program.Start(client));
+                Assert.Null(main);
+                Assert.NotEqual(0, client.ErrCode & ErrorCodes.LICENSE_FILE_NOT_FOUND.Key);
+                Assert.Contains(ErrorCodes.LICENSE_FILE_NOT_FOUND.Value, msg);
+                Assert.False(File.Exists(file));
+            }
+            finally
+            {
+                Remove(dir);
+            }
+        }
+
+        [Fact]
+        public void OldCopyOfTheLicenceFile_DisagreesWithTheRecord()
+        {
+            string dir = NewDir();
+            string file = Path.Combine(dir, SUITE + ".lic");
+            try
+            {
+                Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
+                byte[] copy = File.ReadAllBytes(file);
+                Assert.True(new ValidateClient(SUITE, dir, DateTime.Today.AddDays(1)).Valid);
+                File.WriteAllBytes(file, copy);
+
+                var client = new ValidateClient(SUITE, dir, DateTime.Today.AddDays(1));
+                Assert.NotEqual(0, client.ErrCode & ErrorCodes.REG_DATE_TAMPER.Key);
+            }
+            finally
+            {
+                Remove(dir);
+            }
+        }
+
+        [Fact]
+        public void CorruptRecord_IsRefused()
+        {
+            string dir = NewDir();
+            try
+            {
+                Assert.True(new ValidateClient(SUITE, dir).Valid);
+                using (RegistryKey reg = Registry.LocalMachine.OpenSubKey(RecordKey(dir) + @"\" + SUITE, true))
+                    reg.SetValue("RegDate", "0123");
+
+                Assert.NotEqual(0, new ValidateClient(SUITE, dir).ErrCode & ErrorCodes.CORRUPT_REG_DATE.Key);
+            }
+            finally
+            {
+                Remove(dir);
+            }
+        }
+
+        [Fact]
+        public void RemovedRecord_IsRefused()
+        {
+            string dir = NewDir();
+            try
+            {
+                Assert.True(new ValidateClient(SUITE, dir).Valid);
+                Registry.LocalMachine.DeleteSubKeyTree(RecordKey(dir));
+
+                Assert.NotEqual(0, new ValidateClient(SUITE, dir).ErrCode & ErrorCodes.NO_REG_DATE.Key);
+            }
+            finally
+            {
+                Remove(dir);
+            }
+        }
+
+        [Fact]
         public void CtrlAltL_ShowsTheEvaluationAndItsExpiry()
         {
             var main = new frmContainer { vClient = new ValidateClient(SUITE, NewDir()) };
@@ -148,6 +229,20 @@ namespace DraroRio.Tests
             {
                 main.Close();
             }
+        }
+
+        /// <summary>
+        /// The key above a licence folder's record (ValidateClient names it after the folder).
+        /// </summary>
+        private static string RecordKey(string dir)
+        {
+            return @"SOFTWARE\" + Path.GetFileName(dir);
+        }
+
+        private static void Remove(string dir)
+        {
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            Registry.LocalMachine.DeleteSubKeyTree(RecordKey(dir), false);
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace garroLio
     /// no file starts an evaluation of EVAL_DAYS days (Key's defaults). Every failure is added to
     /// ErrorCodes; Valid is false when there was one, and ErrorCodes.ErrorReport() names them.
     /// The file holds each field on its own line through clsEncrypt. Beside it the registry keeps a
-    /// record of the date last used (LocalMachine, SOFTWARE\ the file's folder name \ Suite, value
+    /// record of the date last used (CurrentUser, SOFTWARE\ the file's folder name \ Suite, value
     /// REG_DATE), so a machine with the record but no file starts no new evaluation.
     /// </summary>
     public class ValidateClient
@@ -197,7 +197,7 @@ namespace garroLio
         {
             try
             {
-                using (RegistryKey reg = Registry.LocalMachine.OpenSubKey(strRegKey))
+                using (RegistryKey reg = Registry.CurrentUser.OpenSubKey(strRegKey))
                 {
                     object value = reg == null ? null : reg.GetValue(REG_DATE);
                     return value == null ? null : value.ToString();
@@ -266,7 +266,7 @@ namespace garroLio
                     key.ExpiryDateString, key.KeyCode, key.DateLastUsedString, key.DaysLeft.ToString(CultureInfo.InvariantCulture), key.UNQID };
                 foreach (UserDetails user in License.Users) lines.Add(user.Password);
                 File.WriteAllLines(strLicenceFile, lines.ConvertAll(s => clsEncrypt.EncryptString(s, XOR_KEY)));
-                using (RegistryKey reg = Registry.LocalMachine.CreateSubKey(strRegKey))
+                using (RegistryKey reg = Registry.CurrentUser.CreateSubKey(strRegKey))
                 {
                     reg.SetValue(REG_DATE, clsEncrypt.EncryptString(key.DateLastUsedString, XOR_KEY));
                 }

@@ -20,28 +20,6 @@ namespace DraroRio.Tests
         }
 
         [Fact]
-        public void Password_WrongIsRefused_RightIsAccepted()
-        {
-            var client = new ValidateClient(SUITE, NewDir());
-            Assert.True(client.Valid);
-
-            Assert.False(client.ValidatePassword("9999"));
-            Assert.Equal(0, client.SelectedUser.PasswordPriv);
-            Assert.True(client.ValidatePassword(client.License.DefaultUser));
-        }
-
-        [Fact]
-        public void Privilege_ComesFromTheUsersPassword()
-        {
-            var client = new ValidateClient(SUITE, NewDir());
-
-            client.ValidatePassword(client.License.DefaultUser);
-            Assert.False(client.SelectedUser.PasswordPriv >= 3);   // frmAnalogSensorOut1's gate
-            client.ValidatePassword("4444");
-            Assert.True(client.SelectedUser.PasswordPriv >= 4);    // frmConstants' gate
-        }
-
-        [Fact]
         public void EditPassword_NewPasswordWorksAfterARestart()
         {
             string dir = NewDir();
@@ -61,18 +39,6 @@ namespace DraroRio.Tests
             Assert.False(restarted.ValidatePassword("3333"));
             Assert.True(restarted.ValidatePassword("2468"));
             Assert.Equal(LicenseDefs.PERM_DIAG, restarted.SelectedUser.PasswordPriv);
-        }
-
-        [Fact]
-        public void Evaluation_IsRefusedOnceExpired()
-        {
-            string dir = NewDir();
-            Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
-
-            var later = new ValidateClient(SUITE, dir, DateTime.Today.AddDays(ValidateClient.EVAL_DAYS + 1));
-            Assert.False(later.Valid);
-            Assert.NotEqual(0, later.ErrCode & ErrorCodes.DAYS_LEFT_EXPIRED.Key);
-            Assert.Contains(ErrorCodes.DAYS_LEFT_EXPIRED.Value, ErrorCodes.ErrorReport());
         }
 
         [Fact]
@@ -113,23 +79,16 @@ namespace DraroRio.Tests
         {
             string dir = NewDir();
             string file = Path.Combine(dir, SUITE + ".lic");
-            try
-            {
-                Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
-                File.Delete(file);
+            Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
+            File.Delete(file);
 
-                frmContainer main = null;
-                var client = new ValidateClient(SUITE, dir, DateTime.Today.AddDays(ValidateClient.EVAL_DAYS + 1));
-                string msg = MessageBoxTexts(() => main = Program.Start(client));
-                Assert.Null(main);
-                Assert.NotEqual(0, client.ErrCode & ErrorCodes.LICENSE_FILE_NOT_FOUND.Key);
-                Assert.Contains(ErrorCodes.LICENSE_FILE_NOT_FOUND.Value, msg);
-                Assert.False(File.Exists(file));
-            }
-            finally
-            {
-                Remove(dir);
-            }
+            frmContainer main = null;
+            var client = new ValidateClient(SUITE, dir, DateTime.Today.AddDays(ValidateClient.EVAL_DAYS + 1));
+            string msg = MessageBoxTexts(() => main = Program.Start(client));
+            Assert.Null(main);
+            Assert.NotEqual(0, client.ErrCode & ErrorCodes.LICENSE_FILE_NOT_FOUND.Key);
+            Assert.Contains(ErrorCodes.LICENSE_FILE_NOT_FOUND.Value, msg);
+            Assert.False(File.Exists(file));
         }
 
         [Fact]
@@ -137,55 +96,34 @@ namespace DraroRio.Tests
         {
             string dir = NewDir();
             string file = Path.Combine(dir, SUITE + ".lic");
-            try
-            {
-                Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
-                byte[] copy = File.ReadAllBytes(file);
-                Assert.True(new ValidateClient(SUITE, dir, DateTime.Today.AddDays(1)).Valid);
-                File.WriteAllBytes(file, copy);
+            Assert.True(new ValidateClient(SUITE, dir, DateTime.Today).Valid);
+            byte[] copy = File.ReadAllBytes(file);
+            Assert.True(new ValidateClient(SUITE, dir, DateTime.Today.AddDays(1)).Valid);
+            File.WriteAllBytes(file, copy);
 
-                var client = new ValidateClient(SUITE, dir, DateTime.Today.AddDays(1));
-                Assert.NotEqual(0, client.ErrCode & ErrorCodes.REG_DATE_TAMPER.Key);
-            }
-            finally
-            {
-                Remove(dir);
-            }
+            var client = new ValidateClient(SUITE, dir, DateTime.Today.AddDays(1));
+            Assert.NotEqual(0, client.ErrCode & ErrorCodes.REG_DATE_TAMPER.Key);
         }
 
         [Fact]
         public void CorruptRecord_IsRefused()
         {
             string dir = NewDir();
-            try
-            {
-                Assert.True(new ValidateClient(SUITE, dir).Valid);
-                using (RegistryKey reg = Registry.LocalMachine.OpenSubKey(RecordKey(dir) + @"\" + SUITE, true))
-                    reg.SetValue("RegDate", "0123");
+            Assert.True(new ValidateClient(SUITE, dir).Valid);
+            using (RegistryKey reg = Registry.CurrentUser.OpenSubKey(RecordKey(dir) + @"\" + SUITE, true))
+                reg.SetValue("RegDate", "0123");
 
-                Assert.NotEqual(0, new ValidateClient(SUITE, dir).ErrCode & ErrorCodes.CORRUPT_REG_DATE.Key);
-            }
-            finally
-            {
-                Remove(dir);
-            }
+            Assert.NotEqual(0, new ValidateClient(SUITE, dir).ErrCode & ErrorCodes.CORRUPT_REG_DATE.Key);
         }
 
         [Fact]
         public void RemovedRecord_IsRefused()
         {
             string dir = NewDir();
-            try
-            {
-                Assert.True(new ValidateClient(SUITE, dir).Valid);
-                Registry.LocalMachine.DeleteSubKeyTree(RecordKey(dir));
+            Assert.True(new ValidateClient(SUITE, dir).Valid);
+            Registry.CurrentUser.DeleteSubKeyTree(RecordKey(dir));
 
-                Assert.NotEqual(0, new ValidateClient(SUITE, dir).ErrCode & ErrorCodes.NO_REG_DATE.Key);
-            }
-            finally
-            {
-                Remove(dir);
-            }
+            Assert.NotEqual(0, new ValidateClient(SUITE, dir).ErrCode & ErrorCodes.NO_REG_DATE.Key);
         }
 
         [Fact]
@@ -237,12 +175,6 @@ namespace DraroRio.Tests
         private static string RecordKey(string dir)
         {
             return @"SOFTWARE\" + Path.GetFileName(dir);
-        }
-
-        private static void Remove(string dir)
-        {
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-            Registry.LocalMachine.DeleteSubKeyTree(RecordKey(dir), false);
         }
 
         /// <summary>

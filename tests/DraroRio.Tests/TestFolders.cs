@@ -1,14 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Microsoft.Win32;
 
 namespace DraroRio.Tests
 {
     /// <summary>
-    /// The folders the tests make: all under one folder of this run in the temp folder, removed when the run ends.
+    /// The folders the tests make: all under one folder of this run in the temp folder, removed when the run ends
+    /// with the licence records (ValidateClient's, a registry key named after the licence's folder) made for them.
     /// </summary>
     static class TestFolders
     {
         static readonly string Root = Path.Combine(Path.GetTempPath(), "draro-tests-" + Guid.NewGuid().ToString("N"));
+
+        static readonly List<string> Names = new List<string>();
 
         static TestFolders()
         {
@@ -18,6 +23,7 @@ namespace DraroRio.Tests
 
         static void Remove()
         {
+            foreach (string name in Names) Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\" + name, false);
             try { if (Directory.Exists(Root)) Directory.Delete(Root, true); }
             catch (IOException) { }
         }
@@ -26,7 +32,8 @@ namespace DraroRio.Tests
         internal static string New(string Name)
         {
             Directory.CreateDirectory(Root);
-            return Path.Combine(Root, Name + "-" + Guid.NewGuid().ToString("N"));
+            Names.Add(Name + "-" + Guid.NewGuid().ToString("N"));
+            return Path.Combine(Root, Names[Names.Count - 1]);
         }
     }
 }

@@ -266,6 +266,43 @@ namespace DraroRio.Tests
         }
 
         [Fact]
+        public void ViewedReport_IsSavedToItsFileInTheLogFolder()
+        {
+            long roll = LogRoll("Card 200").RollID;
+            var main = new frmContainer { vClient = NewClient() };
+            main.Show();
+            try
+            {
+                var frm = OpenScanReports(main);
+                var tree = Find<TreeView>(frm, "trvReport");
+                tree.SelectedNode = tree.Nodes.Find(roll.ToString(), true).Single();
+                string status = null;
+                using (new Modal<frmReportHolder>(f =>
+                {
+                    if (status == null)
+                    {
+                        status = string.Empty;
+                        Find<Button>(f, "btnSave").PerformClick();
+                    }
+                    status = f.Controls.OfType<Label>().Single().Text;
+                    return status.Length > 0;
+                }))
+                {
+                    Find<Button>(frm, "btnViewReport").PerformClick();
+                }
+
+                string pdf = Directory.GetFiles(fx.LogFolder, "Card 200 - *").Single();
+                Assert.EndsWith(".pdf", pdf);
+                Assert.Contains(Path.GetFileName(pdf), status);
+                Assert.StartsWith("%PDF-", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(pdf)));
+            }
+            finally
+            {
+                main.Close();
+            }
+        }
+
+        [Fact]
         public void Delete_OfTheSelectedRoll_RemovesItFromTheDatabaseAndTheList()
         {
             long roll = LogRoll("Delete me").RollID;

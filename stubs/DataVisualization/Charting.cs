@@ -180,7 +180,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public abstract class Annotation : ChartNamedElement
     {
-        public double X { get; set; } = double.NaN;
+        double x = double.NaN;
+        /// <summary>Moving an annotation redraws its chart.</summary>
+        public double X { get { return x; } set { x = value; Chart?.Invalidate(); } }
         public double Y { get; set; } = double.NaN;
         public Axis AxisX { get; set; }
         public bool AllowMoving { get; set; }

@@ -130,6 +130,8 @@ namespace DraroRio.Tests
         /// <summary>
         /// The unit window's Sample on the demo unit (its sensor online): OnlineMode's grab sample
         /// completes when the sensor's averaging bit, read after the frame's poll, has risen and fallen.
+        /// Its average is that of the readings the frame measured: the sensor's 12 shaped by the demo
+        /// curve at the parked frame's position (0.5), with the frame's 2% noise.
         /// </summary>
         [Fact]
         public void OnlineMode_GrabSampleCompletesThroughTheFrame()
@@ -146,7 +148,7 @@ namespace DraroRio.Tests
                     Assert.True(complete.Wait(20000), "the grab sample did not complete");
                 }
                 Assert.Equal(0, result);
-                Assert.Equal(12f, unit.Sensor.Constituent[0].Average, 3);
+                Assert.InRange(unit.Sensor.Constituent[0].Average, 5.88f, 6.12f);
             }
             finally
             {
@@ -182,8 +184,8 @@ namespace DraroRio.Tests
                 }
                 Assert.Equal(0, result);
                 lock (messages) Assert.Equal("[Sample Complete]", messages[messages.Count - 1]);
-                Assert.Equal(12f, unit.Sensor.Constituent[0].Average, 3);
-                Assert.Equal(48f, unit.Sensor.Constituent[1].Average, 3);
+                Assert.InRange(unit.Sensor.Constituent[0].Average, 5.88f, 6.12f);
+                Assert.InRange(unit.Sensor.Constituent[1].Average, 23.52f, 24.48f);
             }
             finally
             {

@@ -18,7 +18,8 @@ namespace DraroRio.Demo
     /// accepted value moves the settings checksum on.
     /// BENCH takes a bench sample: the sample mode (status 11/3) is 1 (initialising) for the bench
     /// delay ("BDELAY", seconds), 2 (sampling) for the bench time ("BTIME"), then 0 with the
-    /// sample's averages ("AVG?n") the readings. GRAB averages in the same way, status bit 14 set
+    /// sample's averages ("AVG?n") of the readings the frame measured meanwhile (AddReadings:
+    /// shaped by its web position, with noise). GRAB averages in the same way, status bit 14 set
     /// for the grab time ("GTIME").
     /// </summary>
     public class NirSensorEngine : ParseEngine
@@ -98,6 +99,8 @@ namespace DraroRio.Demo
         private byte SettingsCheckSum;
         private ushort Status;
         private byte SampleMode;
+        private readonly float[] SampleSums = new float[Readings.Length];
+        private int SampleCount;
 
         public NirSensorEngine(int UnitID)
             : base(UnitID)
@@ -249,14 +252,32 @@ namespace DraroRio.Demo
         }
 
         /// <summary>
-        /// A finished sample's averages ("AVG?n") are the readings.
+        /// The readings as the frame measured them (its poll of 10/1, shaped by the web position);
+        /// a running sample adds them up.
+        /// </summary>
+        public void AddReadings(float[] Measured)
+        {
+            if (SampleMode != 2 && (Status & 0x4000) == 0) return;
+            lock (ValuesLock)
+            {
+                for (int i = 0; i < Readings.Length; i++)
+                    SampleSums[i] += Measured[i];
+                SampleCount++;
+            }
+        }
+
+        /// <summary>
+        /// A finished sample's averages ("AVG?n") are those of the readings measured meanwhile (the
+        /// readings when none were).
         /// </summary>
         private void StoreAverages()
         {
             lock (ValuesLock)
             {
                 for (int i = 0; i < Readings.Length; i++)
-                    Values["AVG?" + i] = Readings[i].ToString("F3", CultureInfo.InvariantCulture);
+                    Values["AVG?" + i] = (SampleCount > 0 ? SampleSums[i] / SampleCount : Readings[i]).ToString("F3", CultureInfo.InvariantCulture);
+                Array.Clear(SampleSums, 0, SampleSums.Length);
+                SampleCount = 0;
             }
         }
 

@@ -2056,6 +2056,7 @@ namespace DraroRio.Demo
             }
 
             MofifyVlaluesBasedOnWebPosition(ref SensorPollData);
+            Sensor.AddReadings(SensorPollData.Floatx4);
 
             // A whole new SensorData replaces the image under the lock, and readers copy it under
             // the same lock. The four floats and status are therefore never seen half-updated

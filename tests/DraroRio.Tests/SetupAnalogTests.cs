@@ -147,5 +147,34 @@ namespace DraroRio.Tests
             }
             finally { Close(main, unit); }
         }
+
+        [Fact]
+        public void CalDisable_IsWrittenToTheUnitAndHoldsWhenReopened_ThenEnableIsWritten()
+        {
+            CommsInterface unit = ConnectDemo();
+            var main = new frmContainer { vClient = ReportsTests.NewClient() };
+            main.Show();
+            try
+            {
+                frmEditCal cal = OpenCalFromMenu(main);
+                int edit = unit.Sensor.CalIndex;
+                Label cef = Find(cal, "labCEFchange");
+                ReportsTests.WaitFor(() => Find(cal, "labCalName").Text == "Paper" && unit.Sensor.SpanLimit.Max == 100f);
+                Assert.Equal("[Disable]", cef.Text);   // the demo calibration's mask B: constituents 0, 1, 3
+
+                On(cal, "labCEFchange_Click", cef, EventArgs.Empty);
+                ReportsTests.WaitFor(() => unit.Sensor.CAL[edit].ConstituentMask == 0xA);
+
+                cal.MdiParent.Close();
+                unit.Sensor.CAL[edit].Constituent[0].Enabled = true;   // only the unit still holds the disable
+                cal = OpenCalFromMenu(main);
+                cef = Find(cal, "labCEFchange");
+                ReportsTests.WaitFor(() => cef.Text == "[Enable]");
+
+                On(cal, "labCEFchange_Click", cef, EventArgs.Empty);
+                ReportsTests.WaitFor(() => unit.Sensor.CAL[edit].ConstituentMask == 0xB && cef.Text == "[Disable]");
+            }
+            finally { Close(main, unit); }
+        }
     }
 }

@@ -398,6 +398,9 @@ namespace DraroRio.CommsUnitObjects
                     intRet = Convert.ToByte(strValue, 16);
 
                 Sensor.CAL[intCal].ConstituentMask = intRet;
+                // One bit per constituent, as the calibration screen shows and toggles it.
+                for (int i = 0; i < Sensor.CAL[intCal].Constituent.Length; i++)
+                    Sensor.CAL[intCal].Constituent[i].Enabled = (intRet & (1 << i)) != 0;
             }
             ci.CallbackApp(cdGetCEF);
         }
@@ -424,16 +427,18 @@ namespace DraroRio.CommsUnitObjects
 
         private void Repsonse_ReadCEF(int intCount = -1, int ErrCode = 0, object Response = null)
         {
-            byte bytEn = 0;
+            string strEn = string.Empty;
             int intEn;
             RequestListHandling.CallDetails cdSetCEF = new RequestListHandling.CallDetails();
-            int intRes = ci.CollectData(ref bytEn, cdSetCEF);
+            int intRes = ci.CollectData(ref strEn, cdSetCEF);
             ConstitEnable ce = (ConstitEnable)cdSetCEF.DataStructure;
             cdSetCEF.Response = cdSetCEF.Parent;
 
             if (intRes >= 0)
             {
                 int intCal = ce.Calibration;
+                // The unit answers the mask in hex, as ReturnGetCEF parses it.
+                byte bytEn = Convert.ToByte(strEn, 16);
 
                 // One bit per constituent, so constituent 0 is 0x1 and constituent 3 is 0x8.
                 // Enabling constituent 2 on mask 0x3 gives 0x7.

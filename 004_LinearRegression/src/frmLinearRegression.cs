@@ -497,7 +497,8 @@ namespace LinearRegression
         private int CheckFilledRows(bool Delete = false)
         {
             int filled = 0;
-            foreach (DataGridViewRow row in custDgvReadings.Rows)
+            // A copy of the rows, as empty ones may be removed from the grid meanwhile.
+            foreach (DataGridViewRow row in new System.Collections.ArrayList(custDgvReadings.Rows))
             {
                 if (RowFilled(row)) // All cells have an entry
                 {
@@ -505,7 +506,7 @@ namespace LinearRegression
                 }
                 else if (Delete)
                     if (custDgvReadings.Rows.Count > 2)
-                        custDgvReadings.Rows.Remove(row);
+                        ((DataRowView)row.DataBoundItem).Delete();   // from the bound table: Mono's Rows.Remove leaves it there
             }
             return filled;
         }

@@ -117,6 +117,33 @@ namespace DraroRio.Tests
         }
 
         [Fact]
+        public void Calculate_RemovesAnEmptyRowAndFitsTheFilledPairs()
+        {
+            using (var boxes = new MessageBoxes())
+            using (var frm = Open(0f, 10f))
+            {
+                var grid = Find<DataGridView>(frm, "custDgvReadings");
+                for (int i = 0; i < 3; i++)
+                {
+                    if (i >= 2)
+                        Find<Button>(frm, "btnAddRow").PerformClick();
+                    Type(grid, i, 0, (10 * (i + 1)).ToString());
+                    Type(grid, i, 1, (10 * (i + 1) + 1).ToString());
+                }
+                Find<Button>(frm, "btnAddRow").PerformClick();
+                Assert.Equal(4 + 1, grid.Rows.Count);   // and the grid's new-row placeholder
+
+                Find<Button>(frm, "btnCalculate").PerformClick();
+
+                Assert.Empty(boxes.Texts);
+                Assert.Equal(3 + 1, grid.Rows.Count);
+                Assert.Equal(10f, frm.NewSpan, 3);    // MCT = LAB + 1: gain 1
+                Assert.Equal(-1f, frm.NewZero, 3);
+                Assert.True(Find<Button>(frm, "btnSave").Enabled);
+            }
+        }
+
+        [Fact]
         public void Calculate_RefusesAnEmptyOrOnePairTable()
         {
             using (var boxes = new MessageBoxes())

@@ -130,9 +130,11 @@ namespace Steema.TeeChart.Styles
 				chart.Invalidate();
 		}
 
+		// The series' name, which the JavaScript export takes as its script variable: its style
+		// and number in its chart, as "line1".
 		public override string ToString()
 		{
-			return Title ?? GetType().Name;
+			return chart == null ? GetType().Name : GetType().Name.ToLowerInvariant() + (chart.series.IndexOf(this) + 1);
 		}
 	}
 

@@ -37,7 +37,7 @@ namespace DraroRio.Tests
         {
             var chart = new Chart();
             chart.Header.Text = "Kiln temps";
-            var line = new Line(chart) { Title = "zone1" };
+            var line = new Line(chart) { Title = "Reel A" };
             line.Add(10, 2.5);
             line.Add(20, 3.75);
 
@@ -46,9 +46,9 @@ namespace DraroRio.Tests
             string script = Encoding.UTF8.GetString(stream.ToArray());
 
             Assert.Contains("chart1=new Tee.Chart(\"canvas1\");", script);
-            Assert.Contains("var zone1=  chart1.addSeries(new Tee.Line());", script);
-            Assert.Contains("zone1.data.values=[2.5,3.75];", script);
-            Assert.Contains("zone1.data.x=[10,20];", script);
+            Assert.Contains("var line1=  chart1.addSeries(new Tee.Line());", script);
+            Assert.Contains("line1.data.values=[2.5,3.75];", script);
+            Assert.Contains("line1.data.x=[10,20];", script);
             Assert.Contains("<title>Kilntemps</title>", script);
             Assert.Contains("chart1.draw();", script);
         }

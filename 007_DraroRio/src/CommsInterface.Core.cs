@@ -289,6 +289,11 @@ namespace DraroRio
         private Timer PollTimer;
         private readonly object PollLock = new object();
         private int PollPending;
+        /// <summary>
+        /// Gets each poll reply as received, with the place of its scan flag (the port server's
+        /// poll image for its clients, TCP_Server.Pollinterface).
+        /// </summary>
+        public PollReadDelegate PollRead;
 
         // Third channel (a constituent profiled by the program, not the frame)
         private int Channel2ConstituentIndex = 1;
@@ -555,12 +560,17 @@ namespace DraroRio
         private void PollReply(int intCount = -1, int ErrCode = 0, object Response = null)
         {
             Interlocked.Exchange(ref PollPending, 0);
+            // The scan flag is the 8th field of the 4.03 reply, the 6th of the older one.
+            byte bytFlagIndex = 5;
             if (ConnectionObject == CommsCommonSettings.SENSOR)
                 SensorPollResponse(intCount, ErrCode, Response);
             else
             {
                 if (Frame.FrameType == enFrameType.SFC || CommsCommonSettings.A_Minus_B(UnitDetails[ConnectionObject].Version, "4.03") >= 0)
+                {
                     ScanPollResponse403(intCount, ErrCode, Response);
+                    bytFlagIndex = 7;
+                }
                 else
                     ScanPollResponseOrg(intCount, ErrCode, Response);
                 // The frame's poll carries no sample mode: its sensor's status is read at the rate
@@ -571,6 +581,9 @@ namespace DraroRio
                     GetSensorStatus(null, FrameSensorStatusRead);
                 }
             }
+            PollReadDelegate handler = PollRead;
+            byte[] bytPoll = null;
+            if (handler != null && ErrCode == 0 && ComAsync.CollectData(ref bytPoll) > 0) handler(bytPoll, bytPoll.Length, bytFlagIndex);
         }
 
         /// <summary>
@@ -759,6 +772,21 @@ namespace DraroRio
         public bool ReadWord(byte DestObj, object Sender, string Cmd, RecProcess innerHand, int maxVal, CallDetails customObj = null)
         {
             return ReadStr(DestObj, Sender, Cmd, innerHand, maxVal, customObj);
+        }
+
+        /// <summary>
+        /// Sends a port server client's message as it came (text, or binary when DataType says so)
+        /// and hands the unit's reply, as received, to Reply.
+        /// </summary>
+        public bool PassThrough(byte[] Message, CommDEF.DataType DataType, Action<byte[]> Reply)
+        {
+            bool blBinary = DataType == CommDEF.DataType.Binary;
+            return ComAsync.ReadBin(InterfaceID, ConnectionObject, null, Message, blBinary ? ReturnType.BinByteArr : ReturnType.AscString,
+                                    blBinary ? "CLIENT_BINARY" : Encoding.ASCII.GetString(Message).TrimEnd('\r'), (c, e, r) =>
+            {
+                byte[] bytReply = null;
+                if (ComAsync.CollectData(ref bytReply) > 0) Reply(bytReply);
+            }, 0);
         }
 
         /// <summary>

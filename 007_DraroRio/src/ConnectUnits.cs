@@ -13,8 +13,8 @@ namespace DraroRio
     /// the demo units, Ethernet units and port servers answering at
     /// CommsCommonSettings.DiscoveryAddress, USB or RS485 serial units) through AutoDiscover's
     /// RescanClass, then connects the first unit found through DORDANOR_DeviceManeger (one unit per
-    /// connection type) and opens its unit window in the main window. A unit already connected
-    /// gets its window back.
+    /// connection type) and opens its unit window in the main window (and shares it while the port
+    /// server runs). A unit already connected gets its window back.
     /// </summary>
     public static class ConnectUnits
     {
@@ -31,17 +31,21 @@ namespace DraroRio
                 RescanUnits.DiscoveryComplete += DiscoveryComplete;
             }
             CommsCommonSettings.UnitConnection = GeneralSettings.UnitConnection;
+            // Discovery asks at the saved port server's UDP port (the Ethernet units answer there too).
+            UDPserver.UDPListeningPort = GeneralSettings.UDPPort;
             RescanUnits.ConnectionType = CommsCommonSettings.UnitConnection;
             Main.UpdateStatusMsg("~" + Language.Translate("Searching for units") + " (" + RescanUnits.ConnectionType + ")", 0);
             RescanUnits.Scan();
         }
 
         /// <summary>
-        /// Runs on the discovery's thread: the rest goes to the main window's thread.
+        /// Runs on the discovery's thread: the rest goes to the main window's thread. Only a unit
+        /// that answered is connected: AutoDiscoverClass names a port it could not open
+        /// "[unavailable]" and one where nothing answered "[Unknown]".
         /// </summary>
         private static void DiscoveryComplete(int intCount = -1, int ErrCode = 0, object Response = null)
         {
-            DiscoveryData Found = RescanUnits.DiscoveredUnits == null ? null : RescanUnits.DiscoveredUnits.FirstOrDefault();
+            DiscoveryData Found = RescanUnits.DiscoveredUnits == null ? null : RescanUnits.DiscoveredUnits.FirstOrDefault(u => u.Name != "[unavailable]" && u.Name != "[Unknown]");
             Main.BeginInvoke((MethodInvoker)(() => Connect(Found)));
         }
 
@@ -88,6 +92,7 @@ namespace DraroRio
                 if (Window != null) Window.Close();
                 Window = null;
                 if (!Unit.Connect(Args)) return;
+                General.frmPServe.ShareUnit(Unit, Main);
             }
             if (Window == null) Window = new frmUnit(Main, Unit);
             Window.Show();

@@ -49,6 +49,7 @@ namespace DraroRio
             StartPosition = FormStartPosition.CenterScreen;
             KeyDown += HotKeys.Test;
             Load += (s, e) => SoftwareUpdates.Check(false);
+            Load += (s, e) => General.frmPServe.StartSaved(this);
             mnuMain.Items.Add("Roll Reports", null, (s, e) => new Reports.FrameReports.frmScanReports(this) { MdiParent = this }.Show());
             mnuMain.Items.Add("Constants", null, (s, e) => ShowSetupScreen((m, sb) => new frmConstants(m, sb)));
             mnuMain.Items.Add("Diagnostics", null, (s, e) => ShowSetupScreen((m, sb) => new frmDiagnostics2(m, sb)));

@@ -15,6 +15,7 @@ namespace DraroRio.General
         int PageTcpStart;                               // TCP start range
         int PageTcpEnd;                                 // TCP end range
         private static UDPserver PortServer;            // Running port server, or null
+        private static bool Serving;                    // Server mode started: units are shared as they connect
 
         public frmPServe(frmContainer Parent)
         {
@@ -125,10 +126,7 @@ namespace DraroRio.General
                 GeneralSettings.Save(true, true);
                 StopPortServer();
                 if (radServer.Checked)
-                {
-                    StartPortServer();
-                    mn.UpdateStatusMsg("~[P:" + txtUDP.Text + "]", 7);     // Update peer serve status    
-                }
+                    StartPortServer(mn);
                 else
                     mn.UpdateStatusMsg("", 7);
             }
@@ -136,27 +134,48 @@ namespace DraroRio.General
         }
 
         /// <summary>
+        /// The saved port server at the program's start (the main window's Load): in server mode
+        /// (PSERVE 1) it starts as closing this screen starts it.
+        /// </summary>
+        public static void StartSaved(frmContainer Main)
+        {
+            if (GeneralSettings.PSERVE == 1) StartPortServer(Main);
+        }
+
+        /// <summary>
         /// Starts the port server as the settings say: discovery ("PSCSRV") answers on the UDP
         /// port, and each connected unit is shared on a port of the TCP range, advertised with the
-        /// network adaptor's address.
+        /// network adaptor's address; a unit that connects later is shared then (ShareUnit).
         /// </summary>
-        private void StartPortServer()
+        private static void StartPortServer(frmContainer mn)
         {
+            Serving = true;
             CommsCommonSettings.LogUDPComms = GeneralSettings.LogUDP;
             for (int i = 0; i < ConnectedUnits.Items.Count; i++)
+                ShareUnit(ConnectedUnits.Items.Index(i), mn);
+            mn.UpdateStatusMsg("~[P:" + GeneralSettings.UDPPort + "]", 7);     // Update peer serve status
+        }
+
+        /// <summary>
+        /// Shares a connected unit while the port server runs: a client's request goes to the unit
+        /// as it came and the unit's reply back to that client; each poll reply of the unit is the
+        /// clients' poll image.
+        /// </summary>
+        public static void ShareUnit(CommsInterface unit, frmContainer mn)
+        {
+            if (!Serving || !unit.Connected) return;
+            string strIP = unit.Connection.Address;
+            UDPserver server = PortServer = UDPserver.Instance(strIP, unit.UniqueName, unit.ConnectionType.ToString(), GeneralSettings.UDPPort, GeneralSettings.NetworkAdaptorID,
+                                            new CommDEF.TCPrange(GeneralSettings.TcpStart, GeneralSettings.TcpEnd), GeneralSettings.CommsLogPath);
+            // A frame is polled with "SD?" (DeviceType.USBdev), a sensor with its binary poll.
+            byte bytConObj = unit.ConnectionObject == CommsCommonSettings.SENSOR ? CommsCommonSettings.SENSOR : (byte)DeviceType.USBdev;
+            TCP_Server ts = new TCP_Server(new TCPServerArgs(new KeyValuePair<int, string>(0, Application.ProductVersion), strIP, bytConObj,
+                (data, num, client, id, type) => unit.PassThrough(data, type, reply => server.SendTcpMessage(id, reply, client)), GeneralSettings.CommsLogPath));
+            if (server.AddTcpServer(strIP, ts))
             {
-                CommsInterface unit = ConnectedUnits.Items.Index(i);
-                string strIP = unit.Connection.Address;
-                PortServer = UDPserver.Instance(strIP, unit.UniqueName, unit.ConnectionType.ToString(), GeneralSettings.UDPPort, GeneralSettings.NetworkAdaptorID,
-                                                new CommDEF.TCPrange(GeneralSettings.TcpStart, GeneralSettings.TcpEnd), GeneralSettings.CommsLogPath);
-                // A frame is polled with "SD?" (DeviceType.USBdev), a sensor with its binary poll.
-                byte bytConObj = unit.ConnectionObject == CommsCommonSettings.SENSOR ? CommsCommonSettings.SENSOR : (byte)DeviceType.USBdev;
-                TCP_Server ts = new TCP_Server(new TCPServerArgs(new KeyValuePair<int, string>(0, Application.ProductVersion), strIP, bytConObj, null, GeneralSettings.CommsLogPath));
-                if (PortServer.AddTcpServer(strIP, ts))
-                {
-                    PortServer.CreatTcpListener(strIP, PortServer.GetPort(strIP));
-                    PortServer.AdvertisePort(strIP);
-                }
+                server.CreatTcpListener(strIP, server.GetPort(strIP));
+                server.AdvertisePort(strIP);
+                unit.PollRead = ts.Pollinterface;
             }
             if (!string.IsNullOrEmpty(UDPserver.Errors)) mn.UpdateStatusMsg(UDPserver.Errors, MsgLevel.Error);
         }
@@ -166,9 +185,13 @@ namespace DraroRio.General
         /// </summary>
         private static void StopPortServer()
         {
+            Serving = false;
             if (PortServer == null) return;
             for (int i = 0; i < ConnectedUnits.Items.Count; i++)
+            {
+                ConnectedUnits.Items.Index(i).PollRead = null;
                 PortServer.DeListPort(ConnectedUnits.Items.Index(i).Connection.Address);
+            }
             PortServer = null;
         }
 

@@ -92,7 +92,7 @@ namespace DraroRio
                 if (Window != null) Window.Close();
                 Window = null;
                 if (!Unit.Connect(Args)) return;
-                General.frmPServe.ShareUnit(Unit, Main);
+                General.frmPServe.ShareUnit(Unit, Found.Name, Main);
             }
             if (Window == null) Window = new frmUnit(Main, Unit);
             Window.Show();

@@ -24,7 +24,7 @@ namespace DraroRio.Tests
         /// While the test runs: answers file dialogs with File, and message boxes with OK (Yes for
         /// a question); records the message boxes' texts.
         /// </summary>
-        private static Timer AnswerDialogs(List<string> Texts, string File = null)
+        internal static Timer AnswerDialogs(List<string> Texts, string File = null)
         {
             // Mono's file dialog opens in the desktop folder and refuses any name while that is missing.
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));

@@ -152,20 +152,20 @@ namespace DraroRio.General
             Serving = true;
             CommsCommonSettings.LogUDPComms = GeneralSettings.LogUDP;
             for (int i = 0; i < ConnectedUnits.Items.Count; i++)
-                ShareUnit(ConnectedUnits.Items.Index(i), mn);
+                ShareUnit(ConnectedUnits.Items.Index(i), ConnectedUnits.Items.Index(i).UniqueName, mn);
             mn.UpdateStatusMsg("~[P:" + GeneralSettings.UDPPort + "]", 7);     // Update peer serve status
         }
 
         /// <summary>
         /// Shares a connected unit while the port server runs: a client's request goes to the unit
         /// as it came and the unit's reply back to that client; each poll reply of the unit is the
-        /// clients' poll image.
+        /// clients' poll image. Name is the unit's name that discovery gives.
         /// </summary>
-        public static void ShareUnit(CommsInterface unit, frmContainer mn)
+        public static void ShareUnit(CommsInterface unit, string Name, frmContainer mn)
         {
             if (!Serving || !unit.Connected) return;
             string strIP = unit.Connection.Address;
-            UDPserver server = PortServer = UDPserver.Instance(strIP, unit.UniqueName, unit.ConnectionType.ToString(), GeneralSettings.UDPPort, GeneralSettings.NetworkAdaptorID,
+            UDPserver server = PortServer = UDPserver.Instance(strIP, Name, unit.ConnectionType.ToString(), GeneralSettings.UDPPort, GeneralSettings.NetworkAdaptorID,
                                             new CommDEF.TCPrange(GeneralSettings.TcpStart, GeneralSettings.TcpEnd), GeneralSettings.CommsLogPath);
             // A frame is polled with "SD?" (DeviceType.USBdev), a sensor with its binary poll.
             byte bytConObj = unit.ConnectionObject == CommsCommonSettings.SENSOR ? CommsCommonSettings.SENSOR : (byte)DeviceType.USBdev;

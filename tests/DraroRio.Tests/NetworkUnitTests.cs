@@ -40,6 +40,14 @@ namespace DraroRio.Tests
             return reply;
         }
 
+        /// <summary>Starts the program as Program.Main does, with a new licence in its own folder.</summary>
+        static frmContainer StartProgram(string Licence)
+        {
+            var main = Program.Start(new garroLio.ValidateClient("DraroRioNetworkTest", Licence));
+            main.Show();
+            return main;
+        }
+
         static void ClickConnect(frmContainer main) =>
             main.MainMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == "[Connect]").PerformClick();
 
@@ -59,8 +67,8 @@ namespace DraroRio.Tests
             GeneralSettings.TcpEnd = 47429;
             GeneralSettings.NetworkAdaptorID = loopback;
             GeneralSettings.UnitConnection = ConnectorType.Demo;
-            var main = Program.Start(ReportsTests.NewClient());
-            main.Show();
+            string licence = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var main = StartProgram(licence);
             CommsInterface unit = null;
             var client = new CommsAsyncClass(new KeyValuePair<int, string>(0, "test"), ConnectorType.Ethernet, Path.GetTempPath());
             client.ConnectionObject = 3;
@@ -98,6 +106,7 @@ namespace DraroRio.Tests
                     unit.ComAsync.Disconnect(unit.InterfaceID);
                 }
                 main.Close();
+                Directory.Delete(licence, true);
                 GeneralSettings.PSERVE = (byte)old[0];
                 GeneralSettings.UDPPort = (int)old[1];
                 GeneralSettings.TcpStart = (int)old[2];
@@ -120,8 +129,8 @@ namespace DraroRio.Tests
             var old = new object[] { GeneralSettings.UDPPort, GeneralSettings.UnitConnection, UDPserver.UDPListeningPort };
             GeneralSettings.UDPPort = 47510;
             GeneralSettings.UnitConnection = ConnectorType.Ethernet;
-            var main = Program.Start(ReportsTests.NewClient());
-            main.Show();
+            string licence = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var main = StartProgram(licence);
             CommsInterface unit = null;
             try
             {
@@ -145,6 +154,7 @@ namespace DraroRio.Tests
             finally
             {
                 main.Close();
+                Directory.Delete(licence, true);
                 GeneralSettings.UDPPort = (int)old[0];
                 GeneralSettings.UnitConnection = (ConnectorType)old[1];
                 GeneralSettings.Save(false, false);
@@ -161,8 +171,8 @@ namespace DraroRio.Tests
         {
             var old = GeneralSettings.UnitConnection;
             GeneralSettings.UnitConnection = ConnectorType.USB;
-            var main = Program.Start(ReportsTests.NewClient());
-            main.Show();
+            string licence = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var main = StartProgram(licence);
             try
             {
                 ClickConnect(main);
@@ -173,6 +183,7 @@ namespace DraroRio.Tests
             finally
             {
                 main.Close();
+                Directory.Delete(licence, true);
                 GeneralSettings.UnitConnection = old;
                 GeneralSettings.Save(false, false);
             }

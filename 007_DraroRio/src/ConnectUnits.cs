@@ -12,7 +12,7 @@ namespace DraroRio
     /// Finds the units of the connection type in the settings (GeneralSettings.UnitConnection:
     /// the demo units, Ethernet units and port servers answering at
     /// CommsCommonSettings.DiscoveryAddress, USB or RS485 serial units) through AutoDiscover's
-    /// RescanClass, then connects the first unit found through DORDANOR_DeviceManeger (one unit per
+    /// RescanClass, then connects the first unit that answered through DORDANOR_DeviceManeger (one unit per
     /// connection type) and opens its unit window in the main window (and shares it while the port
     /// server runs). A unit already connected gets its window back.
     /// </summary>

@@ -67,7 +67,7 @@ namespace DraroRio.Tests
             GeneralSettings.TcpEnd = 47429;
             GeneralSettings.NetworkAdaptorID = loopback;
             GeneralSettings.UnitConnection = ConnectorType.Demo;
-            string licence = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string licence = TestFolders.New("licence");
             var main = StartProgram(licence);
             CommsInterface unit = null;
             var client = new CommsAsyncClass(new KeyValuePair<int, string>(0, "test"), ConnectorType.Ethernet, Path.GetTempPath());
@@ -106,7 +106,6 @@ namespace DraroRio.Tests
                     unit.ComAsync.Disconnect(unit.InterfaceID);
                 }
                 main.Close();
-                Directory.Delete(licence, true);
                 GeneralSettings.PSERVE = (byte)old[0];
                 GeneralSettings.UDPPort = (int)old[1];
                 GeneralSettings.TcpStart = (int)old[2];
@@ -129,7 +128,7 @@ namespace DraroRio.Tests
             var old = new object[] { GeneralSettings.UDPPort, GeneralSettings.UnitConnection, UDPserver.UDPListeningPort };
             GeneralSettings.UDPPort = 47510;
             GeneralSettings.UnitConnection = ConnectorType.Ethernet;
-            string licence = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string licence = TestFolders.New("licence");
             var main = StartProgram(licence);
             CommsInterface unit = null;
             try
@@ -154,7 +153,6 @@ namespace DraroRio.Tests
             finally
             {
                 main.Close();
-                Directory.Delete(licence, true);
                 GeneralSettings.UDPPort = (int)old[0];
                 GeneralSettings.UnitConnection = (ConnectorType)old[1];
                 GeneralSettings.Save(false, false);
@@ -171,7 +169,7 @@ namespace DraroRio.Tests
         {
             var old = GeneralSettings.UnitConnection;
             GeneralSettings.UnitConnection = ConnectorType.USB;
-            string licence = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string licence = TestFolders.New("licence");
             var main = StartProgram(licence);
             try
             {
@@ -183,7 +181,6 @@ namespace DraroRio.Tests
             finally
             {
                 main.Close();
-                Directory.Delete(licence, true);
                 GeneralSettings.UnitConnection = old;
                 GeneralSettings.Save(false, false);
             }

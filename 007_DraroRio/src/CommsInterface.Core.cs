@@ -481,6 +481,16 @@ namespace DraroRio
         }
 
         /// <summary>
+        /// Stops the poll, closes the connection and takes the unit out of ConnectedUnits.
+        /// </summary>
+        public void Disconnect()
+        {
+            DisableSD();
+            ComAsync.Disconnect(InterfaceID);
+            ConnectedUnits.Items.Remove(this);
+        }
+
+        /// <summary>
         /// After connecting: the constituents the active calibration has enabled (the screens
         /// start from EnabledConstituents).
         /// </summary>
@@ -1473,6 +1483,11 @@ namespace DraroRio
                     Units.Add(Unit);
                     return Units.Count - 1;
                 }
+            }
+
+            public void Remove(CommsInterface Unit)
+            {
+                lock (Units) Units.Remove(Unit);
             }
         }
 

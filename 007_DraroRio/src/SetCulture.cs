@@ -107,7 +107,7 @@ namespace DraroRio {
                 GeneralSettings.Save(!GeneralSettings.DO_LOG_IMMEDIATELY, !GeneralSettings.DO_BROADCAST);
                 // Builds the path from the process name, so it expects the executable file to
                 // carry that name plus ".exe".
-                Process.Start(Application.StartupPath + "\\" + GetAppName() + ".exe");
+                Process.Start(System.IO.Path.Combine(Application.StartupPath, GetAppName() + ".exe"));
                 Process.GetCurrentProcess().Kill();
             } catch { }
         }       // end RestartApp

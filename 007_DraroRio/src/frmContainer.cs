@@ -50,11 +50,12 @@ namespace DraroRio
             KeyDown += HotKeys.Test;
             Load += (s, e) => SoftwareUpdates.Check(false);
             mnuMain.Items.Add("Roll Reports", null, (s, e) => new Reports.FrameReports.frmScanReports(this) { MdiParent = this }.Show());
-            mnuMain.Items.Add("Constants", null, (s, e) => ShowSetupScreen((m, sb) => new frmConstants(m, sb)));
-            mnuMain.Items.Add("Diagnostics", null, (s, e) => ShowSetupScreen((m, sb) => new frmDiagnostics2(m, sb)));
-            mnuMain.Items.Add("Factory", null, (s, e) => ShowSetupScreen((m, sb) => new frmFactory(m, sb)));
-            mnuMain.Items.Add(Language.Translate("Analog"), null, (s, e) => ShowSetupScreen((m, sb) => new frmAnalog(m, sb)));
-            mnuMain.Items.Add(Language.Translate("Cal Parameters"), null, (s, e) => ShowSetupScreen((m, sb) => new frmEditCal(m, sb, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex).Sensor.CalIndex)));
+            mnuMain.Items.Add("Constants", null, (s, e) => ShowUnitScreen((m, sb) => new frmConstants(m, sb)));
+            mnuMain.Items.Add("Diagnostics", null, (s, e) => ShowUnitScreen((m, sb) => new frmDiagnostics2(m, sb)));
+            mnuMain.Items.Add("Factory", null, (s, e) => ShowUnitScreen((m, sb) => new frmFactory(m, sb)));
+            mnuMain.Items.Add("Engineering", null, (s, e) => ShowUnitScreen((m, sb) => new frmEngineering2(m, sb)));
+            mnuMain.Items.Add(Language.Translate("Analog"), null, (s, e) => ShowUnitScreen((m, sb) => new frmAnalog(m, sb)));
+            mnuMain.Items.Add(Language.Translate("Cal Parameters"), null, (s, e) => ShowUnitScreen((m, sb) => new frmEditCal(m, sb, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex).Sensor.CalIndex)));
             mnuMain.Items.Add("Comms Logs", null, (s, e) => new Reports.CommsReports.frmCommsReport(this) { MdiParent = this }.Show());
             mnuMain.Items.Add("Firmware Upload", null, (s, e) => new frmBooter(this, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex) ?? DORDANOR_DeviceManeger.SerialPort()) { MdiParent = this }.Show());
             mnuMain.Items.Add("Port Server", null, (s, e) => new General.frmPServe(this) { MdiParent = this }.Show());
@@ -68,6 +69,12 @@ namespace DraroRio
             HotKeys.AddMethod(HotKeyMethod.DemoWebBreak, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoWebBreak());
             HotKeys.AddMethod(HotKeyMethod.DemoWebSplice, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoSplice());
             HotKeys.AddMethod(HotKeyMethod.ToggleRollReport, o => (ActiveMdiChild as frmUnit)?.ToggleRollLogging());
+            HotKeys.AddMethod(HotKeyMethod.ToggleVerboseMode, o => { GeneralSettings.VerboseMode = !GeneralSettings.VerboseMode; GeneralSettings.Save(false, false); });
+            HotKeys.AddMethod(HotKeyMethod.ShowCommsTrace, o => (MdiChildren.OfType<frmCommsTrace>().FirstOrDefault() ?? new frmCommsTrace(this)).Show());
+            HotKeys.AddMethod(HotKeyMethod.CloseAllConnections, o => CloseAllConnections());
+            // No file holds what these show or do: they do nothing.
+            foreach (HotKeyMethod hk in new[] { HotKeyMethod.ShowPeeker, HotKeyMethod.ToggleUnitMenu, HotKeyMethod.ToggleTimeDisplay, HotKeyMethod.ToggleToolsMenu, HotKeyMethod.ChangeToLite })
+                HotKeys.AddMethod(hk, o => { });
 
             // The password keypad selects the user (and so the privilege the screens check).
             mnuMain.Items.Add(Language.Translate("Password"), null, (s, e) => ShowSetupScreen((m, sb) => new frmKeyPad(m, sb, ReturnMethod: (v, t) => UpdateStatusMsg("~" + vClient.SelectedUser.Username, 0))));
@@ -102,6 +109,27 @@ namespace DraroRio
             sb.Show();
             sb.ShowNextForm(Create(this, sb), false);
             return sb;
+        }
+
+        /// <summary>
+        /// Opens a setup screen that works on the active unit; with no unit connected the status
+        /// line says so instead.
+        /// </summary>
+        private void ShowUnitScreen(Func<frmContainer, frmSubContainer, Form> Create)
+        {
+            CommsInterface Unit = ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex);
+            if (Unit == null || !Unit.Connected) UpdateStatusMsg(Language.Translate("No unit connected"), MsgLevel.Error);
+            else ShowSetupScreen(Create);
+        }
+
+        /// <summary>
+        /// Closes every unit's window and disconnects every connected unit (Ctrl+Alt+X).
+        /// </summary>
+        private void CloseAllConnections()
+        {
+            foreach (frmUnit Window in MdiChildren.OfType<frmUnit>()) Window.Close();
+            for (int i = ConnectedUnits.Items.Count - 1; i >= 0; i--) ConnectedUnits.Items.Index(i).Disconnect();
+            UpdateStatusMsg("~" + Language.Translate("All units disconnected"), 0);
         }
 
         /// <summary>

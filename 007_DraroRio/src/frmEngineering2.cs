@@ -17,8 +17,8 @@ namespace DraroRio {
 		}
 
 		/// <summary>
-		/// The right arrow: frmSelectMenu2, passing true to ShowNextForm where the two buttons
-		/// pass false.
+		/// Unused on this page: nothing shown calls it. It would open frmSelectMenu2, passing true
+		/// to ShowNextForm where the two buttons pass false.
 		/// </summary>
 		void NextScreen()
 		{
@@ -35,7 +35,7 @@ namespace DraroRio {
 		private void frmEngineering2_Activated(object sender, EventArgs e)
 		{
             sb.SetPageTitle(Language.Translate("Engineering"));
-			sb.ShowRightArrow(true, NextScreen);
+			sb.ShowRightArrow(false, null);
 			sb.ShowLeftArrow(true);  
 		}
 

@@ -20,8 +20,8 @@ namespace DraroRio
             Dock = DockStyle.Fill;
         }
         /// <summary>
-        /// The right arrow: frmEngineering2, the next page of this series (PASS_STORED_RETURN_INDEX,
-        /// where the AGC and TEC pages pass false).
+        /// Never called in this file; passes sb.PASS_STORED_RETURN_INDEX where the AGC and TEC
+        /// handlers pass false.
         /// </summary>
         void NextScreen()
         {
@@ -30,13 +30,13 @@ namespace DraroRio
 
         }
         /// <summary>
-        /// Runs on each activation, so the title and arrows are set again whenever this page
+        /// Runs on each activation, so the title and hidden arrows are set again whenever this page
         /// returns to the front after a child page closes.
         /// </summary>
         private void frmFactory_Activated(object sender, EventArgs e)
         {
             sb.SetPageTitle(Language.Translate("Factory"));
-            sb.ShowRightArrow(true, NextScreen);
+            sb.ShowRightArrow(false, null);
             sb.ShowLeftArrow(false);
         }
 

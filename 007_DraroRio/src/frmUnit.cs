@@ -19,7 +19,8 @@ namespace DraroRio
     /// whenever the unit's settings change) for their alarm lines and colours. The strip under the
     /// charts shows where the frame is. Each scan the unit completes is read (profile and average)
     /// and, while roll logging is on (ToggleRollLogging, Ctrl+Alt+R), logged by ScanLogReport. The
-    /// sensor's measurement mode (its output mode) takes a sample with Sample.
+    /// sensor's measurement mode (its output mode) takes a sample with Sample. While the window is
+    /// open the sensor's diagnostics are logged (SensorDiagnostics).
     /// </summary>
     public class frmUnit : ThreadSafeForm
     {
@@ -39,6 +40,7 @@ namespace DraroRio
         private readonly Label labStatus;
         private readonly Label labMode;
         private int ProfileZones;
+        private Diagnostics.SensorDiagnostics Diags;
 
         public frmUnit(frmContainer main, CommsInterface unit)
         {
@@ -94,6 +96,8 @@ namespace DraroRio
                 Unit.ReadFrameLength();
                 ReadLimits();
                 Unit.GetSensorMode(null, SensorModeRead);
+                Diags = new Diagnostics.SensorDiagnostics(this, Unit);
+                Diags.Open();
             };
             FormClosed += (s, e) =>
             {
@@ -101,6 +105,7 @@ namespace DraroRio
                 Unit.ScanCompleted -= ScanCompleted;
                 Unit.StoredSettingsChanged -= ReadLimits;
                 RollLog.Enabled = false;
+                Diags.Close();
                 if (SensorMode != null) SensorMode.Dispose();
             };
         }

@@ -173,11 +173,9 @@ namespace DraroRio.Tests
         {
             Fx.Unit.SetFixedGain(7);
             Assert.Equal(7f, FixedGainOfTheUnit());
-            frmSubContainer sb = OpenFromMenu("Factory");
+            frmSubContainer sb = OpenFromMenu("Engineering");
             try
             {
-                Page<frmFactory>(sb);
-                Get<Button>(sb, "btnRight").PerformClick();
                 Call(Page<frmEngineering2>(sb), "pbxEEPROM_MouseUp", null, Touch);
                 Call(Page<frmEEPROM>(sb), "labRestore_MouseUp", null, Touch);
                 frmKeyPad keypad = Page<frmKeyPad>(sb);

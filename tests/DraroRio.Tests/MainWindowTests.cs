@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DraroRio.Classes;
+using weldaRix;
+using weldaRix.ConnectionHandling;
+using Xunit;
+
+namespace DraroRio.Tests
+{
+    /// <summary>
+    /// The main window's hot keys and menu items with and without a unit, from the program's start.
+    /// </summary>
+    public class MainWindowTests
+    {
+        /// <summary>Runs the message loop until the condition holds (or fails after 20 s).</summary>
+        static void WaitFor(Func<bool> Condition, string What)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!Condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out: " + What);
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(target);
+        }
+
+        /// <summary>
+        /// Starts the program, connects the demo unit from the menu and runs Test with its window;
+        /// the logs go to a folder of their own, removed afterwards.
+        /// </summary>
+        static void WithDemoUnit(Action<frmContainer, frmUnit> Test)
+        {
+            string oldLogPath = GeneralSettings.LogPath();
+            string folder = Path.Combine(Path.GetTempPath(), "draro-main-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            GeneralSettings.LogPath(string.Empty, false, folder);
+            GeneralSettings.UnitConnection = ConnectorType.Demo;
+            var main = Program.Start(ReportsTests.NewClient());
+            main.Show();
+            try
+            {
+                main.MainMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == "[Connect]").PerformClick();
+                frmUnit window = null;
+                WaitFor(() => (window = main.MdiChildren.OfType<frmUnit>().FirstOrDefault()) != null, "unit window");
+                Test(main, window);
+            }
+            finally
+            {
+                main.Close();
+                CommsInterface unit = DORDANOR_DeviceManeger.DemoPort();
+                if (unit.Connected) unit.Disconnect();
+                GeneralSettings.LogPath(string.Empty, false, oldLogPath);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// Ctrl+T shows the demo unit's requests and replies as they come; Ctrl+Alt+X closes its
+        /// window and disconnects it, so no screen or port server takes it any more.
+        /// </summary>
+        [Fact]
+        public void CtrlT_TracesTheUnitsComms_CtrlAltX_DisconnectsIt()
+        {
+            WithDemoUnit((main, window) =>
+            {
+                HotKeys.Test(main, new KeyEventArgs(Keys.T | Keys.Control));
+                ListBox trace = (ListBox)Field(main.MdiChildren.OfType<frmCommsTrace>().Single(), "lstTrace");
+                WaitFor(() => trace.Items.Cast<string>().Any(l => l.EndsWith(":Tx:SD?")) && trace.Items.Cast<string>().Any(l => l.Contains(":Rx:")), "traced requests and replies");
+
+                HotKeys.Test(main, new KeyEventArgs(Keys.X | Keys.Control | Keys.Alt));
+                Assert.True(window.IsDisposed);
+                Assert.False(window.Unit.Connected);
+                Assert.Equal(0, ConnectedUnits.Items.Count);
+            });
+        }
+
+        /// <summary>
+        /// With no unit connected, a screen that works on the unit does not open: the status line
+        /// says why.
+        /// </summary>
+        [Fact]
+        public void UnitScreenFromTheMenu_WithNoUnitConnected_SaysSoOnTheStatusLine()
+        {
+            Assert.NotEqual(true, ConnectedUnits.Items.Index(CommsCommonSettings.ActiveIndex)?.Connected);
+            var main = new frmContainer { vClient = ReportsTests.NewClient() };
+            main.Show();
+            try
+            {
+                main.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Constants").PerformClick();
+                Application.DoEvents();
+                Assert.Empty(main.OwnedForms);
+                Assert.Equal("[No unit connected]", main.Controls.OfType<StatusStrip>().Single().Items[0].Text);
+            }
+            finally { main.Close(); }
+        }
+
+        /// <summary>
+        /// The unit's window logs the sensor's diagnostics every DiagsDataRecordInterval seconds
+        /// and saves them to the log folder when it closes.
+        /// </summary>
+        [Fact]
+        public void UnitWindow_LogsTheSensorsDiagnosticsWhileOpen()
+        {
+            string address = DemoDEFS.DemoUnit[0].UnitName;
+            float oldInterval = GeneralSettings.DiagsDataRecordInterval(address, -1);
+            GeneralSettings.DiagsDataRecordInterval(address, 1);
+            try
+            {
+                WithDemoUnit((main, window) =>
+                {
+                    var log = (System.Data.DataTable)Field(Field(Field(window, "Diags"), "LogDiags"), "LogSource");
+                    WaitFor(() => log.Rows.Count > 0, "a diagnostics row");
+                    window.Close();
+                    string file = Directory.GetFiles(GeneralSettings.LogPath(), "*_Diagnostics_*.CSV").Single();
+                    string[] lines = File.ReadAllLines(file);
+                    Assert.StartsWith("Date", lines[0]);
+                    Assert.True(lines.Length > 1, "no diagnostics row saved");
+                });
+            }
+            finally { GeneralSettings.DiagsDataRecordInterval(address, oldInterval); }
+        }
+    }
+}

@@ -70,7 +70,7 @@ namespace DraroRio
             HotKeys.AddMethod(HotKeyMethod.DemoWebSplice, o => (ActiveMdiChild as frmUnit)?.Unit.ToggleDemoSplice());
             HotKeys.AddMethod(HotKeyMethod.ToggleRollReport, o => (ActiveMdiChild as frmUnit)?.ToggleRollLogging());
             HotKeys.AddMethod(HotKeyMethod.ToggleVerboseMode, o => { GeneralSettings.VerboseMode = !GeneralSettings.VerboseMode; GeneralSettings.Save(false, false); });
-            HotKeys.AddMethod(HotKeyMethod.ShowCommsTrace, o => (MdiChildren.OfType<frmCommsTrace>().FirstOrDefault() ?? new frmCommsTrace(this)).Show());
+            HotKeys.AddMethod(HotKeyMethod.ShowCommsTrace, o => { Form f = MdiChildren.OfType<frmCommsTrace>().FirstOrDefault() ?? new frmCommsTrace(this); f.Show(); f.Activate(); });
             HotKeys.AddMethod(HotKeyMethod.CloseAllConnections, o => CloseAllConnections());
             // No file holds what these show or do: they do nothing.
             foreach (HotKeyMethod hk in new[] { HotKeyMethod.ShowPeeker, HotKeyMethod.ToggleUnitMenu, HotKeyMethod.ToggleTimeDisplay, HotKeyMethod.ToggleToolsMenu, HotKeyMethod.ChangeToLite })

@@ -54,7 +54,6 @@ namespace DraroRio
             mnuMain.Items.Add("Constants", null, (s, e) => ShowUnitScreen((m, sb) => new frmConstants(m, sb)));
             mnuMain.Items.Add("Diagnostics", null, (s, e) => ShowUnitScreen((m, sb) => new frmDiagnostics2(m, sb)));
             mnuMain.Items.Add("Factory", null, (s, e) => ShowUnitScreen((m, sb) => new frmFactory(m, sb)));
-            mnuMain.Items.Add("Engineering", null, (s, e) => ShowUnitScreen((m, sb) => new frmEngineering2(m, sb)));
             mnuMain.Items.Add(Language.Translate("Analog"), null, (s, e) => ShowUnitScreen((m, sb) => new frmAnalog(m, sb)));
             mnuMain.Items.Add(Language.Translate("Cal Parameters"), null, (s, e) => ShowUnitScreen((m, sb) => new frmEditCal(m, sb, ConnectedUnits.Items.Index(weldaRix.CommsCommonSettings.ActiveIndex).Sensor.CalIndex)));
             mnuMain.Items.Add("Comms Logs", null, (s, e) => new Reports.CommsReports.frmCommsReport(this) { MdiParent = this }.Show());
@@ -80,6 +79,7 @@ namespace DraroRio
             // The password keypad selects the user (and so the privilege the screens check).
             mnuMain.Items.Add(Language.Translate("Password"), null, (s, e) => ShowSetupScreen((m, sb) => new frmKeyPad(m, sb, ReturnMethod: (v, t) => UpdateStatusMsg("~" + vClient.SelectedUser.Username, 0))));
             mnuMain.Items.Add(Language.Translate("Edit Password"), null, (s, e) => { using (var f = new garroLio.frmEditPassword(vClient)) f.ShowDialog(this); });
+            mnuMain.Items.Add("Engineering", null, (s, e) => ShowUnitScreen((m, sb) => new frmEngineering2(m, sb)));
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace DraroRio.Tests
         static void WithDemoUnit(Action<frmContainer, frmUnit> Test)
         {
             string oldLogPath = GeneralSettings.LogPath();
-            string folder = Path.Combine(Path.GetTempPath(), "draro-main-" + Guid.NewGuid().ToString("N"));
+            string folder = TestFolders.New("draro-main");
             Directory.CreateDirectory(folder);
             GeneralSettings.LogPath(string.Empty, false, folder);
             GeneralSettings.UnitConnection = ConnectorType.Demo;

@@ -32,7 +32,7 @@ namespace DraroRio.Tests
         }
 
         /// <summary>Runs the message loop until the condition holds (or fails after the given seconds).</summary>
-        static void WaitFor(Func<bool> Condition, int Seconds, string What)
+        internal static void WaitFor(Func<bool> Condition, int Seconds, string What)
         {
             DateTime end = DateTime.Now.AddSeconds(Seconds);
             while (!Condition())

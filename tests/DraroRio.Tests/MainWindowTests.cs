@@ -16,18 +16,6 @@ namespace DraroRio.Tests
     /// </summary>
     public class MainWindowTests
     {
-        /// <summary>Runs the message loop until the condition holds (or fails after 20 s).</summary>
-        static void WaitFor(Func<bool> Condition, string What)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!Condition())
-            {
-                Assert.True(DateTime.Now < end, "timed out: " + What);
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
         static object Field(object target, string name)
         {
             return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(target);
@@ -50,7 +38,7 @@ namespace DraroRio.Tests
             {
                 main.MainMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == "[Connect]").PerformClick();
                 frmUnit window = null;
-                WaitFor(() => (window = main.MdiChildren.OfType<frmUnit>().FirstOrDefault()) != null, "unit window");
+                LiveScanTests.WaitFor(() => (window = main.MdiChildren.OfType<frmUnit>().FirstOrDefault()) != null, 20, "unit window");
                 Test(main, window);
             }
             finally
@@ -74,7 +62,7 @@ namespace DraroRio.Tests
             {
                 HotKeys.Test(main, new KeyEventArgs(Keys.T | Keys.Control));
                 ListBox trace = (ListBox)Field(main.MdiChildren.OfType<frmCommsTrace>().Single(), "lstTrace");
-                WaitFor(() => trace.Items.Cast<string>().Any(l => l.EndsWith(":Tx:SD?")) && trace.Items.Cast<string>().Any(l => l.Contains(":Rx:")), "traced requests and replies");
+                LiveScanTests.WaitFor(() => trace.Items.Cast<string>().Any(l => l.EndsWith(":Tx:SD?")) && trace.Items.Cast<string>().Any(l => l.Contains(":Rx:")), 20, "traced requests and replies");
 
                 HotKeys.Test(main, new KeyEventArgs(Keys.X | Keys.Control | Keys.Alt));
                 Assert.True(window.IsDisposed);
@@ -118,7 +106,7 @@ namespace DraroRio.Tests
                 WithDemoUnit((main, window) =>
                 {
                     var log = (System.Data.DataTable)Field(Field(Field(window, "Diags"), "LogDiags"), "LogSource");
-                    WaitFor(() => log.Rows.Count > 0, "a diagnostics row");
+                    LiveScanTests.WaitFor(() => log.Rows.Count > 0, 20, "a diagnostics row");
                     window.Close();
                     string file = Directory.GetFiles(GeneralSettings.LogPath(), "*_Diagnostics_*.CSV").Single();
                     string[] lines = File.ReadAllLines(file);

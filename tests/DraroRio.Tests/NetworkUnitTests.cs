@@ -19,17 +19,6 @@ namespace DraroRio.Tests
     /// </summary>
     public class NetworkUnitTests
     {
-        static void WaitFor(Func<bool> Condition, int Seconds, string What)
-        {
-            DateTime end = DateTime.Now.AddSeconds(Seconds);
-            while (!Condition())
-            {
-                Assert.True(DateTime.Now < end, "timed out: " + What);
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
         /// <summary>Sends a command as a client of the unit does and gives the reply text.</summary>
         static string Ask(CommsAsyncClass com, string Cmd)
         {
@@ -77,9 +66,9 @@ namespace DraroRio.Tests
             {
                 ClickConnect(main);
                 frmUnit window = null;
-                WaitFor(() => (window = main.MdiChildren.OfType<frmUnit>().FirstOrDefault()) != null, 20, "unit window");
+                LiveScanTests.WaitFor(() => (window = main.MdiChildren.OfType<frmUnit>().FirstOrDefault()) != null, 20, "unit window");
                 unit = window.Unit;
-                WaitFor(() => unit.UniqueName.Length > 0, 5, "unit name");
+                LiveScanTests.WaitFor(() => unit.UniqueName.Length > 0, 5, "unit name");
 
                 DiscoveryData shared = UnitDiscovery.GetInstance(new UnitDiscoveryArgs(null, null, 500000, 0)).DiscoverServerUnits(loopback).Single();
                 Assert.Equal(unit.UniqueName, shared.Name);
@@ -88,7 +77,7 @@ namespace DraroRio.Tests
                 Assert.Equal("4.03", Ask(client, "$1VER?"));
                 // The poll image is the unit's next poll reply after the client connected.
                 string poll = null;
-                WaitFor(() => (poll = Ask(client, "SD?")) != null, 10, "poll image");
+                LiveScanTests.WaitFor(() => (poll = Ask(client, "SD?")) != null, 10, "poll image");
                 Assert.Equal(12, poll.Split(' ').Length);
             }
             finally
@@ -137,15 +126,15 @@ namespace DraroRio.Tests
                 {
                     ClickConnect(main);
                     frmUnit window = null;
-                    WaitFor(() => (window = main.MdiChildren.OfType<frmUnit>().FirstOrDefault()) != null, 20, "unit window");
+                    LiveScanTests.WaitFor(() => (window = main.MdiChildren.OfType<frmUnit>().FirstOrDefault()) != null, 20, "unit window");
                     unit = window.Unit;
                     Assert.Same(DORDANOR_DeviceManeger.EthernetPort(), unit);
-                    WaitFor(() => unit.UniqueName == DemoDEFS.DemoUnit[1].UnitName, 5, "unit name");
+                    LiveScanTests.WaitFor(() => unit.UniqueName == DemoDEFS.DemoUnit[1].UnitName, 5, "unit name");
 
-                    WaitFor(() => unit.Frame.ControlState == UnitStructures.ScanControlState.IDLE, 10, "first poll");
+                    LiveScanTests.WaitFor(() => unit.Frame.ControlState == UnitStructures.ScanControlState.IDLE, 10, "first poll");
                     window.Activate();
                     Classes.HotKeys.Test(main, new KeyEventArgs(Keys.D | Keys.Control | Keys.Alt));
-                    WaitFor(() => unit.Frame.ControlState != UnitStructures.ScanControlState.IDLE, 10, "scan started");
+                    LiveScanTests.WaitFor(() => unit.Frame.ControlState != UnitStructures.ScanControlState.IDLE, 10, "scan started");
                     unit.DisableSD();
                     unit.ComAsync.Disconnect(unit.InterfaceID);
                 }
@@ -175,7 +164,7 @@ namespace DraroRio.Tests
             {
                 ClickConnect(main);
                 ToolStripItem status = main.Controls.OfType<StatusStrip>().Single().Items[0];
-                WaitFor(() => status.Text.Contains("No units found"), 120, "the search's end");
+                LiveScanTests.WaitFor(() => status.Text.Contains("No units found"), 120, "the search's end");
                 Assert.Empty(main.MdiChildren.OfType<frmUnit>());
             }
             finally

@@ -142,7 +142,9 @@ namespace DraroRio {
                 Hold = "Current " + Thread.CurrentThread.CurrentCulture + " to " + GeneralSettings.SelectedCulture;
                 // The UI culture is set from SelectedUICulture, but the message text above names
                 // SelectedCulture.
-                Thread.CurrentThread.CurrentCulture = new CultureInfo(GeneralSettings.SelectedCulture);
+                // A specific culture (zh-CHS gives zh-CN): Mono builds RegionInfo.CurrentRegion, which
+                // Distance reads, from it, and a neutral culture has no region.
+                Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture(GeneralSettings.SelectedCulture);
                 Hold = "Current UI " + Thread.CurrentThread.CurrentUICulture + " to " + GeneralSettings.SelectedCulture;
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(GeneralSettings.SelectedUICulture);
                 if (Restart) {

@@ -102,6 +102,32 @@ namespace DraroRio.Tests
         /// While a modal window runs, acts on every form of type T that opens: Act gets the form and
         /// returns true once it is done with it (the form is then closed).
         /// </summary>
+        /// <summary>
+        /// Selects the roll in Roll Reports, opens its holder (T) with the button named View,
+        /// presses the holder's Save and gives the status it then shows.
+        /// </summary>
+        private string SaveFromHolder<T>(frmContainer main, long roll, string View) where T : Form
+        {
+            var frm = OpenScanReports(main);
+            var tree = Find<TreeView>(frm, "trvReport");
+            tree.SelectedNode = tree.Nodes.Find(roll.ToString(), true).Single();
+            string status = null;
+            using (new Modal<T>(f =>
+            {
+                if (status == null)
+                {
+                    status = string.Empty;
+                    Find<Button>(f, "btnSave").PerformClick();
+                }
+                status = f.Controls.OfType<Label>().Single().Text;
+                return status.Length > 0;
+            }))
+            {
+                Find<Button>(frm, View).PerformClick();
+            }
+            return status;
+        }
+
         private sealed class Modal<T> : IDisposable where T : Form
         {
             private readonly Timer timer = new Timer { Interval = 50 };
@@ -230,24 +256,7 @@ namespace DraroRio.Tests
             main.Show();
             try
             {
-                var frm = OpenScanReports(main);
-                var tree = Find<TreeView>(frm, "trvReport");
-                tree.SelectedNode = tree.Nodes.Find(roll.ToString(), true).Single();
-                string status = null;
-                using (new Modal<frmRawDataHolder>(f =>
-                {
-                    var label = f.Controls.OfType<Label>().Single();
-                    if (status == null)
-                    {
-                        status = string.Empty;
-                        Find<Button>(f, "btnSave").PerformClick();
-                    }
-                    status = label.Text;
-                    return status.Length > 0;
-                }))
-                {
-                    Find<Button>(frm, "btnViewRawData").PerformClick();
-                }
+                string status = SaveFromHolder<frmRawDataHolder>(main, roll, "btnViewRawData");
 
                 string file = Directory.GetFiles(fx.LogFolder, "Foil " + Format + "*").Single();
                 Assert.EndsWith("_Moisture_RawData" + Extension, file);
@@ -273,23 +282,7 @@ namespace DraroRio.Tests
             main.Show();
             try
             {
-                var frm = OpenScanReports(main);
-                var tree = Find<TreeView>(frm, "trvReport");
-                tree.SelectedNode = tree.Nodes.Find(roll.ToString(), true).Single();
-                string status = null;
-                using (new Modal<frmReportHolder>(f =>
-                {
-                    if (status == null)
-                    {
-                        status = string.Empty;
-                        Find<Button>(f, "btnSave").PerformClick();
-                    }
-                    status = f.Controls.OfType<Label>().Single().Text;
-                    return status.Length > 0;
-                }))
-                {
-                    Find<Button>(frm, "btnViewReport").PerformClick();
-                }
+                string status = SaveFromHolder<frmReportHolder>(main, roll, "btnViewReport");
 
                 string pdf = Directory.GetFiles(fx.LogFolder, "Card 200 - *").Single();
                 Assert.EndsWith(".pdf", pdf);

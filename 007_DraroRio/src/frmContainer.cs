@@ -124,12 +124,16 @@ namespace DraroRio
         }
 
         /// <summary>
-        /// Closes every unit's window and disconnects every connected unit (Ctrl+Alt+X).
+        /// Closes every unit's window, takes each unit off the port server and disconnects it (Ctrl+Alt+X).
         /// </summary>
         private void CloseAllConnections()
         {
             foreach (frmUnit Window in MdiChildren.OfType<frmUnit>()) Window.Close();
-            for (int i = ConnectedUnits.Items.Count - 1; i >= 0; i--) ConnectedUnits.Items.Index(i).Disconnect();
+            for (int i = ConnectedUnits.Items.Count - 1; i >= 0; i--)
+            {
+                General.frmPServe.UnshareUnit(ConnectedUnits.Items.Index(i));
+                ConnectedUnits.Items.Index(i).Disconnect();
+            }
             UpdateStatusMsg("~" + Language.Translate("All units disconnected"), 0);
         }
 

@@ -93,28 +93,38 @@ namespace DraroRio.Tests
 
         /// <summary>
         /// The unit's window logs the sensor's diagnostics every DiagsDataRecordInterval seconds
-        /// and saves them to the log folder when it closes.
+        /// and saves them to the log folder every DiagsFileSaveInterval seconds and when it
+        /// closes: each save adds its rows, so the file keeps the first save's rows, header once.
         /// </summary>
         [Fact]
         public void UnitWindow_LogsTheSensorsDiagnosticsWhileOpen()
         {
             string address = DemoDEFS.DemoUnit[0].UnitName;
-            float oldInterval = GeneralSettings.DiagsDataRecordInterval(address, -1);
+            float oldInterval = GeneralSettings.DiagsDataRecordInterval(address, -1), oldSave = GeneralSettings.DiagsFileSaveInterval(address, -1);
             GeneralSettings.DiagsDataRecordInterval(address, 1);
+            GeneralSettings.DiagsFileSaveInterval(address, 3);
             try
             {
                 WithDemoUnit((main, window) =>
                 {
                     var log = (System.Data.DataTable)Field(Field(Field(window, "Diags"), "LogDiags"), "LogSource");
-                    LiveScanTests.WaitFor(() => log.Rows.Count > 0, 20, "a diagnostics row");
+                    string file = null;
+                    LiveScanTests.WaitFor(() => (file = Directory.GetFiles(GeneralSettings.LogPath(), "*_Diagnostics_*.CSV").SingleOrDefault()) != null
+                                                && File.ReadAllLines(file).Length > 1, 20, "the first save");
+                    LiveScanTests.WaitFor(() => log.Rows.Count > 0, 20, "a row after the first save");
+                    string[] first = File.ReadAllLines(file);
                     window.Close();
-                    string file = Directory.GetFiles(GeneralSettings.LogPath(), "*_Diagnostics_*.CSV").Single();
                     string[] lines = File.ReadAllLines(file);
-                    Assert.StartsWith("Date", lines[0]);
-                    Assert.True(lines.Length > 1, "no diagnostics row saved");
+                    Assert.Single(lines, l => l.StartsWith("Date"));
+                    Assert.Equal(first, lines.Take(first.Length));
+                    Assert.True(lines.Length > first.Length, "the closing save's rows are missing");
                 });
             }
-            finally { GeneralSettings.DiagsDataRecordInterval(address, oldInterval); }
+            finally
+            {
+                GeneralSettings.DiagsDataRecordInterval(address, oldInterval);
+                GeneralSettings.DiagsFileSaveInterval(address, oldSave);
+            }
         }
     }
 }

@@ -79,6 +79,10 @@ namespace DraroRio.Tests
                 string poll = null;
                 LiveScanTests.WaitFor(() => (poll = Ask(client, "SD?")) != null, 10, "poll image");
                 Assert.Equal(12, poll.Split(' ').Length);
+
+                // Disconnected (Ctrl+Alt+X), the unit is off the server.
+                Classes.HotKeys.Test(main, new KeyEventArgs(Keys.X | Keys.Control | Keys.Alt));
+                Assert.Empty(UnitDiscovery.GetInstance(new UnitDiscoveryArgs(null, null, 500000, 0)).DiscoverServerUnits(loopback));
             }
             finally
             {

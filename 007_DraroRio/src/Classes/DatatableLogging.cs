@@ -260,7 +260,7 @@ namespace DraroRio.Classes
             // The file format comes from the global settings, not from the FileType field.
             CustIO_Result result = cust.EXPORT((CustomIO.LogFileType)GeneralSettings.RawDataFileFormat,
                                                     (object)dtExport, strFileName,
-                                                 ref strPathName, FileWiteOption.OverWrite, false);
+                                                 ref strPathName, FileWiteOption.Append, false);
 
             if (result.Status != CustIO_STATUS.FILE_SAVED)
             {

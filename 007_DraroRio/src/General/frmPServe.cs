@@ -188,11 +188,18 @@ namespace DraroRio.General
             Serving = false;
             if (PortServer == null) return;
             for (int i = 0; i < ConnectedUnits.Items.Count; i++)
-            {
-                ConnectedUnits.Items.Index(i).PollRead = null;
-                PortServer.DeListPort(ConnectedUnits.Items.Index(i).Connection.Address);
-            }
+                UnshareUnit(ConnectedUnits.Items.Index(i));
             PortServer = null;
+        }
+
+        /// <summary>
+        /// Takes a unit off the port server (the server stops, or the unit is disconnected): its
+        /// poll replies no longer go to the clients and its address is delisted.
+        /// </summary>
+        public static void UnshareUnit(CommsInterface unit)
+        {
+            unit.PollRead = null;
+            PortServer?.DeListPort(unit.Connection.Address);
         }
 
         private void txtUDP_Validating(object sender, CancelEventArgs e)

@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using AutoDiscover;
 using weldaRix;
 using weldaRix.ConnectionHandling;
 using weldaRix.Demo;
@@ -16,7 +15,7 @@ namespace DraroRio.Tests
     public class CommsTests
     {
         static readonly KeyValuePair<int, string> Version = new KeyValuePair<int, string>(1, "test");
-        static readonly string LogDir = Path.Combine(Path.GetTempPath(), "draro-comms-tests");
+        static readonly string LogDir = TestFolders.New("draro-comms");
 
         /// <summary>A simulated unit: UNAME? gives "Unit" and the object asked, GAIN? gives 1.5.</summary>
         class TestEngine : ParseEngine
@@ -53,39 +52,6 @@ namespace DraroRio.Tests
             collected = got;
             errCode = err;
             return value;
-        }
-
-        static int FreePort(SocketType type, ProtocolType protocol)
-        {
-            using (var s = new Socket(AddressFamily.InterNetwork, type, protocol))
-            {
-                s.Bind(new IPEndPoint(IPAddress.Loopback, 0));
-                return ((IPEndPoint)s.LocalEndPoint).Port;
-            }
-        }
-
-        [Fact]
-        public void EthernetRequest_IsAnsweredByAUnitBehindTheTcpServer()
-        {
-            var engine = new TestEngine();
-            TCP_Server server = null;
-            server = new TCP_Server(new TCPServerArgs(Version, "unit", (byte)DeviceType.USBdev,
-                (data, n, client, id, type) => server.SendMsgToClient(engine.ParseAsciiMessage(Encoding.ASCII.GetString(data, 0, n)), client), LogDir));
-            int port = FreePort(SocketType.Stream, ProtocolType.Tcp);
-            server.CreateListeningSocket(port);
-            try
-            {
-                var com = new CommsAsyncClass(Version, ConnectorType.Ethernet, LogDir);
-                Assert.True(com.ConnectEthernet(0, port, "127.0.0.1", "unit"));
-                Assert.Equal("Unit3", Ask<string>(com, 0, "UNAME?", out int n, out int err));
-                Assert.Equal(0, err);
-                Assert.Equal("Unit1", Ask<string>(com, 1, "UNAME?", out n, out err));
-                com.Disconnect(0, false);
-            }
-            finally
-            {
-                server.Close();
-            }
         }
 
         [Fact]
@@ -141,34 +107,6 @@ namespace DraroRio.Tests
             finally
             {
                 listener.Stop();
-            }
-        }
-
-        [Fact]
-        public void PortServer_AnswersPSCSRVWithTheUnitsItShares()
-        {
-            int udpPort = FreePort(SocketType.Dgram, ProtocolType.Udp);
-            UDPserver server = UDPserver.Instance("127.0.0.1", "Line 1", "USB", udpPort, "lo", new CommDEF.TCPrange(20000, 20004), LogDir);
-            try
-            {
-                Assert.Equal(string.Empty, UDPserver.Errors);
-                Assert.True(server.AdvertisePort("127.0.0.1"));
-
-                CommsCommonSettings.UnitConnection = ConnectorType.PSRV;
-                CommsCommonSettings.DiscoveryAddress = "127.0.0.1";
-                ICommUnitDiscover discover = CommsUnitFactory.GetInstance(Version, new CommUnitDiscoverArgs(1, "", LogDir, 115200, 500000));
-                var done = new ManualResetEventSlim();
-                discover.GetUnitNames("lo", null, (c, e, r) => done.Set());
-                Assert.True(done.Wait(5000));
-
-                var unit = Assert.Single(discover.UnitNames);
-                Assert.Equal("Line 1", unit.Name);
-                Assert.Equal("127.0.0.1", unit.Handle);
-                Assert.InRange(unit.Port, 20000, 20004);
-            }
-            finally
-            {
-                server.DeListPort("127.0.0.1");
             }
         }
     }

@@ -18,7 +18,7 @@ namespace DraroRio.Tests
     public class DemoUnitTests
     {
         static readonly KeyValuePair<int, string> Version = new KeyValuePair<int, string>(1, "test");
-        static readonly string LogDir = Path.Combine(Path.GetTempPath(), "draro-demo-tests");
+        static readonly string LogDir = TestFolders.New("draro-demo");
 
         static CommsAsyncClass ConnectDemo()
         {

@@ -28,6 +28,7 @@ namespace DraroRio.Tests
         static void WithDemoUnit(Action<frmContainer, frmUnit> Test)
         {
             string oldLogPath = GeneralSettings.LogPath();
+            ConnectorType oldConnection = GeneralSettings.UnitConnection;
             string folder = TestFolders.New("draro-main");
             Directory.CreateDirectory(folder);
             GeneralSettings.LogPath(string.Empty, false, folder);
@@ -47,6 +48,8 @@ namespace DraroRio.Tests
                 CommsInterface unit = DORDANOR_DeviceManeger.DemoPort();
                 if (unit.Connected) unit.Disconnect();
                 GeneralSettings.LogPath(string.Empty, false, oldLogPath);
+                GeneralSettings.UnitConnection = oldConnection;
+                GeneralSettings.Save(false, false);
                 Directory.Delete(folder, true);
             }
         }
@@ -124,6 +127,7 @@ namespace DraroRio.Tests
             {
                 GeneralSettings.DiagsDataRecordInterval(address, oldInterval);
                 GeneralSettings.DiagsFileSaveInterval(address, oldSave);
+                GeneralSettings.Save(false, false);
             }
         }
     }

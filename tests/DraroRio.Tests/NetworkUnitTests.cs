@@ -59,7 +59,7 @@ namespace DraroRio.Tests
             string licence = TestFolders.New("licence");
             var main = StartProgram(licence);
             CommsInterface unit = null;
-            var client = new CommsAsyncClass(new KeyValuePair<int, string>(0, "test"), ConnectorType.Ethernet, Path.GetTempPath());
+            var client = new CommsAsyncClass(new KeyValuePair<int, string>(0, "test"), ConnectorType.Ethernet, TestFolders.New("draro-client"));
             client.ConnectionObject = 3;
             System.Windows.Forms.Timer dialogs = SetupToolsTests.AnswerDialogs(new List<string>());
             try

@@ -54,6 +54,7 @@ namespace DraroRio.Tests
         {
             GeneralSettings.DatabaseName = OldDatabaseName;
             GeneralSettings.LogPath(string.Empty, false, OldLogPath);
+            GeneralSettings.Save(false, false);
             SQLiteConnection.ClearAllPools();
             File.Delete(DatabaseFile);
             Directory.Delete(LogFolder, true);
@@ -99,10 +100,6 @@ namespace DraroRio.Tests
         }
 
         /// <summary>
-        /// While a modal window runs, acts on every form of type T that opens: Act gets the form and
-        /// returns true once it is done with it (the form is then closed).
-        /// </summary>
-        /// <summary>
         /// Selects the roll in Roll Reports, opens its holder (T) with the button named View,
         /// presses the holder's Save and gives the status it then shows.
         /// </summary>
@@ -128,6 +125,10 @@ namespace DraroRio.Tests
             return status;
         }
 
+        /// <summary>
+        /// While a modal window runs, acts on every form of type T that opens: Act gets the form and
+        /// returns true once it is done with it (the form is then closed).
+        /// </summary>
         private sealed class Modal<T> : IDisposable where T : Form
         {
             private readonly Timer timer = new Timer { Interval = 50 };
@@ -207,24 +208,6 @@ namespace DraroRio.Tests
         }
 
         [Fact]
-        public void SavedRollReport_IsWrittenAsAPdfNamedByTheRollTitle()
-        {
-            ScanLogReport log = LogRoll("Board 120");
-            Directory.CreateDirectory(Path.Combine(fx.LogFolder, "127.0.0.1"));
-            log.SavedRollID = log.RollID;
-            log.SaveReportFlag = true;
-            log.SaveToFile();
-            WaitFor(() => { lock (Messages) return Messages.Any(m => m.StartsWith("~")); });
-
-            string pdf = Directory.GetFiles(Path.Combine(fx.LogFolder, "127.0.0.1"), "*.pdf").Single();
-            Assert.StartsWith("Board 120 - ", Path.GetFileName(pdf));
-            string text = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(pdf));
-            Assert.StartsWith("%PDF-", text);
-            Assert.Contains("(" + Path.GetFileNameWithoutExtension(pdf) + ")", text);
-            Assert.Contains("(Moisture)", text);
-        }
-
-        [Fact]
         public void ScanReports_ListsTheLoggedRollUnderItsCustomerUnitAndDate()
         {
             long roll = LogRoll("Film 30").RollID;
@@ -287,7 +270,10 @@ namespace DraroRio.Tests
                 string pdf = Directory.GetFiles(fx.LogFolder, "Card 200 - *").Single();
                 Assert.EndsWith(".pdf", pdf);
                 Assert.Contains(Path.GetFileName(pdf), status);
-                Assert.StartsWith("%PDF-", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(pdf)));
+                string text = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(pdf));
+                Assert.StartsWith("%PDF-", text);
+                Assert.Contains("(" + Path.GetFileNameWithoutExtension(pdf) + ")", text);
+                Assert.Contains("(Moisture)", text);
             }
             finally
             {

@@ -161,10 +161,16 @@ namespace ExportData
                         {   // Write the headers in.
                             // Headers must come first: this call creates or truncates the file,
                             // and AddCsvBody then appends.
-                            CreateCsvHeaders(prmTable, strTemp);                      // create the file, write headers in (at top)
+                            if (!CreateCsvHeaders(prmTable, strTemp))                 // create the file, write headers in (at top)
+                            {
+                                return false;
+                            }
                         }
 
-                        AddCsvBody(prmTable, strTemp);                               // add in the body
+                        if (!AddCsvBody(prmTable, strTemp))                          // add in the body
+                        {
+                            return false;
+                        }
 
                         blReturn = true;                                        // file and headers created and body copied successfully
 
@@ -238,7 +244,7 @@ namespace ExportData
         /// Appends one line per row in column order. DBNull values become empty fields, so a row of
         /// three nulls is written as ",,".
         /// </summary>
-        private static void AddCsvBody(System.Data.DataTable prmTable, string strLocPath)
+        private static bool AddCsvBody(System.Data.DataTable prmTable, string strLocPath)
         {
             int intColCount = prmTable.Columns.Count;
             string strValue = string.Empty;
@@ -258,6 +264,11 @@ namespace ExportData
                                 // Each CR LF pair becomes two spaces so a value stays on one line,
                                 // e.g. "a\r\nb" is written as "a  b".
                                 strValue = strValue.Replace(Environment.NewLine, "  "); // dont want any carraige returns and linefeeds
+
+                                if (strValue.Contains(",") || strValue.Contains("\""))
+                                {
+                                    strValue = "\"" + strValue.Replace("\"", "\"\"") + "\"";
+                                }
 
                                 sw.Write(strValue);
                             }
@@ -279,7 +290,9 @@ namespace ExportData
             catch (Exception ex)
             {
                 MessageBox.Show("AddCsvBody: " + ex.Message);
+                return false;
             }
+            return true;
 
         }
 

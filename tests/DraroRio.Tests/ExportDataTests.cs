@@ -38,7 +38,7 @@ namespace DraroRio.Tests
                 var dt = new DataTable();
                 dt.Columns.Add("Name");
                 dt.Columns.Add("Value");
-                dt.Rows.Add("a" + i, "1.5");
+                dt.Rows.Add("a" + i, "1,5 \"mm\"");
                 dt.Rows.Add("b" + i, null);
                 string path = dir;
                 Assert.True(ExportData.Export.ExportCsv(dt, "report", ref path));
@@ -49,6 +49,7 @@ namespace DraroRio.Tests
             Assert.Equal(new[] { "Name", "Value" }, new[] { back.Columns[0].ColumnName, back.Columns[1].ColumnName });
             Assert.Equal(4, back.Rows.Count);
             Assert.Equal("b1", back.Rows[3]["Name"]);
+            Assert.Equal("1,5 \"mm\"", back.Rows[2]["Value"]);
             Assert.Equal(System.DBNull.Value, back.Rows[3]["Value"]);
         }
 

@@ -341,9 +341,9 @@ namespace LinearRegression
             // is used instead. The line passes through both points, so the sum is about 0 in that
             // case. Callers only get here with at least two pairs.
             int DivideBy = locPairs.Count <= 2 ? locPairs.Count - 1 : locPairs.Count - 2;
-            // This is the residual sum of squares divided by the degrees of freedom, in squared
-            // MCT units.
-            std_err = (double)sum_std_err / DivideBy;
+            // This is the square root of the residual sum of squares divided by the degrees of
+            // freedom, in MCT units.
+            std_err = Math.Sqrt((double)sum_std_err / DivideBy);
         }
         #endregion
 
@@ -1055,7 +1055,7 @@ namespace LinearRegression
             Properties.Settings.Default.AutoScale = chkAutoScale.Checked;
             // Load sets the check box from settings, which can raise this event before any pairs
             // exist. The null check covers that case.
-            if (pairs1 != null && pairs1.Count > 1)
+            if (CanBeSaved && pairs1 != null && pairs1.Count > 1)
                 DisplayCalculatedValues();
         }
         private void btnSave_Click(object sender, EventArgs e)

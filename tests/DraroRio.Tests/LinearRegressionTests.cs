@@ -104,7 +104,7 @@ namespace DraroRio.Tests
                 Assert.Equal(span / gain, frm.NewSpan, 3);
                 Assert.Equal((zero - offset) / gain, frm.NewZero, 3);
                 Assert.Equal(r, frm.CorelCoeff, 4);
-                Assert.Equal(residuals / (n - 2), frm.StandErr, 3);
+                Assert.Equal(Math.Sqrt(residuals / (n - 2)), frm.StandErr, 3);
                 Assert.Equal(zero - (my - mx), frm.ZeroOffset, 3);
                 Assert.Equal(frm.NewZero.ToString("F3"), Find<Label>(frm, "labNewZero").Text);
 

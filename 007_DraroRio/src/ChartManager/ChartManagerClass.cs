@@ -54,10 +54,10 @@ namespace DraroRio.ChartManager
                 {
                     _ChartsEnabled = value;
                     ToggleChartArray = ToggleList[_ChartsEnabled];
-                    // A layout mask numerically larger than the enabled mask is pulled down to the
+                    // A layout mask that shows any chart outside the enabled mask is set to the
                     // enabled mask, so the layout never asks for a chart that has been switched
                     // off by this check.
-                    if (_ChartsEnabled < _ChartLayout)
+                    if ((_ChartLayout & ~_ChartsEnabled) != 0)
                     {
                         ChartLayout = _ChartsEnabled;
                     }
@@ -90,10 +90,10 @@ namespace DraroRio.ChartManager
             {
                 if (value != _ChartLayout)
                 {
-                    // Any value above the enabled mask falls back to the enabled mask itself
-                    // rather than being rejected, so the chosen layout must also be a key of
-                    // CalcToggleIndex or the next line throws.
-                    if (value <= _ChartsEnabled)
+                    // Any value that shows a chart outside the enabled mask falls back to the
+                    // enabled mask itself rather than being rejected, so the chosen layout must
+                    // also be a key of CalcToggleIndex or the next line throws.
+                    if ((value & ~_ChartsEnabled) == 0)
                     {
                         _ChartLayout = value;
                     }
@@ -220,9 +220,10 @@ namespace DraroRio.ChartManager
             }
 
             InitialiseArrays();
-            // With _ChartsEnabled already 1 this assignment changes nothing and leaves
-            // ToggleChartArray unset until ChartsEnabled is given a different value.
+            // With _ChartsEnabled already 1 this assignment changes nothing, so the toggle
+            // sequence is set directly below.
             ChartsEnabled = 1;
+            ToggleChartArray = ToggleList[_ChartsEnabled];
             // The layout is capped at the current enabled mask of 1, so any requested layout above
             // 1 becomes 1 here.
             ChartLayout = layout;
@@ -469,10 +470,16 @@ namespace DraroRio.ChartManager
                     // Updates are suspended while the series group plots, so the chart repaints
                     // once after all points are set.
                     Display.Series.SuspendUpdates();
-                    // Both the clamped and the raw values are passed, so labels can still show the
-                    // true reading.
-                    ChartHolder[chartArea].SeriesGroup.PlotValues(XaxisArray[chartArea], arr, ChannelYValue_Samples[chartArea], arrValues);
-                    Display.Series.ResumeUpdates();
+                    try
+                    {
+                        // Both the clamped and the raw values are passed, so labels can still show the
+                        // true reading.
+                        ChartHolder[chartArea].SeriesGroup.PlotValues(XaxisArray[chartArea], arr, ChannelYValue_Samples[chartArea], arrValues);
+                    }
+                    finally
+                    {
+                        Display.Series.ResumeUpdates();
+                    }
                     Display.Series.Invalidate();
                     return true;
                 }
@@ -970,14 +977,17 @@ namespace DraroRio.ChartManager
         }
         private void SetColumnColor()
         {
-            ChartHolder[0].SeriesGroup.CycleDataPoints(Alarms.Values[0], ref AlarmCounts[0]);
-            if (ChartLayout > 1)
+            if ((ChartLayout & 1) == 1 && ChartHolder[0].SeriesGroup != null)
+            {
+                ChartHolder[0].SeriesGroup.CycleDataPoints(Alarms.Values[0], ref AlarmCounts[0]);
+            }
+            if ((ChartLayout & 2) == 2 && ChartHolder[1].SeriesGroup != null)
             {
                 ChartHolder[1].SeriesGroup.CycleDataPoints(Alarms.Values[1], ref AlarmCounts[1]);
-                if (ChartLayout > 3)
-                {
-                    ChartHolder[2].SeriesGroup.CycleDataPoints(Alarms.Values[2], ref AlarmCounts[2]);
-                }
+            }
+            if ((ChartLayout & 4) == 4 && ChartHolder[2].SeriesGroup != null)
+            {
+                ChartHolder[2].SeriesGroup.CycleDataPoints(Alarms.Values[2], ref AlarmCounts[2]);
             }
         }
 

@@ -76,13 +76,14 @@ namespace DraroRio
                 // returns true.
                 if (intIndex < Display.ChartAreas.Count)
                 {
+                    bool blWasVisible = Display.ChartAreas["Chart" + intIndex].Visible;
                     Display.ChartAreas["Chart" + intIndex].Visible = blSelect;
                     if (blSelect)
                     {
-                        if (NoVisible < NoOfCharts) { NoVisible += 1;  }        //Increment No. visible charts                              
+                        if ((!blWasVisible) && (NoVisible < NoOfCharts)) { NoVisible += 1;  }        //Increment No. visible charts                              
                     }
                     else
-                    { if (NoVisible > 0) { NoVisible -= 1; } }
+                    { if (blWasVisible && (NoVisible > 0)) { NoVisible -= 1; } }
                     
                     ChartSize(NoVisible);
                     return false;

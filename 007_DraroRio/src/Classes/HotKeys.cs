@@ -95,7 +95,7 @@ namespace DraroRio.Classes
                         HotKeyMethods[HotKeyMethod.ToggleChinesemode].Invoke(sender);
                         break;
 
-                    case Keys.Control | Keys.Alt | Keys.ShiftKey | Keys.Space:
+                    case Keys.Control | Keys.Alt | Keys.Shift | Keys.Space:
                         e.SuppressKeyPress = true;
                         HotKeyMethods[HotKeyMethod.ChangeToLite].Invoke(sender);
                         break;

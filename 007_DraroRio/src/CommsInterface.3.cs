@@ -106,8 +106,8 @@ namespace DraroRio
             int Count = 0;
             CallDetails cd = new CallDetails();
             // This is a two-step chain that reuses the same callback. Step 1 reads the scan time
-            // and then queues the sample-count read as step 2. The application is called back only
-            // in step 2.
+            // and then queues the sample-count read as step 2. The application is called back in
+            // step 2, or in step 1 when the scan time read fails.
             switch (intCount)
             {
                 case 1:
@@ -119,6 +119,8 @@ namespace DraroRio
                         ReadInt(3, null, "SCNT?0", new RecProcess(GetDiagsEndOfScan_), 2, cd);
 
                     }
+                    else
+                        CallbackApp(cd);
                     break;
                 case 2:
                     int Count2 = this.CollectData(ref Count, cd);
@@ -513,7 +515,7 @@ namespace DraroRio
                 // TryParse writes zero to the out variable when parsing fails. A non-numeric or
                 // empty database value therefore gives 0, and the default applies only when the
                 // object is null.
-                float.TryParse(obj.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out fltReturn);
+                float.TryParse(Convert.ToString(obj, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out fltReturn);
             }
             return fltReturn;
         }

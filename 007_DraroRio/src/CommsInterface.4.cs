@@ -273,7 +273,7 @@ namespace DraroRio
                 conn.Open();
 
                 // SELECT array of columns and compare columns with CommsClass values
-                Schema.TableColumns colZone = DbSchema.tblRecipe.Zones;
+                Schema.TableColumns colZone = DbSchema.tblRecipe.ZoneWidth_mm;
 
                 QryBuilder qry = new QryBuilder();
                 qry.Select(DbSchema.tblRecipe.TableName);

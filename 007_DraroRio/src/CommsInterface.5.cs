@@ -194,6 +194,7 @@ namespace DraroRio
             // Starting one past the interval makes the first poll after a reset plot a point at
             // once, instead of waiting a full interval.
             TrendCounter_ms = TrendInterval_ms + 1;
+            StartTime = DateTime.Now;
             UpdateXaxisValues(xAxisTimeArray, xAxisMax);
             blDisplayIntervalSet = true;
             }
@@ -281,7 +282,7 @@ namespace DraroRio
                         // StartTime is reset on every plotted poll, so each poll adds only the
                         // time since the previous one.
                         StartTime = DateTime.Now;
-                        TrendCounter_ms = TrendCounter_ms + TimeSpanInterval.Milliseconds;
+                        TrendCounter_ms = TrendCounter_ms + (int)TimeSpanInterval.TotalMilliseconds;
                         if (TrendCounter_ms > TrendInterval_ms & blDisplayIntervalSet)
                             {
                             // Only one interval is subtracted, so any time left over carries into

@@ -37,7 +37,7 @@ namespace DraroRio
         private class CommandStruct
         {
             public string Command = string.Empty;
-            public string CellValue;
+            public string CellValue = string.Empty;
 
             public string CmdRead
             {
@@ -364,6 +364,8 @@ namespace DraroRio
                                 ReceivedRecs = 0;
                                 for (i = 1; i <= MaxNoOfCals; i++)
                                     ReadInt(3, null, "MPCNT?" + i, DownloadFrameStream_, maxVal: 2, customObj: CD);
+                                if (MaxNoOfCals == 0)
+                                    DownloadFrameStream_(intCount: 3, Response: CD);
                             }
                             else
                             {
@@ -395,8 +397,8 @@ namespace DraroRio
                         }
 
                         // Only the reply that brings the count up to MaxNoOfCals starts stage 3.
-                        // With a recipe count of 0 no reads are queued and stage 3 is never
-                        // reached from here.
+                        // With a recipe count of 0 no reads are queued; stage 1 then starts
+                        // stage 3 itself.
                         if (ReceivedRecs >= MaxNoOfCals)
                         {
                             object obj = CD;
@@ -526,7 +528,7 @@ namespace DraroRio
 
                         // scanner - do last as depends on num recipies (and digitise - 12 bit)!!!!
                         strTemp = "DIG";
-                        SStruct = new StreamStruct(command: strTemp, newLine: true);
+                        SStruct = new StreamStruct(command: strTemp, newLine: true, exit: MaxNoOfCals == 0);
                         ReadStr(3, null, strTemp + "?", WriteToStream, maxVal: 0, customObj: new CallDetails(CD, new StreamStruct(SStruct)));
                         // do not apply 0 offset on first cal
                         string strRecipeArray = GetCustomArray(strCustScannerArrayCals);

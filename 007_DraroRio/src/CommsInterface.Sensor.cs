@@ -394,8 +394,9 @@ namespace DraroRio
 
             // GetWaveLengths queues six reads, one per index from 0 to 5, and each reply lands
             // here, so the caller is called back only once, after index 5. A reply for an earlier
-            // index never reaches the caller, even if it failed.
-            if (intCount == 5)
+            // index never reaches the caller, even if it failed. A write from SetWaveLengths
+            // carries its value in the call details and is always called back.
+            if (intCount == 5 || objCallDetails.DataStructure != null)
                 CallbackApp(objCallDetails);
         }
 

@@ -314,6 +314,12 @@ namespace DraroRio
                     int index = i + 1;
                     ReadStr(3, null, cmd.Item1 + "PROD?" + index, new RecProcess(ReturnRecipeList), index, calldata, cmd.Item3);
                 }
+                // With no recipes no reply will ever arrive, so the update ends here.
+                if (RecipeCount <= 0)
+                {
+                    SortableRecipeList.Updating = false;
+                    CallbackApp(calldata);
+                }
             }
             else CallbackApp(calldata);
         }

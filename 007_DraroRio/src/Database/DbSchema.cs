@@ -1053,9 +1053,9 @@ namespace DraroRio.Database
                 if (len > 0 && int.TryParse(dtbl.Rows[0]["UnitID"].ToString(), out currentUnit))
                 {
                     unit = currentUnit;
-                    // All recipe names go into one INSERT ... SELECT ... UNION ALL statement, so
-                    // the whole set of names is written by a single command. With no rows, no
-                    // insert is built and tblRecipeNames stays empty.
+                    // Each recipe name is written by its own INSERT ... SELECT statement inside
+                    // the transaction. With no rows, no insert is built and tblRecipeNames stays
+                    // empty.
                     var queryLine = new StringBuilder("INSERT INTO tblRecipeNames (UnitID, RecipeID, RecipeName) ");
                     queryLine.Append($"SELECT {currentUnit}, {currentIndex}, '{dtbl.Rows[0]["Recipe"].ToString().Replace("'", "''")}' ");
 
@@ -1077,7 +1077,10 @@ namespace DraroRio.Database
                             // Each recipe name is wrapped in single quotes with embedded quotes
                             // doubled, so a name like O'Brien becomes 'O''Brien' and stays one SQL
                             // literal.
-                            queryLine.Append($"UNION ALL SELECT {currentUnit}, {currentIndex}, '{dtbl.Rows[i]["Recipe"].ToString().Replace("'", "''")}' ");
+                            queryLine.Append(";");
+                            blSuccess = RunCommand(blSuccess, queryLine.ToString());
+                            queryLine = new StringBuilder("INSERT INTO tblRecipeNames (UnitID, RecipeID, RecipeName) ");
+                            queryLine.Append($"SELECT {currentUnit}, {currentIndex}, '{dtbl.Rows[i]["Recipe"].ToString().Replace("'", "''")}' ");
                         }
                     queryLine.Append(";");
                     blSuccess = RunCommand(blSuccess, queryLine.ToString());
@@ -1709,7 +1712,7 @@ namespace DraroRio.Database
 
                 blSuccess = DropTable(blSuccess, cutFrom1);
 
-                blSuccess = SetForeignKeys(true);
+                blSuccess = SetForeignKeys(true) && blSuccess;
 
                 if (blSuccess)
                 {
@@ -1754,7 +1757,7 @@ namespace DraroRio.Database
                 blSuccess = AddColumn(blSuccess, tblComms.Prelines);
                 blSuccess = AddColumn(blSuccess, tblComms.PostLines);
 
-                blSuccess = SetForeignKeys(true);
+                blSuccess = SetForeignKeys(true) && blSuccess;
 
                 if (blSuccess)
                 {
@@ -1839,7 +1842,7 @@ namespace DraroRio.Database
                 // Version 23 only drops tblComms and does not recreate it.
                 blSuccess = DropTable(blSuccess, tblComms.TableName);
 
-                blSuccess = SetForeignKeys(true);
+                blSuccess = SetForeignKeys(true) && blSuccess;
 
                 if (blSuccess)
                 {
@@ -1885,7 +1888,7 @@ namespace DraroRio.Database
                 blSuccess = AddColumn(blSuccess, tblCustomReport.ParamName);
                 blSuccess = AddColumn(blSuccess, tblCustomReport.ParamData);
 
-                blSuccess = SetForeignKeys(true);
+                blSuccess = SetForeignKeys(true) && blSuccess;
 
                 if (blSuccess)
                 {
@@ -1971,16 +1974,18 @@ namespace DraroRio.Database
                 blSuccess = AddColumn(blSuccess, tblOrders.RollsCompleted);
                 blSuccess = AddColumn(blSuccess, tblRoll.OrderID);
 
-                // Creates one order per distinct OrderNo, including one for NULL OrderNo, since
-                // GROUP BY puts all NULLs into one group. MAX picks one customer and count when
-                // rolls of the same order disagree.
+                // Creates one order per distinct OrderNo. Rolls with a NULL OrderNo get one order
+                // per customer and roll count, so each keeps its own. MAX picks one customer and
+                // count when rolls of the same order disagree.
                 var qry = $"INSERT INTO {tblOrders.TableName} ({tblOrders.OrderNo.Name}, {tblOrders.CustomerID.Name}, {tblOrders.OrderedRolls.Name}, {tblOrders.RollsCompleted.Name}) " +
-                          $"SELECT {tblRoll.OrderNo.Name}, MAX({tblRoll.CustomerID.Name}), MAX({tblRoll.OrderedRolls.Name}), MAX({tblRoll.RollsCompleted.Name}) FROM {tblRoll.TableName} GROUP BY {tblRoll.OrderNo.Name};";
+                          $"SELECT {tblRoll.OrderNo.Name}, MAX({tblRoll.CustomerID.Name}), MAX({tblRoll.OrderedRolls.Name}), MAX({tblRoll.RollsCompleted.Name}) FROM {tblRoll.TableName} GROUP BY {tblRoll.OrderNo.Name}, " +
+                          $"CASE WHEN {tblRoll.OrderNo.Name} IS NULL THEN {tblRoll.CustomerID.Name} END, CASE WHEN {tblRoll.OrderNo.Name} IS NULL THEN {tblRoll.OrderedRolls.Name} END;";
                 blSuccess = RunCommand(blSuccess, qry);
 
                 // Populate the new OrderID column of tblRoll from the orders table
                 qry = $"UPDATE {tblRoll.TableName} SET {tblRoll.OrderID.Name} = (SELECT {tblOrders.TableName}.{tblOrders.OrderID.Name} FROM {tblOrders.TableName} WHERE " +
-                      $"{tblOrders.TableName}.{tblRoll.OrderNo.Name} = {tblRoll.TableName}.{tblRoll.OrderNo.Name});";
+                      $"{tblOrders.TableName}.{tblRoll.OrderNo.Name} IS {tblRoll.TableName}.{tblRoll.OrderNo.Name} AND ({tblRoll.TableName}.{tblRoll.OrderNo.Name} IS NOT NULL OR " +
+                      $"({tblOrders.TableName}.{tblOrders.CustomerID.Name} IS {tblRoll.TableName}.{tblRoll.CustomerID.Name} AND {tblOrders.TableName}.{tblOrders.OrderedRolls.Name} IS {tblRoll.TableName}.{tblRoll.OrderedRolls.Name})));";
                 blSuccess = RunCommand(blSuccess, qry);
 
                 // Recreate tblRoll bringing over only relevant columns
@@ -2013,7 +2018,7 @@ namespace DraroRio.Database
                 // Finally drop the tblRollCopy table (Cleanup)
                 blSuccess = DropTable(blSuccess, cutFrom);
 
-                blSuccess = SetForeignKeys(true);
+                blSuccess = SetForeignKeys(true) && blSuccess;
                 
                 if (blSuccess)
                 {

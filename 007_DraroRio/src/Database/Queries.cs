@@ -124,8 +124,8 @@ namespace DraroRio.Database
             Qry.SpecialColumns("SUM(CASE WHEN ({0} = 2 AND {1} = 0) THEN 1 ELSE 0 END) As Channel3Profile", DbSchema.tblReadings.ChannelNo, DbSchema.tblReadings.ReadingType);
 
             // Gives the lowest channel number holding type 3 readings, or -1 when there are none,
-            // since every other reading yields -1.
-            Qry.SpecialColumns("MIN(CASE WHEN {0} = 3 THEN {1} ELSE -1 END) As StaticChannel", DbSchema.tblReadings.ReadingType, DbSchema.tblReadings.ChannelNo); 
+            // since every other reading yields NULL, which MIN ignores.
+            Qry.SpecialColumns("COALESCE(MIN(CASE WHEN {0} = 3 THEN {1} END), -1) As StaticChannel", DbSchema.tblReadings.ReadingType, DbSchema.tblReadings.ChannelNo); 
 
             Qry.SpecialColumn("Avg([*]) As WebPosition", DbSchema.tblReadings.WebPosition);
             Qry.LeftJoin(new ColumnPair(DbSchema.tblRoll.RollID, DbSchema.tblReadings.RollID)); //ie tblReadings.RollID = tblRoll.RollID
@@ -133,9 +133,9 @@ namespace DraroRio.Database
             Qry.LeftJoin(new ColumnPair(DbSchema.tblRoll.UnitID, DbSchema.tblUnit.UnitID));
             Qry.LeftJoin(new ColumnPair(DbSchema.tblRoll.OrderID, DbSchema.tblOrders.OrderID));
             Qry.LeftJoin(new ColumnPair(DbSchema.tblOrders.CustomerID, DbSchema.tblCustomer.CustomerID));
-            // Filtering on the readings table makes the left join act as an inner join, so a roll
-            // with no readings returns no header data.
-            Qry.Where(DbSchema.tblReadings.RollID.FullName + " = " + lngRollID);
+            // Filtering on the roll table keeps the left join, so a roll with no readings still
+            // returns its header data.
+            Qry.Where(DbSchema.tblRoll.RollID.FullName + " = " + lngRollID);
 
             return qryDB.GetDataTable(Qry.Query());
         }

@@ -1997,7 +1997,12 @@ namespace DraroRio.Demo
 
         public override void StopEngine()
         {
+            StopFrame();
+            ScanningFrame.Dispose();
+            SensorPollTimer.Stop();
+            SensorPollTimer.Dispose();
             Sensor.StopEngine();
+            Enabled = false;
         }
         #endregion Parse Raw Response
 

@@ -67,14 +67,15 @@ namespace DraroRio.Diagnostics
         }
         
         /// <summary>
-        /// A row is written only when the final request reports error code 0.
+        /// A row is written only when the final request reports error code 0 and the log is still open.
         /// </summary>
         void DiagnosticTimer_Elapsed_Return(int intCount = -1,int ErrCode = 0,object Response = null)
         {
-            if (ErrCode == 0)
+            DatatableLogging log = LogDiags;
+            if (ErrCode == 0 && log != null)
             {
                 string[] diagValues = PackageDiagValues();
-                LogDiags.AddRowToTable(diagValues);
+                log.AddRowToTable(diagValues);
             }
         }
 

@@ -52,8 +52,8 @@ namespace DraroRio.Logging
             _Filename = string.Empty;
             if (LogPath.Length > 0)
             {
-                // Collapses doubled backslashes that appear when a path is joined from strings.
-                this.LogPath = LogPath.Replace(@"\\", @"\");    //Fix some bugs when building path out of strings
+                // Collapses doubled backslashes that appear when a path is joined from strings, keeping a leading network-share prefix.
+                this.LogPath = LogPath.StartsWith(@"\\") ? @"\\" + LogPath.Substring(2).Replace(@"\\", @"\") : LogPath.Replace(@"\\", @"\");    //Fix some bugs when building path out of strings
             }
             else
             { this.LogPath = string.Empty; }
@@ -135,10 +135,11 @@ namespace DraroRio.Logging
                     return false;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Any IO failure is swallowed here, and the block that was taken from the buffer
-                // is lost.
+                // An IO failure is reported and false is returned, so the caller can put the block
+                // back in the buffer, up to 10 * MAX_ROWS lines; a larger block is dropped.
+                DisplayStatusMessage("Debug Log file exception: " + ex.Message);
                 return false;
             }
             return true;
@@ -190,6 +191,15 @@ namespace DraroRio.Logging
             }
         }
 
+        private void RestoreText(string strData)
+        {
+            lock (StoreDataLock)
+            {
+                sbText.Insert(0, strData);
+                RowIndex += LinesAdded(strData);
+            }
+        }
+
         private void DisplayStatusMessage(string msg)
         {
             if (MessageEvent != null)
@@ -229,9 +239,9 @@ namespace DraroRio.Logging
             try
             {
                 Monitor.Enter(WriteLock, ref lockWasTaken);
-                string strBlock = CopyText();
-                strBlock = strBlock + System.Environment.NewLine + " ******* Written to file ******* " + System.Environment.NewLine;
-                WriteToFile(strBlock);
+                string strData = CopyText();
+                string strBlock = strData + System.Environment.NewLine + " ******* Written to file ******* " + System.Environment.NewLine;
+                if (!WriteToFile(strBlock) && LogPath.Length > 0 && LinesAdded(strData) <= 10 * MAX_ROWS) { RestoreText(strData); }
             }
             finally
             {

@@ -60,12 +60,13 @@ namespace DraroRio.Logging
 
 
         /// <summary>
-        /// The same FileTable is returned on every call and is never cleared, so calling this twice
-        /// adds each file again as a duplicate row.
+        /// The same FileTable is returned on every call and is cleared first, so each call lists
+        /// the folder's current files once.
         /// </summary>
         public DataTable GetComsFileList()
         {
-            // A missing folder gives back the table as it stands, with no error.
+            FileTable.Rows.Clear();
+            // A missing folder gives back an empty table, with no error.
             if (Directory.Exists(SourcePath))
             {
                 String[] Filelist = System.IO.Directory.GetFiles(SourcePath);

@@ -202,6 +202,9 @@ namespace DraroRio
             }
             catch(Exception)
             {
+                // Restores the state Sort would have left, so later changes are still sorted.
+                SubscribeSortEvent(SortEnabled);
+                Sorting = false;
             }
         }
         // -----------------------------------------------------------------------

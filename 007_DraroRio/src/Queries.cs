@@ -189,7 +189,7 @@ namespace DraroRio
 			qryRollStats.LeftJoin(DbSchema.tblRoll.CustomerID, DbSchema.tblCustomer.CustomerID);
 			// FullName qualifies the column with its table, since RollID exists in both the roll
 			// and readings tables joined here.
-			qryRollStats.Where(DbSchema.tblReadings.RollID.FullName + " = " + lngRollID);
+			qryRollStats.Where(DbSchema.tblRoll.RollID.FullName + " = " + lngRollID);
 			return qryDB.GetDataTable(qryRollStats.Query());
 		}
 

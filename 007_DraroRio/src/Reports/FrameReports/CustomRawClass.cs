@@ -60,14 +60,29 @@ namespace DraroRio.Reports.FrameReports
                 // If the file exists at all.
                 if (File.Exists(ParameterPath))
                 {
+                    // Keep the current parameters in case the file cannot be read.
+                    List<CustomParameterClass> Previous = (_Parameters == null ? null : new List<CustomParameterClass>(_Parameters));
+                    bool PreviousEnabled = _Enabled;
+
                     // Clear the current parameters.
                     ClearParameters();
 
                     // Open the text file.
                     Result = OpenTextFile(ParameterPath);
 
-                    // Remove the text file.
-                    Remove();
+                    if (Result == enFileResult.OK || Result == enFileResult.FILE_EMPTY)
+                    {
+                        // Remove the text file.
+                        Remove();
+                    }
+                    else
+                    {
+                        // Put back the parameters that were in use.
+                        _Parameters.Clear();
+                        if (Previous != null)
+                            _Parameters.AddRange(Previous);
+                        _Enabled = PreviousEnabled;
+                    }
                 }
                 else
                 {
@@ -228,7 +243,7 @@ namespace DraroRio.Reports.FrameReports
                     string[] StringParts = trimmedLine.Split(';');
                     // Every line needs at least three parts, e.g. "[cd];Name;Value"; a blank line
                     // or one with fewer parts fails the whole file, leaving the lines parsed
-                    // before it in the list.
+                    // before it in the list; Open then puts back the earlier parameters.
                     if (StringParts.Count() > 2)
                     {
                         // The tag is compared case-sensitively, and lines with unknown tags are

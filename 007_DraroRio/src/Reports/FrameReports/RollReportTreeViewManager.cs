@@ -66,13 +66,19 @@ namespace DraroRio.Reports.FrameReports
         /// </summary>
         private TreeNodeCollection GetChildNode(TreeNodeCollection NodeParent, string NodeChildName)
         {
-            if (!NodeParent.ContainsKey(NodeChildName))
+            TreeNode node = null;
+            foreach (TreeNode child in NodeParent)
             {
-                TreeNode node = new TreeNode(NodeChildName);   //Create Text box name
+                if (string.Equals(child.Name, NodeChildName, StringComparison.InvariantCultureIgnoreCase))
+                { node = child; break; }
+            }
+            if (node == null)
+            {
+                node = new TreeNode(NodeChildName);   //Create Text box name
                 node.Name = NodeChildName;
                 NodeParent.Add(node);
             }
-            return NodeParent[NodeChildName].Nodes;
+            return node.Nodes;
         }
 
         /// <summary>

@@ -1046,13 +1046,9 @@ namespace DraroRio.Reports.General
                         foreach (DataTable dtTable in ds.Tables)
                         {
                             var TmpSave = new SaveFormatNames(GeneralSettings.RawDataFileFormat);
-                            // When a roll report is also being saved, every raw data table takes
-                            // the report's file name, so each table overwrites the previous one.
-                            var strTableFilename = strTrnFilename;
-                            if (strTableFilename.Length == 0)
-                            {
-                                strTableFilename = dtTable.TableName + TmpSave.Extension;
-                            }
+                            // Each raw data table is saved under its own table name, so tables
+                            // do not overwrite one another.
+                            var strTableFilename = dtTable.TableName + TmpSave.Extension;
 
 
                             var strLocalSaveFolder = _currentReportPath;
@@ -1121,9 +1117,8 @@ namespace DraroRio.Reports.General
 
         private void SaveReportCompleted(Object sender, RunWorkerCompletedEventArgs e)
         {
-            // Result is read before the error check, so a null Result (after a caught exception in
-            // SaveReport) throws here.
-            var strResult = e.Result.ToString();
+            // Result is read only after the error and cancel checks. A null Result means SaveReport
+            // caught an exception and has already raised its message.
             if (e.Error != null)
             {
                 LogReport_RaiseMessage("Error saving report file" + e.Error.Message, 1);
@@ -1132,8 +1127,13 @@ namespace DraroRio.Reports.General
             {
                 LogReport_RaiseMessage("Saving report file Cancelled!", 1);
             }
+            else if (e.Result == null)
+            {
+                // SaveReport has already raised the error message.
+            }
             else
             {
+                var strResult = e.Result.ToString();
                 if (SaveReportFlag)
                 {
                     // The report is saved on the completion thread, using the rrs instance built

@@ -19,7 +19,7 @@ namespace DraroRio.Demo
     /// BENCH takes a bench sample: the sample mode (status 11/3) is 1 (initialising) for the bench
     /// delay ("BDELAY", seconds), 2 (sampling) for the bench time ("BTIME"), then 0 with the
     /// sample's averages ("AVG?n") of the readings the frame measured meanwhile (AddReadings:
-    /// shaped by its web position, with noise). GRAB averages in the same way, status bit 14 set
+    /// shaped by its web position, with noise). GRAB averages in the same way, status bit 15 set
     /// for the grab time ("GTIME").
     /// </summary>
     public class NirSensorEngine : ParseEngine
@@ -234,20 +234,20 @@ namespace DraroRio.Demo
 
         /// <summary>
         /// Averages the readings for the grab time ("GTIME", seconds) unless an average is running:
-        /// status bit 14 is set meanwhile, and the sample's averages ("AVG?n") are the readings.
+        /// status bit 15 is set meanwhile, and the sample's averages ("AVG?n") are the readings.
         /// </summary>
         private void StartGrab()
         {
-            if ((Status & 0x4000) != 0) return;
+            if ((Status & 0x8000) != 0) return;
             int intTime;
             lock (ValuesLock)
                 int.TryParse(Values["GTIME?"], NumberStyles.Integer, CultureInfo.InvariantCulture, out intTime);
-            Status |= 0x4000;
+            Status |= 0x8000;
             Task.Run(async () =>
             {
                 await Task.Delay(Math.Max(intTime, 0) * 1000);
                 StoreAverages();
-                Status &= 0xBFFF;
+                Status &= 0x7FFF;
             });
         }
 
@@ -257,7 +257,7 @@ namespace DraroRio.Demo
         /// </summary>
         public void AddReadings(float[] Measured)
         {
-            if (SampleMode != 2 && (Status & 0x4000) == 0) return;
+            if (SampleMode != 2 && (Status & 0x8000) == 0) return;
             lock (ValuesLock)
             {
                 for (int i = 0; i < Readings.Length; i++)

@@ -76,9 +76,9 @@ namespace DraroRio.SensorCode.SensorModes
             //bits 2 and 3 from buttons
             //bit 15 averaging flag included
             ushort Status = e.Status;
-            // Shifting right by 14 tests bit 14 (mask 0x4000), whatever the comments above say
+            // Shifting right by 15 tests bit 15 (mask 0x8000), as the comments above say
             // about bit 15.
-            if (((Status >> 14) & 0x01) == 0x01)
+            if (((Status >> 15) & 0x01) == 0x01)
             {
                 //bit 15 = high
                 if (AvgStatus == Onlinetatus.IDLE)

@@ -69,8 +69,8 @@ namespace DraroRio.UnitSettings
         private static string TabChar = "\t";
         private static ParseType SectionType = ParseType.NOT_SET;
         /// <summary>
-        /// Never reset between loads, so once one file passes the version check later files are
-        /// parsed even without a VER row.
+        /// Cleared at the start of each parse, so each file must pass the version check with its
+        /// own VER row.
         /// </summary>
         private static bool CorrectVersion = false;
         private static bool HeadingSet = false;
@@ -152,6 +152,7 @@ namespace DraroRio.UnitSettings
                 // Heading and section state is cleared per file, but ConstituentIndex and CalIndex
                 // keep their values from the previous parse.
                 HeadingSet = false;
+                CorrectVersion = false;
                 VersionFound = string.Empty;
                 SectionType = ParseType.NOT_SET;
 

@@ -36,13 +36,16 @@ namespace DraroRio.UnitStructures
             Name = "NEW RECIPE(" + RecipeNo + ")";
             CalInx = 1;
             Channel[0] = new ChannelClass(0);
-            // Only channel 0 is subscribed, so zone changes on channels 1 to 3 never raise
+            // Every channel is subscribed, so zone changes on any channel raise
             // ZonesChangedEvent.
             Channel[0].ZonesChangedEvent += new ChannelClass.ChannelZonesChangedEventDel(ChannelZonesChanged);
 
             Channel[1] = new ChannelClass(1);
+            Channel[1].ZonesChangedEvent += new ChannelClass.ChannelZonesChangedEventDel(ChannelZonesChanged);
             Channel[2] = new ChannelClass(2);
+            Channel[2].ZonesChangedEvent += new ChannelClass.ChannelZonesChangedEventDel(ChannelZonesChanged);
             Channel[3] = new ChannelClass(3);
+            Channel[3].ZonesChangedEvent += new ChannelClass.ChannelZonesChangedEventDel(ChannelZonesChanged);
             MandPvalues = new MandPList();
             MPmode = false;
             MotorLimit = 400.0f;

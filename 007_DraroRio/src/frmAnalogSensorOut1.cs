@@ -166,10 +166,10 @@ namespace DraroRio
         }
         private void CheckEnabled()
         {
-            // Output n is enabled when bit value n+1 is set in AnalogsEnabled. For example, output
-            // 0 tests 1, output 1 tests 2 and output 2 tests 3, so output 2 needs both low bits
-            // set.
-            bool enabled = (Sensor.AnalogsEnabled & (CommsUnit.SelectedAnalogOutput+1)) == (CommsUnit.SelectedAnalogOutput+1);
+            // Output n is enabled when bit n is set in AnalogsEnabled. For example, output
+            // 0 tests 1, output 1 tests 2 and output 2 tests 4, so each output has its own
+            // bit.
+            bool enabled = (Sensor.AnalogsEnabled & (1 << CommsUnit.SelectedAnalogOutput)) == (1 << CommsUnit.SelectedAnalogOutput);
             labDetected.Text = enabled ? Language.Translate("Detected") : Language.Translate("Not Detected");
             labSource.Enabled = enabled;
             labAnalogHi.Enabled = enabled;

@@ -114,10 +114,9 @@ namespace DraroRio
 
         private void CheckEnabled()
         {
-            // AnalogsEnabled is tested with the 1-based output number as a mask: output index 0
-            // tests bit 1, index 1 tests 2, and index 2 tests 3, which is true only if both low
-            // bits are set.
-            var Detected = (Sensor.AnalogsEnabled & (CommsUnit.SelectedAnalogOutput + 1)) == (CommsUnit.SelectedAnalogOutput + 1);
+            // AnalogsEnabled is tested with one bit per output: output index 0 tests bit 1,
+            // index 1 tests 2, and index 2 tests 4.
+            var Detected = (Sensor.AnalogsEnabled & (1 << CommsUnit.SelectedAnalogOutput)) == (1 << CommsUnit.SelectedAnalogOutput);
             labDetected.Text = Detected ? Language.Translate("Detected") : Language.Translate("Not Detected");
 
             labAdjust.Enabled = Detected;

@@ -328,6 +328,12 @@ namespace DraroRio
                             EnableProgrammeButton();
                             MessageBox.Show("Loading Complete");
                         }
+                        else
+                        {
+                            ResetProgressBar();
+                            DisplayString(ErrCode, strObjToText, Color.MediumVioletRed);
+                            EnableProgrammeButton();
+                        }
                     }
                     else
                     {

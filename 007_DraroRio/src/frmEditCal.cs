@@ -417,6 +417,7 @@ namespace DraroRio
         private void labCEFchange_Click(object sender, EventArgs e)
         {
             bool blProposedValue = !Sensor.CAL[EditIndex].Constituent[SelectedConstituentIndex].Enabled;
+            Sensor.CAL[EditIndex].Constituent[SelectedConstituentIndex].Enabled = blProposedValue;
             // The counter is raised here as in the other setters, but no completion callback is
             // passed, so a rejected enable change is not undone through UndoChange. The label
             // shows the proposed state straight away.

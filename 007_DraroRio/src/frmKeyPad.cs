@@ -248,9 +248,9 @@ namespace DraroRio
             try
             {
                 float fltRetursVal = 0.0F;
-                string strReturn = txtPassword.Text;
-                // The text is parsed with the current culture, so the separator that is accepted
-                // depends on the machine's locale.
+                // The current culture's grouping separator is read as its decimal separator, so
+                // "1.5" keyed on a locale that groups with '.' gives 1.5, not 15.
+                string strReturn = txtPassword.Text.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
                 bool blRes = float.TryParse(strReturn, NumberStyles.Number, CultureInfo.CurrentCulture, out fltRetursVal);
                 // Both range ends are inclusive. With min 0 and max 10, "10" is returned, while
                 // "10.5" or an empty box is ignored and the keypad stays open.

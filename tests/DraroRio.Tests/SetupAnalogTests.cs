@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using DraroRio.Demo;
 using weldaRix;
@@ -81,13 +83,17 @@ namespace DraroRio.Tests
 
                 On(out1, "labAnalogHi_Click", hi, EventArgs.Empty);
                 frmKeyPad keypad = Opened<frmKeyPad>();
-                LicenceTests.Press(keypad, "5", "5", "ENT");
-                ReportsTests.WaitFor(() => keypad.IsDisposed && unit.Sensor.Analogs[0].Hi == 55f);
+                // Keyed on a machine whose culture groups with the keypad's dot.
+                var culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try { LicenceTests.Press(keypad, "5", "5", "Dot", "5", "ENT"); }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
+                ReportsTests.WaitFor(() => keypad.IsDisposed && unit.Sensor.Analogs[0].Hi == 55.5f);
 
                 out1.MdiParent.Close();
-                unit.Sensor.Analogs[0].Hi = 0f;   // only the unit still holds 55
+                unit.Sensor.Analogs[0].Hi = 0f;   // only the unit still holds 55.5
                 Label reopened = Find(OpenAnalogOutputs(main), "labAnalogHi");
-                ReportsTests.WaitFor(() => reopened.Text == 55f.ToString("F2", unit.curCulture));
+                ReportsTests.WaitFor(() => reopened.Text == 55.5f.ToString("F2", unit.curCulture));
             }
             finally { Close(main, unit); }
         }

@@ -146,9 +146,9 @@ namespace DraroRio
             {
                 string strResult = txtValue.Text;
 				float fltResult = 0;
-				// Empty or unparsable input leaves the form open. The value is parsed with
+				// Empty, unparsable or out-of-range input leaves the form open. The value is parsed with
 				// invariant culture, so the decimal separator is always '.'.
-				if (strResult.Length > 0 && float.TryParse(strResult, NumberStyles.Number, CultureInfo.InvariantCulture, out fltResult))
+				if (strResult.Length > 0 && float.TryParse(strResult, NumberStyles.Number, CultureInfo.InvariantCulture, out fltResult) && fltResult >= fltMinVal && fltResult <= fltMaxVal)
 				{
 					if (ReturnNumResponse != null) //Check if there is a method registered to catch the response
 					{

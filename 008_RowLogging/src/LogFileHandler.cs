@@ -122,8 +122,8 @@ namespace RowLogging
                 //Add slash to foldername if required
                 if (sPath.Length > 0)
                 {
-                    //collapse doubled backslashes in the folder name
-                    sPath = sPath.Replace(@"\\", @"\");
+                    //collapse doubled backslashes in the folder name, keeping a leading network share prefix
+                    sPath = (sPath.StartsWith(@"\\") ? @"\" : "") + sPath.Replace(@"\\", @"\");
                     // With an empty LogPath no file name is built and the "Folder name not
                     // selected" branch is taken.
                     sFileName = sPath + @"\" + file + ".txt";
@@ -249,9 +249,12 @@ namespace RowLogging
             // save.
             if (Rows > 9 && ValidFileName)
             {
-                // IsBusy is checked without a lock, so two Record calls can both try to start the
-                // worker; RunWorkerAsync throws if it is already running.
-                if (!bgndCommsSave.IsBusy) bgndCommsSave.RunWorkerAsync();
+                // IsBusy is checked and the worker started under the lock, so two Record calls
+                // cannot both start it.
+                lock (CommsDebugLock)
+                {
+                    if (!bgndCommsSave.IsBusy) bgndCommsSave.RunWorkerAsync();
+                }
             }
         }
 

@@ -360,7 +360,10 @@ namespace weldaRix
             int dcl = CommsLength();
             if (dcl > 9)
             {
-                if(!bgndUDPCommsSave.IsBusy) bgndUDPCommsSave.RunWorkerAsync();
+                lock (UDPCommsDebugLock)
+                {
+                    if (!bgndUDPCommsSave.IsBusy) bgndUDPCommsSave.RunWorkerAsync();
+                }
             }
         }
 
@@ -405,7 +408,7 @@ namespace weldaRix
             {
                 if (strPath.Length > 0)
                 {
-                    strPath = strPath.Replace(@"\\", @"\");
+                    strPath = (strPath.StartsWith(@"\\") ? @"\" : "") + strPath.Replace(@"\\", @"\");
                     strFilePath = strPath + @"\" + strFile + ".txt";
                 }
 

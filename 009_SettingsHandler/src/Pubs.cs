@@ -78,7 +78,14 @@ namespace SettingsHandler
             sec.AddAccessRule(new FileSystemAccessRule(everyone, System.Security.AccessControl.FileSystemRights.FullControl, System.Security.AccessControl.InheritanceFlags.ContainerInherit | System.Security.AccessControl.InheritanceFlags.ObjectInherit, System.Security.AccessControl.PropagationFlags.None, AccessControlType.Allow));
 
             //Create the directory with the access rule
-            DirectoryInfo diTest = Directory.CreateDirectory(strDirectory, sec);
+            try
+            {
+                DirectoryInfo diTest = Directory.CreateDirectory(strDirectory, sec);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
 
             return true;
         }

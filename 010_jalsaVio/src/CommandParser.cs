@@ -82,9 +82,8 @@ namespace jalsaVio
             if (cmdParameters.Length < 3) return new psIntIntFloat();
             if (!int.TryParse(cmdParameters[0].ToString(), out intVal1)) return new psIntIntFloat();
             if (!int.TryParse(cmdParameters[1].ToString(), out intVal2)) return new psIntIntFloat();
-            // Parsed with the current culture, so the decimal separator depends on machine
-            // settings.
-            if (!float.TryParse(cmdParameters[2].ToString(), out fltVal)) return new psIntIntFloat();
+            // Invariant-culture parsing, so the decimal separator is always a dot.
+            if (!float.TryParse(cmdParameters[2].ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out fltVal)) return new psIntIntFloat();
             return new psIntIntFloat(intVal1, intVal2, fltVal);
         }
 
@@ -118,16 +117,16 @@ namespace jalsaVio
             String[] cmdParameters = strParams.Split(' '); //IntFloat
             if (cmdParameters.Length < 2) return new psIntFloat();
             if (!int.TryParse(cmdParameters[0].ToString(), out intVal)) return new psIntFloat();
-            // Current-culture parsing, as in IntIntFloat.
-            if (!float.TryParse(cmdParameters[1].ToString(), out fltVal)) return new psIntFloat();
+            // Invariant-culture parsing, as in IntIntFloat.
+            if (!float.TryParse(cmdParameters[1].ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out fltVal)) return new psIntFloat();
             return new psIntFloat(intVal, fltVal);
         }
 
         public psFloat GetFloat(string strParams)
         {
             float fltVal = 0;
-            // Current-culture parsing, so "1.5" may fail where the separator is a comma.
-            if (!float.TryParse(strParams, out fltVal)) return new psFloat();
+            // Invariant-culture parsing, so the decimal separator is always a dot.
+            if (!float.TryParse(strParams, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out fltVal)) return new psFloat();
             return new psFloat(fltVal);
         }
 

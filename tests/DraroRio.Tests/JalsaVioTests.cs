@@ -11,10 +11,11 @@ namespace DraroRio.Tests
         private readonly CommandParser Parser = CommandParser.GetInstance();
         private readonly CultureInfo Culture = Thread.CurrentThread.CurrentCulture;
 
-        // The float fields are read with the current culture.
+        // The float fields are read with a dot whatever the machine's culture, here one with a
+        // decimal comma.
         public JalsaVioTests()
         {
-            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
         }
 
         public void Dispose()

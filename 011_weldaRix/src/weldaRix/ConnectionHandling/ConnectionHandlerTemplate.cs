@@ -13,7 +13,7 @@ namespace weldaRix.ConnectionHandling
         protected ConnectorType ConnectionType;
         protected int BufferSize;
         /// <summary>
-        /// The id of the latest send; replies are raised under it.
+        /// The id of the latest send or receive request; replies are raised under it.
         /// </summary>
         protected int InstanceID;
         protected string _ConnectionDescription;

@@ -58,10 +58,12 @@ namespace weldaRix.ConnectionHandling
                 // The wait handle is closed whether or not the connect finished, so the result
                 // cannot be waited on again.
                 result.AsyncWaitHandle.Close();
-                // On timeout the socket stays assigned, so PortAcitive still reports true after a
+                // On timeout the socket is closed and cleared, so PortAcitive reports false after a
                 // failed attempt.
                 if (!success)
                 {
+                    ComPort.Close();
+                    ComPort = null;
                     return new ConnectionAttemptInfo(false, ConnectionDescription, CommFun.Translate("Ethernet Failed to connect server") + ".");
                 }
 
@@ -205,6 +207,7 @@ namespace weldaRix.ConnectionHandling
             System.Net.Sockets.Socket skt=ComPort;
             if (skt != null && skt.Connected)
             {
+                this.InstanceID = InstanceID;
                 StartReceiving(skt);
                 return true;
             }

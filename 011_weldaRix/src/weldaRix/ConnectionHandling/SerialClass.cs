@@ -6,7 +6,7 @@ using weldaRix.ResponseHandling;
 namespace weldaRix.ConnectionHandling
 {
     /// <summary>
-    /// A serial port connection. Replies are tagged with the InstanceID of the most recent Send.
+    /// A serial port connection. Replies are tagged with the InstanceID of the most recent Send or BeginReceive.
     /// </summary>
     public class SerialClass : ConnectionHandlerTemplate
     {
@@ -96,6 +96,7 @@ namespace weldaRix.ConnectionHandling
 
         public override bool BeginReceive(int InstanceID)
         {
+            this.InstanceID = InstanceID;
             return true;
         }
 

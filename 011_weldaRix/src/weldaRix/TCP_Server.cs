@@ -87,20 +87,21 @@ namespace weldaRix
                 TCPDataHandlerArgs dargs = new TCPDataHandlerArgs(AppVersion, clientSocket, ConnectionObject, m_clientCount, TCPArgs.LogPath);
                 TCPDataHandler dataHandler = new TCPDataHandler(dargs);
 
-                // Every connected handler is subscribed to poll events, and the subscription is
-                // kept even if TryAdd fails below.
-                this.PollReceivedEvent += new PollReadDelegate(dataHandler.PollDataRecieved);
-                // The accept loop is only re-armed inside this branch, so a failed TryAdd or any
-                // exception stops further connections being accepted.
+                // Every handler added to the list is subscribed to poll events.
+                // The accept loop is re-armed whether or not TryAdd succeeds, and after a socket error.
                 if (this.SocketList.TryAdd(m_clientCount, dataHandler))
                 {
+                    lock (SocketListLock)
+                    {
+                        this.PollReceivedEvent += new PollReadDelegate(dataHandler.PollDataRecieved);
+                    }
                     DisplayStatusMessage(0, "Added connection " + m_clientCount, 1);
                     WaitForData(clientSocket, m_clientCount);
-
-                    // Since the main Socket is now free, it can go back and wait for
-                    // other clients who are attempting to connect
-                    ListeningSocket.BeginAccept(new AsyncCallback(OnClientConnect), null);
                 }
+
+                // Since the main Socket is now free, it can go back and wait for
+                // other clients who are attempting to connect
+                ListeningSocket.BeginAccept(new AsyncCallback(OnClientConnect), null);
             }
             catch (ObjectDisposedException)
             {
@@ -108,6 +109,16 @@ namespace weldaRix
             catch (SocketException soex)
             {
                 DisplayStatusMessage(0, "OnClientConnect: " + soex.Message, 1);
+                try
+                {
+                    ListeningSocket.BeginAccept(new AsyncCallback(OnClientConnect), null);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+                catch (SocketException)
+                {
+                }
             }
         }
 
@@ -190,12 +201,12 @@ namespace weldaRix
                             // Keep on reading till we've got all the bytes
                             if (GotAllData() == true)
                             {
-                                // Only the final chunk is logged and dispatched, not the whole
-                                // gathered buffer, so a message split across receives reaches
-                                // ResponseOrPassthrough truncated to its last chunk.
-                                string st = ByteArrayToString(theSockId.dataBuffer, iRx);
+                                // The whole gathered buffer is logged and dispatched, so a message
+                                // split across receives reaches ResponseOrPassthrough complete.
+                                theSockId.dataBuffer = GetValidBytes(SummingBuffer, SummingBufferIndex);
+                                string st = ByteArrayToString(theSockId.dataBuffer, SummingBufferIndex);
                                 DisplayStatusMessage(0, "Receive Complete " + st, 1);
-                                ResponseOrPassthrough(theSockId, iRx, DataType);
+                                ResponseOrPassthrough(theSockId, SummingBufferIndex, DataType);
                                 DataType = CommDEF.DataType.NotSet;
                             }
                         }
@@ -333,6 +344,10 @@ namespace weldaRix
             // path reach here.
             if (SocketList.TryRemove(clientNo, out dataHandler))
             {
+                lock (SocketListLock)
+                {
+                    this.PollReceivedEvent -= new PollReadDelegate(dataHandler.PollDataRecieved);
+                }
                 dataHandler.Close();
                 SocketClose(dataHandler.wSocket);
             }

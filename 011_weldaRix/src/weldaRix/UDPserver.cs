@@ -237,6 +237,20 @@ namespace weldaRix
             }
             catch (System.Exception eRec)
             {
+                if (!(eRec is ObjectDisposedException))
+                {
+                    try
+                    {
+                        IPEndPoint ipeRetry = new IPEndPoint(IPAddress.Any, 0);
+                        EndPoint epRetry = (EndPoint)ipeRetry;
+                        serverSocket.BeginReceiveFrom(byteData, 0, byteData.Length,
+                                                        SocketFlags.None, ref epRetry,
+                                                        new AsyncCallback(OnReceive), epRetry);
+                    }
+                    catch (System.Exception)
+                    {
+                    }
+                }
                 DisplayDebugString("UDP OnReceive: " + eRec.Message,(byte)VALRIVIA_Identifier.VALRIVIA_MODBUS_SERVER);
             }
         }

@@ -267,6 +267,7 @@ namespace SqLiteInterface
             {
                 string strSql = "SELECT * FROM tblReadings";
                 dAdapter = new SQLiteDataAdapter(strSql, ConnectionString);
+                new SQLiteCommandBuilder(dAdapter);
 
                 DataTable dMain = new DataTable();
                 dAdapter.Fill(dMain);

@@ -348,7 +348,7 @@ namespace SqLiteInterface
             catch (Exception e)
             {
                 string ss = e.Message;
-                return 0;
+                throw;
             }
         }
 

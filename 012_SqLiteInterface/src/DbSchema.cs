@@ -588,9 +588,8 @@ namespace SqLiteInterface
 
                 if (TableExists(connection, ref strError, tableName))
                 {
-                    // ExecuteNonQuery reports 0 rows changed for DROP TABLE, so the == 1 test in
-                    // DropTable returns false even when the drop succeeds. In that case no CREATE
-                    // runs, yet true is still returned.
+                    // DropTable returns false only when the drop command fails. In that case no
+                    // CREATE runs, yet true is still returned.
                     blContinue = DropTable(connection, ref strError, tableName);
                 }
 
@@ -687,7 +686,8 @@ namespace SqLiteInterface
 
                 using (SQLiteCommand command = new SQLiteCommand(commandText, m_dbLocConnection))
                 {
-                    return command.ExecuteNonQuery() == 1;
+                    command.ExecuteNonQuery();
+                    return true;
                 }
             }
             catch (Exception ex)

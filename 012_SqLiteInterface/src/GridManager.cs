@@ -48,9 +48,16 @@ namespace SqLiteInterface
                 this.sqLiteAdaptor = new SQLiteDataAdapter(strSQL, _sqlConn);
                 //creating command builder for updating changes to database.                                                                 
                 SQLiteCommandBuilder sqLiteBuilder = new SQLiteCommandBuilder(sqLiteAdaptor);
-                sqLiteAdaptor.InsertCommand = sqLiteBuilder.GetInsertCommand();
-                sqLiteAdaptor.UpdateCommand = sqLiteBuilder.GetUpdateCommand();
-                sqLiteAdaptor.DeleteCommand = sqLiteBuilder.GetDeleteCommand();
+                try
+                {
+                    sqLiteAdaptor.InsertCommand = sqLiteBuilder.GetInsertCommand();
+                    sqLiteAdaptor.UpdateCommand = sqLiteBuilder.GetUpdateCommand();
+                    sqLiteAdaptor.DeleteCommand = sqLiteBuilder.GetDeleteCommand();
+                }
+                catch (Exception)
+                {
+                    // query is not updatable (no key, join or view); data is still loaded read-only
+                }
 
                 dsData = new DataSet(); //intialising dataset                                                                                  
                 sqLiteAdaptor.Fill(dsData, tableName);// retriving data from database using table name and updating to dataset

@@ -38,12 +38,12 @@ namespace SqLiteInterface
         bool blClosingBraceNeeded = false;
         string strInsertSelect = ") SELECT ";
         /// <summary>
-        /// Reset by UnionAll and Union so each union part starts its own GROUP BY. Note that qGroup
-        /// is only emitted once, at the end of the whole statement.
+        /// Reset by UnionAll and Union so each union part starts its own GROUP BY. Each part's qGroup
+        /// is emitted when that part is closed, and the last part's at the end of the statement.
         /// </summary>
         string strGroupPlural = " GROUP BY ";
         /// <summary>
-        /// Never reset, so every OrderBy call across the whole statement extends one ORDER BY list.
+        /// Reset when a new statement starts, so every OrderBy call in the statement extends one ORDER BY list.
         /// </summary>
         string strOrderPural = " ORDER BY ";
 
@@ -106,6 +106,12 @@ namespace SqLiteInterface
             qGroup = new StringBuilder();
             qOrder = new StringBuilder();
             qValues = new StringBuilder();
+            strPlural = String.Empty;
+            strInsertValues = ")  Values(";
+            strInsertSelect = ") SELECT ";
+            strGroupPlural = " GROUP BY ";
+            strOrderPural = " ORDER BY ";
+            blClosingBraceNeeded = false;
         }
         #region Query Start Types
 
@@ -174,6 +180,9 @@ namespace SqLiteInterface
         {
             // Closes the previous part with its FROM and joins before the new SELECT begins, so
             // the earlier table's FROM is not lost.
+            CheckTableApplied();
+            qBuilder.Append(qGroup.ToString());
+            qGroup.Length = 0;
             qBuilder.Append(" UNION ALL SELECT ");
             AddTableToList(table);
             // Restarts the comma sequence so the first column of the new SELECT part gets no
@@ -188,6 +197,9 @@ namespace SqLiteInterface
         /// <param name="table">The next table to be queried</param>
         public void Union(string table)
         {
+            CheckTableApplied();
+            qBuilder.Append(qGroup.ToString());
+            qGroup.Length = 0;
             qBuilder.Append(" UNION SELECT ");
             AddTableToList(table);
             strPlural = String.Empty;
@@ -254,8 +266,10 @@ namespace SqLiteInterface
 
             if (queryType == qType.Update)
             {
-                // Adds "SET " only on the first call. Note that the whole of qValues, including
-                // earlier pairs, is appended to qBuilder again on every call.
+                int start = qValues.Length;
+                if (start > 0) Separator = ", ";
+                // Adds "SET " only on the first call. Only the pairs added by this call are
+                // appended to qBuilder.
                 if (qValues.Length == 0)
                 {
                     qValues.Append("SET ");
@@ -270,7 +284,7 @@ namespace SqLiteInterface
                     Separator = ", ";
                 }
 
-                qBuilder.Append(qValues.ToString() + " ");
+                qBuilder.Append(qValues.ToString(start, qValues.Length - start) + " ");
             }
         }
 
@@ -283,6 +297,8 @@ namespace SqLiteInterface
             string Separator = string.Empty;
             if (queryType == qType.Update)
             {
+                int start = qValues.Length;
+                if (start > 0) Separator = ", ";
                 if (qValues.Length == 0)
                 {
                     qValues.Append("SET ");
@@ -296,7 +312,7 @@ namespace SqLiteInterface
                     Separator = ", ";
                 }
 
-                qBuilder.Append(qValues.ToString() + " ");
+                qBuilder.Append(qValues.ToString(start, qValues.Length - start) + " ");
             }
         }
 
@@ -459,9 +475,10 @@ namespace SqLiteInterface
         {
             if (!TableList[TableListCounter].Applied)
             {
-                // Emits the FROM clause for the current table together with all joins buffered so
-                // far in this statement.
+                // Emits the FROM clause for the current table together with all joins buffered for
+                // this part.
                 qBuilder.Append(" FROM " + TableList[TableListCounter].Name + qJoin.ToString());
+                qJoin.Length = 0;
                 TableList[TableListCounter].Applied = true;
             }
         }
@@ -481,14 +498,12 @@ namespace SqLiteInterface
                     if (blClosingBraceNeeded == true)
                     {
                         qBuilder.Append(")");
+                        blClosingBraceNeeded = false;
                     }
 
                     // Group and order text always goes after everything else, so it applies to the
                     // final union part.
-                    qBuilder.Append(qGroup.ToString());
-                    qBuilder.Append(qOrder.ToString());
-
-                    return qBuilder.ToString() + ";";
+                    return qBuilder.ToString() + qGroup.ToString() + qOrder.ToString() + ";";
                 }
             }
             return string.Empty;

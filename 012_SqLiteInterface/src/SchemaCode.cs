@@ -144,8 +144,10 @@ namespace SqLiteInterface
             }
             catch (Exception)
             {
-                // If the path build fails this returns false, so CheckDB tries CreateFile with
-                // whatever strFullPath still holds.
+                // If the path build fails the path is cleared and this returns false, so CreateFile
+                // in CheckDB fails rather than reusing an earlier path.
+                strFullPath = string.Empty;
+                ConnectionString = string.Empty;
                 return false;
             }
         }
@@ -295,10 +297,12 @@ namespace SqLiteInterface
                         return false;
                     }
 
-                    // Every occurrence of OrgName in the CREATE text is replaced, including column
-                    // names or defaults that contain it. For example OrgName "t" changes "text" as
-                    // well.
-                    strInsert = objResponse.ToString().Replace(OrgName, CopyName) + ";";
+                    // Only the table name before the column list is replaced, so column names or
+                    // defaults that contain OrgName are left alone.
+                    string strCreate = objResponse.ToString();
+                    int intParen = strCreate.IndexOf('(');
+                    int intName = (intParen < 0) ? -1 : strCreate.LastIndexOf(OrgName, intParen, StringComparison.Ordinal);
+                    strInsert = ((intName < 0) ? strCreate : strCreate.Remove(intName, OrgName.Length).Insert(intName, CopyName)) + ";";
                 }
 
                 // Only plain CREATE TABLE text goes on. Anything else returns false before the
@@ -650,9 +654,15 @@ namespace SqLiteInterface
                         }
                     }
 
-                    // With no PK columns, strPriKey is empty and the text ends with ", ) );",
-                    // which SQLite rejects, so the call returns false after the drop.
-                    Command.Append(strComma + strPriKey.ToString() + ") );");
+                    // With no PK columns, no PRIMARY KEY clause is added.
+                    if (strPriKey.Length > 0)
+                    {
+                        Command.Append(strComma + strPriKey.ToString() + ") );");
+                    }
+                    else
+                    {
+                        Command.Append(");");
+                    }
 
                     using (SQLiteCommand cmd = new SQLiteCommand(Command.ToString(), SchemaSqlConn))
                     {

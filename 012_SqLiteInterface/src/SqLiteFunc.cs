@@ -52,18 +52,17 @@ namespace SqLiteInterface
                 case "String":
                     return SqLiteFunc.sqlQuotes(objValue.ToString());
                 case "DateTime":
-                    // The value is reformatted through text with the current culture, and the
-                    // milliseconds are lost on the way.
-                    dt = DateTime.Parse(objValue.ToString());
+                    // The value is taken as is, so the milliseconds are kept.
+                    dt = (DateTime)objValue;
                     return SqLiteFunc.sqlDate(dt);
                 case "DBNull":
                     return "Null";
                 case "Single":
                 case "Double":
                     double dblValue = Convert.ToDouble(objValue);
-                    // Current culture is used, so a comma decimal separator can land in the SQL
-                    // text. With Precision 2, 3.14159 gives 3.14.
-                    return dblValue.ToString("F" + Precision.ToString(), CultureInfo.CurrentCulture);
+                    // Invariant culture is used, so the decimal separator in the SQL text is always
+                    // a period. With Precision 2, 3.14159 gives 3.14.
+                    return dblValue.ToString("F" + Precision.ToString(), CultureInfo.InvariantCulture);
                 default:
                     return objValue.ToString();
             }

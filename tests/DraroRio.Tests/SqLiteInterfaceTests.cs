@@ -74,7 +74,7 @@ namespace DraroRio.Tests
         public void BuiltQueries_StoreAndReadBackRows()
         {
             var db = new DatabaseTemp(new SchemaArgs(Folder, "Rows.db3", CreateTables), "test");
-            var made = new DateTime(2024, 2, 5, 14, 30, 15);
+            var made = new DateTime(2024, 2, 5, 14, 30, 15, 250);
 
             var cols = new DatabaseTemp.ColumnData();
             cols.Add(UnitName, "O'Brien");

@@ -652,6 +652,7 @@ namespace Steema.TeeChart.Editors.Animations
     /// </summary>
     private void StopStory()
     {
+      pause = false;
       bStart.Enabled = true;
       bPause.Enabled = false;
       bStop.Enabled = false;

@@ -75,7 +75,7 @@ namespace Steema.TeeChart.Editors
             
 			// Only a left-button press on a cell of a colour column arms a pick.
 			if(e.Button == MouseButtons.Left && hti.Type == DataGrid.HitTestType.Cell && 
-					this.DataGridTableStyle.GridColumnStyles[hti.Column] is DataGridColorColumn)
+					this.DataGridTableStyle.GridColumnStyles[hti.Column] == this)
 			{		
 				Rectangle ptDown = new Rectangle(e.X, e.Y, 1, 1);
 				Rectangle cellBounds = this.DataGridTableStyle.DataGrid.GetCellBounds(hti.Row, hti.Column);
@@ -92,7 +92,7 @@ namespace Steema.TeeChart.Editors
 
         private Rectangle GetControlBounds(Rectangle cellBounds)
 		{
-            var r = new Rectangle(0, 0, ControlSize.Width, ControlSize.Height);
+            var r = new Rectangle(cellBounds.X, cellBounds.Y, ControlSize.Width, ControlSize.Height);
 
 		    return r;
 		}

@@ -37,6 +37,7 @@ namespace Steema.TeeChart.Export
 		private string[] _customCode;
 
 		private bool emptiedChart;
+		private long streamStart;
 
 		/// <summary>
 		/// Creates a new JavaScript format for Chart.
@@ -64,6 +65,7 @@ namespace Steema.TeeChart.Export
 			if (c != null)
 				chart = c;
 				 
+			streamStart = istream.CanSeek ? istream.Position : 0;
 			swFromStream = new StreamWriter(istream, UTF8Encoding.UTF8);
 			AddChartToStream();
 			swFromStream.Flush();
@@ -303,7 +305,7 @@ namespace Steema.TeeChart.Export
 			for (int t = 0; t < aStrings.Length; t++)
 			{
 				if (t > 0)
-					content += "\n";
+					content += "\\n";
 				content += JsEscape(aStrings[t]);
 			}
 			swFromStream.WriteLine(content + "\";");
@@ -356,7 +358,17 @@ namespace Steema.TeeChart.Export
 
 		private void AddNew(string tag, Steema.TeeChart.Styles.Series series, string aType)
 		{
-			swFromStream.WriteLine("  var " + series.ToString() + "=" + tag + "addSeries(new Tee." + aType + "());");
+			swFromStream.WriteLine("  var " + JsIdentifier(series.ToString()) + "=" + tag + "addSeries(new Tee." + aType + "());");
+		}
+
+		private static string JsIdentifier(string name)
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (char ch in name ?? "")
+				sb.Append(char.IsLetterOrDigit(ch) || ch == '_' || ch == '$' ? ch : '_');
+			if (sb.Length == 0 || char.IsDigit(sb[0]))
+				sb.Insert(0, '_');
+			return sb.ToString();
 		}
 
 		private string doubles(int count, double[] aList)
@@ -373,7 +385,7 @@ namespace Steema.TeeChart.Export
 				newProvider.NumberDecimalSeparator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
 
 				if (datetime)
-					s = "new Date(" + ((TimeSpan)(Utils.DateTime(Convert.ToDouble(aList[0].ToString(), newProvider)) - new System.DateTime(1970, 1, 1))).TotalSeconds * 1000 + ")";
+					s = "new Date(" + (((TimeSpan)(Utils.DateTime(Convert.ToDouble(aList[0].ToString(), newProvider)) - new System.DateTime(1970, 1, 1))).TotalSeconds * 1000).ToString(CultureInfo.InvariantCulture) + ")";
 				else
 				{
 					double x = Convert.ToDouble(aList[0].ToString(), newProvider);
@@ -383,7 +395,7 @@ namespace Steema.TeeChart.Export
 				for (int t = 1; t < count; t++)
 				{
 					if (datetime)
-						s = s + "," + "new Date(" + ((TimeSpan)(Utils.DateTime(Convert.ToDouble(aList[t].ToString(), newProvider)) - new System.DateTime(1970, 1, 1))).TotalSeconds * 1000 + ")";
+						s = s + "," + "new Date(" + (((TimeSpan)(Utils.DateTime(Convert.ToDouble(aList[t].ToString(), newProvider)) - new System.DateTime(1970, 1, 1))).TotalSeconds * 1000).ToString(CultureInfo.InvariantCulture) + ")";
 					else
 						s = s + "," + Convert.ToDouble((aList[t].ToString()), newProvider).ToString(CultureInfo.InvariantCulture);
 				}
@@ -512,6 +524,11 @@ namespace Steema.TeeChart.Export
 		private void EmitEmptyChart()
 		{
 			System.IO.Stream text = swFromStream.BaseStream;
+			if (text.CanSeek)
+			{
+				text.SetLength(streamStart);
+				text.Position = streamStart;
+			}
 			swFromStream = new StreamWriter(text, UTF8Encoding.UTF8);
 
 			AddHeader();
@@ -562,7 +579,7 @@ namespace Steema.TeeChart.Export
 				return;
 			}
 
-			string instanceName = "  " + series.ToString() + ".";
+			string instanceName = "  " + JsIdentifier(series.ToString()) + ".";
 			swFromStream.WriteLine(instanceName + "title=\"" + JsEscape(series.ToString()) + "\";");
 			if (series.Color != Utils.EmptyColor)
 				swFromStream.WriteLine(instanceName + "format.fill=\"#" + Utils.ColorToHex(series.Color, false) + "\";");

@@ -61,11 +61,14 @@ namespace Steema.TeeChart.Tools
         /// </summary>
         private void RemoveFullScreen()
         {
+            if (newForm == null)
+                return;
             control.Dock = oldDockStyle;
             control.KeyDown -= new System.Windows.Forms.KeyEventHandler(newForm_KeyDown);
             newForm.Controls.Remove(control);
             parent.Controls.Add(control);
             newForm.Close();
+            newForm = null;
             OnReset(EventArgs.Empty);
         }
 

@@ -704,8 +704,12 @@ namespace CustomIO
                         {
                             var strOut = prmRow[j].ToString();
                             // Only the platform newline is replaced, so a line break stays one
-                            // line in the file. A lone "\n" or a separator in a value is not replaced.
+                            // line in the file. A value holding the separator or a quote is quoted.
                             strOut = strOut.Replace(Environment.NewLine, "  ");
+                            if (strOut.Contains(CSVSeparator) || strOut.Contains("\""))
+                            {
+                                strOut = "\"" + strOut.Replace("\"", "\"\"") + "\"";
+                            }
                             strBld.Append(strOut);
                         }
 

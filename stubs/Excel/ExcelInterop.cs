@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.Office.Interop.Excel (COM Excel, a host program that no registry serves).
-// It holds only the members that 001_CustomIO and 002_ExportData call. Cells are kept in memory;
+// It holds only the members that CustomIO and ExportData call. Cells are kept in memory;
 // SaveAs writes them to a workbook file and Open reads one back, both through DocumentFormat.OpenXml.
 using System;
 using System.Collections.Generic;

@@ -352,16 +352,16 @@ namespace AutoDiscover
                     int intPort = DisoveredUnits1[CallBackMax].Port;
                     string strIpAddr = DisoveredUnits1[CallBackMax].Handle;
                     string strDescription = DisoveredUnits1[CallBackMax].DeviceType;
-                    bool blFireEvent = false;
-                    bool bleaveopen = true;
-                    serState = Connect(intPort, strIpAddr, strDescription, blFireEvent,bleaveopen, false);
+                    bool blPing = false;
+                    bool blIgnoreUnavailable = true;
+                    serState = Connect(intPort, strIpAddr, strDescription, blPing,blIgnoreUnavailable, false);
                 }
                 else
                 {
                     string strPortName = DisoveredUnits1[CallBackMax].Handle;
-                    bool blFireEvent = false;
+                    bool blPing = false;
                     // The third argument is Ping, so this connect runs with polling off.
-                    serState = Connect(strPortName, 115200, blFireEvent);
+                    serState = Connect(strPortName, 115200, blPing);
 
                 }
 
@@ -551,10 +551,8 @@ namespace AutoDiscover
 
                 if ((CommsCommonSettings.DebugWindowShown || CommsCommonSettings.LogUDPComms))
                 {
-                    bool WriteLogData = writeToFile;                             // Wite message to files.
-
                     DisplayDebugString(InterfaceInstance, "TCP Data Handler", msg, 7,
-                                        WriteLogData);
+                                        writeToFile);
 
                 }
             }

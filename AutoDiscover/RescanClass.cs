@@ -60,7 +60,7 @@ namespace AutoDiscover
                     preScanDelegatePrevious = (PreScanDelegate)Delegate.Combine(preScanDelegateOriginal, value);
                 }
                 while (preScanDelegateOriginal !=
-                      (PreScanDelegate)Interlocked.CompareExchange(ref PreScanDel, preScanDelegatePrevious, preScanDelegateOriginal));
+                      Interlocked.CompareExchange(ref PreScanDel, preScanDelegatePrevious, preScanDelegateOriginal));
             }
 
             remove
@@ -73,7 +73,7 @@ namespace AutoDiscover
                     preScanDelegatePrevious = (PreScanDelegate)Delegate.Remove(preScanDelegateOriginal, value);
                 }
                 while (preScanDelegateOriginal !=
-                      (PreScanDelegate)Interlocked.CompareExchange(ref PreScanDel, preScanDelegatePrevious, preScanDelegateOriginal));
+                      Interlocked.CompareExchange(ref PreScanDel, preScanDelegatePrevious, preScanDelegateOriginal));
             }
         }
 
@@ -94,7 +94,7 @@ namespace AutoDiscover
                     previous = (DiscoveryCompleteDelegate)Delegate.Combine(original, value);
                 }
                 while (original !=
-                      (DiscoveryCompleteDelegate)Interlocked.CompareExchange(ref DiscoveryDel, previous, original));
+                      Interlocked.CompareExchange(ref DiscoveryDel, previous, original));
             }
 
             remove
@@ -107,7 +107,7 @@ namespace AutoDiscover
                     previous = (DiscoveryCompleteDelegate)Delegate.Remove(original, value);
                 }
                 while (original !=
-                      (DiscoveryCompleteDelegate)Interlocked.CompareExchange(ref DiscoveryDel, previous, original));
+                      Interlocked.CompareExchange(ref DiscoveryDel, previous, original));
             }
         } 
         #endregion
@@ -247,7 +247,7 @@ namespace AutoDiscover
                 // argument.
                 Tuple<string, bool> t = new Tuple<string, bool>(strIP, blDemo);
 
-                bgnScan.RunWorkerAsync((object)t);
+                bgnScan.RunWorkerAsync(t);
             }
         }
 

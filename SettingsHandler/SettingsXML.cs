@@ -174,8 +174,8 @@ namespace SettingsHandler
             int iRet = Default;
             try
             {
-                string Int = GetSetting(ID, strSetting);
-                if (!int.TryParse(Int, out iRet))
+                string strInt = GetSetting(ID, strSetting);
+                if (!int.TryParse(strInt, out iRet))
                 {
                     return Default;
                 }

@@ -60,8 +60,7 @@ namespace weldaRix
         /// </summary>
         public int GetHashCode(PservConnectionInfo obj)
         {
-            PservConnectionInfo y = (PservConnectionInfo)obj;
-            return y.VirtualIP.GetHashCode();
+            return obj.VirtualIP.GetHashCode();
         }
 
     }

@@ -25,7 +25,7 @@ namespace weldaRix
         private LogFileHandler CommsTrace;
 
         private Byte[] PollPattern;
-        private byte ap;
+        private byte _ScanFlag;
         private static readonly Byte[] ScanSdBytes = new Byte[4] {83,68,63,13}; // {"SD?\r"}
 
         private static readonly Byte[] SensorSdBytes = new Byte[5] { 1, 10, 1, 1, 13 };
@@ -82,8 +82,8 @@ namespace weldaRix
 
         private byte ScanFlag
         {
-            get { return ap; }
-            set { ap = value; }
+            get { return _ScanFlag; }
+            set { _ScanFlag = value; }
         }
 
         #endregion
@@ -242,8 +242,7 @@ namespace weldaRix
             // Nothing is traced unless the debug window is shown or UDP logging is on.
             if(CommsCommonSettings.DebugWindowShown || CommsCommonSettings.LogUDPComms)
             {
-                bool blLogFile = writeToFile;
-                DisplayDebugString(InterfaceInstance, "TCP Data Handler", msg, 7, blLogFile);                      
+                DisplayDebugString(InterfaceInstance, "TCP Data Handler", msg, 7, writeToFile);                      
             }
         }
 

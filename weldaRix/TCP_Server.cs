@@ -427,8 +427,7 @@ namespace weldaRix
             // Nothing is logged unless the debug window is shown or comms logging is on.
             if (CommsCommonSettings.DebugWindowShown || CommsCommonSettings.LogUDPComms)
             {
-                bool WriteString = writeToFile;
-                DisplayDebugString(InterfaceInstance, "TCP Server", msg, 7, WriteString);
+                DisplayDebugString(InterfaceInstance, "TCP Server", msg, 7, writeToFile);
             }
         }
 

@@ -42,7 +42,7 @@ namespace weldaRix
         {
             Errors = String.Empty;
             LogPath = logPath;
-            Int32[] tcpAvoid = new Int32[] { 10001, udpPort };
+            Int32[] tcpAvoid = new Int32[] { CommDEF.UnitTcpPort, udpPort };
             tctPortPool = new TcpPortPool(tcpRange, tcpAvoid);
             ServerIP = CommFun.AddressFromNicID(networkAdaptorID);
             if (ServerIP.Length == 0) { ServerIP = CommFun.LocalIPAddress(); }
@@ -188,7 +188,7 @@ namespace weldaRix
                 serverSocket.Bind(ipEndPoint);
 
                 IPEndPoint ipeSender = new IPEndPoint(IPAddress.Any, 0);
-                EndPoint epSender = (EndPoint)ipeSender;
+                EndPoint epSender = ipeSender;
                 serverSocket.BeginReceiveFrom(byteData, 0, byteData.Length,
                                                 SocketFlags.None, ref epSender,
                                                 new AsyncCallback(OnReceive), epSender);
@@ -214,7 +214,7 @@ namespace weldaRix
                 lock (RecLock)
                 {
                     IPEndPoint ipeSender = new IPEndPoint(IPAddress.Any, 0);
-                    EndPoint epSender = (EndPoint)ipeSender;
+                    EndPoint epSender = ipeSender;
                     serverSocket.EndReceiveFrom(ar, ref epSender);
 
                     Data msgReceived = new Data(byteData);
@@ -226,8 +226,7 @@ namespace weldaRix
                         msgSend.Command = "BinaryFormat";
                         byte[] message = ObjectToByteArray(LiveConnections);
                         string strIP = EnpointAddress(epSender);
-                        int bl = message.Length;
-                        DisplayDebugString("UDP advertising " +LiveConnections.Count.ToString() + " connections to  " + strIP + " " + bl.ToString() + " bytes", (byte)VALRIVIA_Identifier.VALRIVIA_MODBUS_SERVER);
+                        DisplayDebugString("UDP advertising " +LiveConnections.Count.ToString() + " connections to  " + strIP + " " + message.Length.ToString() + " bytes", (byte)VALRIVIA_Identifier.VALRIVIA_MODBUS_SERVER);
                         serverSocket.BeginSendTo(message, 0, message.Length, SocketFlags.None, epSender, new AsyncCallback(OnSend), epSender);
                     }
                     serverSocket.BeginReceiveFrom(byteData, 0, byteData.Length,
@@ -242,7 +241,7 @@ namespace weldaRix
                     try
                     {
                         IPEndPoint ipeRetry = new IPEndPoint(IPAddress.Any, 0);
-                        EndPoint epRetry = (EndPoint)ipeRetry;
+                        EndPoint epRetry = ipeRetry;
                         serverSocket.BeginReceiveFrom(byteData, 0, byteData.Length,
                                                         SocketFlags.None, ref epRetry,
                                                         new AsyncCallback(OnReceive), epRetry);
@@ -301,8 +300,7 @@ namespace weldaRix
                 var binForm = new BinaryFormatter();
                 memStream.Write(arrBytes, 0, arrBytes.Length);
                 memStream.Seek(0, SeekOrigin.Begin);
-                var obj = binForm.Deserialize(memStream);
-                return obj;
+                return binForm.Deserialize(memStream);
             }
         }
 
@@ -371,8 +369,7 @@ namespace weldaRix
         private void RecordComms(string strText, bool blRead = false)
         {
             AddToComms(strText, blRead);
-            int dcl = CommsLength();
-            if (dcl > 9)
+            if (CommsLength() > 9)
             {
                 lock (UDPCommsDebugLock)
                 {
@@ -442,11 +439,11 @@ namespace weldaRix
                             }
                         }
 
-                        StreamWriter a = File.AppendText(strFilePath);
-                        using (a)
+                        StreamWriter appendWriter = File.AppendText(strFilePath);
+                        using (appendWriter)
                         {
-                            a.Write(strDebugText);
-                            a.Close();
+                            appendWriter.Write(strDebugText);
+                            appendWriter.Close();
                         }
                         blSaved = true;
                     }

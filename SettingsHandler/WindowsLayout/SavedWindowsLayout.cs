@@ -161,7 +161,7 @@ namespace SettingsHandler.WindowsLayout
 
         private int GetTileType(int intInstanceID)
         {
-            int prmTileType = 0;
+            int prmTileType = TileTypes.Vertically;
             try
             {
                 LoadSettingsDataSet(); // IF an exception happened, dataset(s) will be initiated to be empty.

@@ -238,15 +238,15 @@ namespace weldaRix.ConnectionHandling
                 // Stays zero when EndReceive fails or the socket is gone, which routes to the
                 // zero-length disconnect below.
                 int bytesRead = 0;
-                Socket word = (Socket)result.AsyncState;
-                if (word != null)
+                Socket skt = (Socket)result.AsyncState;
+                if (skt != null)
                 {
-                    if (word.Connected)
+                    if (skt.Connected)
                     {
                         try
                         {
 
-                            bytesRead = word.EndReceive(result);
+                            bytesRead = skt.EndReceive(result);
 
                         }
                         catch (SocketException ex)
@@ -272,7 +272,7 @@ namespace weldaRix.ConnectionHandling
                     // Only the bytes actually read are copied, so later receives into the shared
                     // buffer do not change this event's data.
                     dra.CopyData(dataBuffer, (uint)bytesRead);
-                    dra.ConnectionObject = word;
+                    dra.ConnectionObject = skt;
                     FireReceivedEvent(dra);
                 }
                 else

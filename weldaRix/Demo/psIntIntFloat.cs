@@ -10,7 +10,7 @@ namespace weldaRix.Demo
         {
             intVal1 = 0;
             intVal2 = 0;
-            fltVal  = (float)0;
+            fltVal  = 0;
 
         }
 

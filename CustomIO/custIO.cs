@@ -426,7 +426,7 @@ namespace CustomIO
                     excelWorkbook = excelApp.Workbooks.Open(strFullPath, 0, false, 5, string.Empty, string.Empty, false, Excel.XlPlatform.xlWindows, String.Empty, true, false, 0, true, false, false);
                     excelSheet = (Excel.Worksheet)excelWorkbook.ActiveSheet;
 
-                    excelRange = (Excel.Range)(excelSheet.UsedRange);
+                    excelRange = excelSheet.UsedRange;
                     // UsedRange row count is taken as the last filled row. Example: headers plus 9
                     // data rows gives 10, so the next row is written at 11.
                     CurCell = excelRange.Rows.Count;
@@ -741,15 +741,15 @@ namespace CustomIO
         {
             try
             {
-                string z = PathName.Clean(strPath, strFilename);
+                string strFullPath = PathName.Clean(strPath, strFilename);
                 if (strFilename.Length > 0)
                 {
-                    if (!File.Exists(z))
+                    if (!File.Exists(strFullPath))
                     {
                         if (CheckDirectory(strPath) != CustIO_STATUS.OK)
                             return (CustIO_STATUS.FILE_NOT_EXIST);
                     }
-                    dtLocal.WriteXml(z, XmlWriteMode.WriteSchema, true);
+                    dtLocal.WriteXml(strFullPath, XmlWriteMode.WriteSchema, true);
                     return (CustIO_STATUS.OK);
                 }
                 else
@@ -771,15 +771,15 @@ namespace CustomIO
         {
             try
             {
-                string z = PathName.Clean(strPath, strFilename);
+                string strFullPath = PathName.Clean(strPath, strFilename);
                 if (strFilename.Length > 0)
                 {
-                    if (!File.Exists(z))
+                    if (!File.Exists(strFullPath))
                     {
                         if (CheckDirectory(strPath) != CustIO_STATUS.OK)
                             return (CustIO_STATUS.FILE_NOT_EXIST);
                     }
-                    dsLocal.WriteXml(z, XmlWriteMode.WriteSchema);
+                    dsLocal.WriteXml(strFullPath, XmlWriteMode.WriteSchema);
                     return (CustIO_STATUS.OK);
                 }
                 else

@@ -172,11 +172,11 @@ namespace ImperialMetric
       //All Math will be done in mm
       if (Metric)
       {
-        return (double)Math.Round(dblValue / 1000.0,2);
+        return Math.Round(dblValue / 1000.0,2);
       }
       else
       {
-        double res = (double)Math.Round(dblValue * m_To_feet,2);
+        double res = Math.Round(dblValue * m_To_feet,2);
         return res;
       }
     }

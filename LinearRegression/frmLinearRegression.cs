@@ -200,11 +200,11 @@ namespace LinearRegression
             // New span is the source span divided by the fitted gain. With SourceSpan 1,
             // SourceZero 0, gain 2 and offset 0, NewSpan is 0.5 and NewZero is 0. A gain of 0
             // gives infinity here rather than an exception.
-            NewSpan = (float)((float)SourceSpan / GainB);
-            NewZero = (float)(((float)SourceZero - OffsetA) / GainB);
+            NewSpan = (float)(SourceSpan / GainB);
+            NewZero = (float)((SourceZero - OffsetA) / GainB);
             // Offset mode moves only the zero by the mean LAB/MCT difference and leaves the span
             // unchanged.
-            ZeroOffset = (float)((float)SourceZero - Offset_Value);
+            ZeroOffset = (float)(SourceZero - Offset_Value);
 
             labR_Lab.Text = CoeffR.ToString(Precision);
             labStdErr.Text = Std_err.ToString(Precision);
@@ -313,24 +313,24 @@ namespace LinearRegression
                 sum_xOffset += loc.Difference;
             }
 
-            double xym = (double)locPairs.Count * (double)sum_xy;
-            double xMym = (double)sum_x * (double)sum_y;
-            double SLxx = (double)locPairs.Count * (double)sum_x2 - Math.Pow((double)sum_x, 2.0);
-            double SLyy = (double)locPairs.Count * (double)sum_y2 - Math.Pow((double)sum_y, 2.0);
+            double xym = (double)locPairs.Count * sum_xy;
+            double xMym = sum_x * sum_y;
+            double SLxx = (double)locPairs.Count * sum_x2 - Math.Pow(sum_x, 2.0);
+            double SLyy = (double)locPairs.Count * sum_y2 - Math.Pow(sum_y, 2.0);
             // This is the mean of ReadingPair.Difference over all included pairs. It is cast
             // through float, so it carries only float precision.
-            Offset_Value = (float)((double)sum_xOffset / locPairs.Count);
+            Offset_Value = (float)(sum_xOffset / locPairs.Count);
             // Pearson correlation r = (nΣxy − ΣxΣy) / (√(nΣx² − (Σx)²) · √(nΣy² − (Σy)²)). For the
             // pairs (1,2), (2,4), (3,6): n=3, Σx=6, Σy=12, Σx²=14, Σy²=56, Σxy=28, so xym=84,
             // xMym=72, SLxx=6, SLyy=24 and r = 12/12 = 1. If every MCT value is the same, SLyy is
             // 0 and r becomes NaN; double division does not throw.
-            CoeffR = ((double)xym - (double)xMym) / ((double)Math.Sqrt(SLxx) * (double)Math.Sqrt(SLyy));
+            CoeffR = (xym - xMym) / (Math.Sqrt(SLxx) * Math.Sqrt(SLyy));
             // Least-squares slope = (nΣxy − ΣxΣy) / SLxx. For the pairs above this is 12/6 = 2. If
             // every LAB value is the same, SLxx is 0 and the gain becomes infinity or NaN rather
             // than raising an exception.
-            GainB = ((double)xym - (double)xMym) / (double)SLxx;
+            GainB = (xym - xMym) / SLxx;
             // The intercept is (Σy − gain·Σx)/n. For the pairs above it is (12 − 2·6)/3 = 0.
-            OffsetA = ((double)sum_y - (double)GainB * (double)sum_x) / (double)locPairs.Count;
+            OffsetA = (sum_y - GainB * sum_x) / (double)locPairs.Count;
 
             foreach (ReadingPair loc in locPairs)
             {
@@ -343,7 +343,7 @@ namespace LinearRegression
             int DivideBy = locPairs.Count <= 2 ? locPairs.Count - 1 : locPairs.Count - 2;
             // This is the square root of the residual sum of squares divided by the degrees of
             // freedom, in MCT units.
-            std_err = Math.Sqrt((double)sum_std_err / DivideBy);
+            std_err = Math.Sqrt(sum_std_err / DivideBy);
         }
         #endregion
 
@@ -505,7 +505,7 @@ namespace LinearRegression
                     filled++;
                 }
                 else if (Delete)
-                    if (custDgvReadings.Rows.Count > 2)
+                    if (custDgvReadings.Rows.Count > MIN_CAL_PAIRS)
                         ((DataRowView)row.DataBoundItem).Delete();   // from the bound table: Mono's Rows.Remove leaves it there
             }
             return filled;
@@ -580,7 +580,7 @@ namespace LinearRegression
                         if (rw.Index > -1)
                         {
                             // Removal is refused at two rows or fewer, keeping MIN_CAL_PAIRS rows.
-                            if (custDgvReadings.Rows.Count > 2)
+                            if (custDgvReadings.Rows.Count > MIN_CAL_PAIRS)
                             {
                                 DialogResult dr = MessageBox.Show(Language.Translate("Remove this row?"), Language.Translate("Remove data row"), MessageBoxButtons.OKCancel);
                                 if (DialogResult.OK == dr)

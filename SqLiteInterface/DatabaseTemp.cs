@@ -295,8 +295,7 @@ namespace SqLiteInterface
             {
                 using (SQLiteCommand command = new SQLiteCommand(strSql, sqlConn))
                 {
-                    long rowcount = command.ExecuteNonQuery();
-                    return rowcount;
+                    return command.ExecuteNonQuery();
                 }
             }
             catch

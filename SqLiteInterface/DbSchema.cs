@@ -267,19 +267,19 @@ namespace SqLiteInterface
 
                         // The connection is opened only to migrate the schema, and it is disposed
                         // before the connection string is returned.
-                        using (SQLiteConnection xx = new SQLiteConnection(ConnectionString))
+                        using (SQLiteConnection sqlConn = new SQLiteConnection(ConnectionString))
                         {
-                            xx.Open();
+                            sqlConn.Open();
 
-                            UpdateSchema(xx);
+                            UpdateSchema(sqlConn);
 
-                            xx.Close();
+                            sqlConn.Close();
                         }
                         return ConnectionString;
                     }
                     catch (Exception ex)
                     {
-                        string XX = "Unable to create " + strDBNumber + " " + ex.Message;
+                        string errorMessage = "Unable to create " + strDBNumber + " " + ex.Message;
                         success = false;
                         return string.Empty;
                     }

@@ -803,11 +803,11 @@ namespace SqLiteInterface
 
                 // GetSchema loads column metadata for the whole database on every call. The filter
                 // quotes are doubled so DataTable.Select parses the names.
-                using (DataTable gap = SchemaSqlConn.GetSchema("Columns"))
+                using (DataTable dtColumns = SchemaSqlConn.GetSchema("Columns"))
                 {
                     string strColumnFilter = (strColumnName ?? string.Empty).Replace("'", "''");
                     string strTableFilter = (strTableName ?? string.Empty).Replace("'", "''");
-                    return gap.Select("COLUMN_NAME='" + strColumnFilter + "' AND TABLE_NAME='" + strTableFilter + "'").Length == 0 ? false : true;
+                    return dtColumns.Select("COLUMN_NAME='" + strColumnFilter + "' AND TABLE_NAME='" + strTableFilter + "'").Length == 0 ? false : true;
                 }
 
             }

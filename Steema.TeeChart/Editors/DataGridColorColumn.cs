@@ -92,9 +92,7 @@ namespace Steema.TeeChart.Editors
 
         private Rectangle GetControlBounds(Rectangle cellBounds)
 		{
-            var r = new Rectangle(cellBounds.X, cellBounds.Y, ControlSize.Width, ControlSize.Height);
-
-		    return r;
+            return new Rectangle(cellBounds.X, cellBounds.Y, ControlSize.Width, ControlSize.Height);
 		}
 
         private void DataGrid_MouseUp(object sender, MouseEventArgs e)
@@ -172,8 +170,7 @@ namespace Steema.TeeChart.Editors
 		protected override Size GetPreferredSize(Graphics g, object value)
 		{
       int x0, y0;
-        var cs1 = ControlSize;
-        x0 = cs1.Width;
+        x0 = ControlSize.Width;
         y0 = ControlSize.Height;
       return new Size(x0, y0);
 		}

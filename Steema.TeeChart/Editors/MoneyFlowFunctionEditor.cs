@@ -34,7 +34,7 @@ namespace Steema.TeeChart.Editors
             EditorUtils.FillEnum(this.CBFunctionStyle, typeof(CMFStyle));
             // Setting SelectedItem raises SelectedIndexChanged, which writes the style back to the
             // function and enables the buttons.
-            this.CBFunctionStyle.SelectedItem = (CMFStyle)((MoneyFlowFunction)this.function).CMFStyle;
+            this.CBFunctionStyle.SelectedItem = ((MoneyFlowFunction)this.function).CMFStyle;
         }
 
         private void CBFunctionStyleChanged()

@@ -385,7 +385,7 @@ namespace Steema.TeeChart.Export
 				newProvider.NumberDecimalSeparator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
 
 				if (datetime)
-					s = "new Date(" + (((TimeSpan)(Utils.DateTime(Convert.ToDouble(aList[0].ToString(), newProvider)) - new System.DateTime(1970, 1, 1))).TotalSeconds * 1000).ToString(CultureInfo.InvariantCulture) + ")";
+					s = "new Date(" + ((Utils.DateTime(Convert.ToDouble(aList[0].ToString(), newProvider)) - new System.DateTime(1970, 1, 1)).TotalSeconds * 1000).ToString(CultureInfo.InvariantCulture) + ")";
 				else
 				{
 					double x = Convert.ToDouble(aList[0].ToString(), newProvider);
@@ -395,7 +395,7 @@ namespace Steema.TeeChart.Export
 				for (int t = 1; t < count; t++)
 				{
 					if (datetime)
-						s = s + "," + "new Date(" + (((TimeSpan)(Utils.DateTime(Convert.ToDouble(aList[t].ToString(), newProvider)) - new System.DateTime(1970, 1, 1))).TotalSeconds * 1000).ToString(CultureInfo.InvariantCulture) + ")";
+						s = s + "," + "new Date(" + ((Utils.DateTime(Convert.ToDouble(aList[t].ToString(), newProvider)) - new System.DateTime(1970, 1, 1)).TotalSeconds * 1000).ToString(CultureInfo.InvariantCulture) + ")";
 					else
 						s = s + "," + Convert.ToDouble((aList[t].ToString()), newProvider).ToString(CultureInfo.InvariantCulture);
 				}
@@ -523,13 +523,13 @@ namespace Steema.TeeChart.Export
 
 		private void EmitEmptyChart()
 		{
-			System.IO.Stream text = swFromStream.BaseStream;
-			if (text.CanSeek)
+			System.IO.Stream baseStream = swFromStream.BaseStream;
+			if (baseStream.CanSeek)
 			{
-				text.SetLength(streamStart);
-				text.Position = streamStart;
+				baseStream.SetLength(streamStart);
+				baseStream.Position = streamStart;
 			}
-			swFromStream = new StreamWriter(text, UTF8Encoding.UTF8);
+			swFromStream = new StreamWriter(baseStream, UTF8Encoding.UTF8);
 
 			AddHeader();
 

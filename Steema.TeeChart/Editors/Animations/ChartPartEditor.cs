@@ -479,14 +479,14 @@ namespace Steema.TeeChart.Editors.Animations
       // The combo holds the instances from EasingFunctionClasses, so picking one later assigns
       // that listed instance to the animation.
       cbEasingFunction.Items.AddRange(ef.ToArray());
-      foreach (EasingFunctionBase base2 in ef)
+      foreach (EasingFunctionBase easingFunction in ef)
       {
         // Matches by runtime type, not by reference, because the animation holds its own easing
         // instance. If no listed class matches, nothing is selected and the combo stays at index
         // -1.
-        if (base2.GetType().Equals(chartPart.EasingFunction.GetType()))
+        if (easingFunction.GetType().Equals(chartPart.EasingFunction.GetType()))
         {
-          cbEasingFunction.SelectedIndex = ef.IndexOf(base2);
+          cbEasingFunction.SelectedIndex = ef.IndexOf(easingFunction);
           break;
         }
       }

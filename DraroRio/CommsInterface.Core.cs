@@ -340,21 +340,21 @@ namespace DraroRio
 
         #region Events
 
-        private EventHandler hg;
-        private EventHandler<DataRecordEventArgs> hh;
-        private SpliceInputEventHandler hd;
-        private SpliceInputEventHandler he;
+        private EventHandler PollResponseHandler;
+        private EventHandler<DataRecordEventArgs> ScanCompletedHandler;
+        private SpliceInputEventHandler SpliceInputHandler;
+        private SpliceInputEventHandler WebBreakHandler;
 
         /// <summary>
         /// A poll reply has been read (new readings and status).
         /// </summary>
-        public event EventHandler PollResponse { add { hg += value; } remove { hg -= value; } }
+        public event EventHandler PollResponse { add { PollResponseHandler += value; } remove { PollResponseHandler -= value; } }
         /// <summary>
         /// A scan has ended (its direction in the arguments).
         /// </summary>
-        public event EventHandler<DataRecordEventArgs> ScanCompleted { add { hh += value; } remove { hh -= value; } }
-        public event SpliceInputEventHandler SpliceInput { add { hd += value; } remove { hd -= value; } }
-        public event SpliceInputEventHandler WebBreak { add { he += value; } remove { he -= value; } }
+        public event EventHandler<DataRecordEventArgs> ScanCompleted { add { ScanCompletedHandler += value; } remove { ScanCompletedHandler -= value; } }
+        public event SpliceInputEventHandler SpliceInput { add { SpliceInputHandler += value; } remove { SpliceInputHandler -= value; } }
+        public event SpliceInputEventHandler WebBreak { add { WebBreakHandler += value; } remove { WebBreakHandler -= value; } }
         /// <summary>
         /// The unit's parameter checksum has changed: its settings were changed.
         /// </summary>

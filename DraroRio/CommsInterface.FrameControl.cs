@@ -245,7 +245,7 @@ namespace DraroRio
                 // When DataStructure holds the value that was written, it is unboxed as a bool.
                 // Otherwise any non-zero reply byte means enabled.
                 if (cd.DataStructure != null)
-                    StackAlarm = (bool)(object)cd.DataStructure;
+                    StackAlarm = (bool)cd.DataStructure;
                 else
                     StackAlarm = (BooleanByte == 0) ? false : true;
 
@@ -291,7 +291,7 @@ namespace DraroRio
             if (DataCount >= 0)
             {
                 if (cd.DataStructure != null)
-                    Frame.ProductLostThreshold = (float)(object)cd.DataStructure;
+                    Frame.ProductLostThreshold = (float)cd.DataStructure;
                 else
                     Frame.ProductLostThreshold = ReturnedValue;
 
@@ -337,7 +337,7 @@ namespace DraroRio
             if (DataCount >= 0)
             {
                 if (cd.DataStructure != null)
-                    Frame.ProductLostCount = (int)(object)cd.DataStructure;
+                    Frame.ProductLostCount = (int)cd.DataStructure;
                 else
                     Frame.ProductLostCount = ReturnedValue;
 
@@ -367,13 +367,13 @@ namespace DraroRio
         {
 
 
-            string axpReturnedValue = string.Empty;
+            string ReturnedValue = string.Empty;
 
             CallDetails cd = new CallDetails();
-            int DataCount = this.CollectData(ref axpReturnedValue, cd);
+            int DataCount = this.CollectData(ref ReturnedValue, cd);
             if (DataCount >= 0)
             {
-                Frame.ProductLostThresholdLimits = GetFloatLimits(axpReturnedValue);
+                Frame.ProductLostThresholdLimits = GetFloatLimits(ReturnedValue);
                 // A Default result from GetFloatLimits is flagged to the caller as error code 2,
                 // while the stored limits are still replaced by it.
                 if (Frame.ProductLostThresholdLimits.Default)
@@ -399,14 +399,14 @@ namespace DraroRio
         {
 
 
-            string axpReturnedValue = string.Empty;
+            string ReturnedValue = string.Empty;
 
             CallDetails cd = new CallDetails();
-            int DataCount = this.CollectData(ref axpReturnedValue, cd);
+            int DataCount = this.CollectData(ref ReturnedValue, cd);
             if (DataCount >= 0)
             {
                 // Count limits are parsed as float limits, the same as the threshold limits.
-                Frame.ProductLostCountLimits = GetFloatLimits(axpReturnedValue);
+                Frame.ProductLostCountLimits = GetFloatLimits(ReturnedValue);
                 if (Frame.ProductLostCountLimits.Default)
                 {
                     cd.ErrorCode = 2;
@@ -474,7 +474,7 @@ namespace DraroRio
                     // The stored zone width is in millimetres and falls back to 25 when missing;
                     // it is converted for display here and converted back with Distance.Set_mm
                     // when a new row is written.
-                    Frame.Recipe[intRecIndex].Channel[bytChannel].ZoneWidth = (float)ImperialMetric.Distance.Display_mm(this.ParseFloatObject(dr[DbSchema.tblRecipe.ZoneWidth_mm.Name], 25));
+                    Frame.Recipe[intRecIndex].Channel[bytChannel].ZoneWidth = ImperialMetric.Distance.Display_mm(this.ParseFloatObject(dr[DbSchema.tblRecipe.ZoneWidth_mm.Name], 25));
                 }
                 else
                 {

@@ -362,7 +362,7 @@ namespace DraroRio
                         {
                             // Only the low two bits carry the flag, so the result is 0-3. A value
                             // of 2, or manual-and-position control, marks the scan as ready.
-                            ScanFlag = (byte)((byte)bytData & 0x03);
+                            ScanFlag = (byte)(bytData & 0x03);
                         }
 
                         if (ScanFlag == 2 || Frame.ControlState == ScanControlState.MANDP)
@@ -454,7 +454,7 @@ namespace DraroRio
                         if (ScanFlag != 0)
                         {
                             bytUI_msCount = 0;
-                            EventHandler<DataRecordEventArgs> Check = hh;
+                            EventHandler<DataRecordEventArgs> Check = ScanCompletedHandler;
                             if (Check != null)
                             {
                                 weldaRix.CommsCommonSettings.DebugTrace.Add(" EOScan");
@@ -464,7 +464,7 @@ namespace DraroRio
                         else
                         {
                             // signal the parent form that data is ready - this will request the status and ainpuyt string
-                            EventHandler Check = hg;
+                            EventHandler Check = PollResponseHandler;
                             if (Check != null)
                             {
                                 weldaRix.CommsCommonSettings.DebugTrace.Add(" Poll Response Event");
@@ -572,7 +572,7 @@ namespace DraroRio
 
                         if (GetByte(strData[7], ref bytData))
                         {
-                            ScanFlag = (byte)((byte)bytData & 0x03);
+                            ScanFlag = (byte)(bytData & 0x03);
                         }
 
                         if (ScanFlag == 2 || Frame.ControlState == ScanControlState.MANDP)
@@ -594,8 +594,8 @@ namespace DraroRio
                             // The stored sensor status keeps only the bits in this mask. The fault
                             // bits are kept separately, so that a change event fires only when
                             // they change.
-                            Sensor.Status = (ushort)((ushort)iData & 0x2FFF);
-                            ScanSensorStatus = (ushort)((ushort)iData & (ushort)StatusBits.SENSORFAULT);
+                            Sensor.Status = (ushort)(iData & 0x2FFF);
+                            ScanSensorStatus = (ushort)(iData & (ushort)StatusBits.SENSORFAULT);
                             // LocalSavedScanSensorStatus is not updated here. Whether this event
                             // keeps firing on every reply depends on the handler saving the new
                             // value.
@@ -677,7 +677,7 @@ namespace DraroRio
                         // Zeroing the count here means the first periodic signal after an end of
                         // scan comes one full interval later.
                         bytUI_msCount = 0;
-                        EventHandler<DataRecordEventArgs> Check = hh;
+                        EventHandler<DataRecordEventArgs> Check = ScanCompletedHandler;
                         if (Check != null)
                         {
                             Check(this, new DataRecordEventArgs(ScanFlag, false));
@@ -688,7 +688,7 @@ namespace DraroRio
                     {
                         // signal the parent form that data is ready - this will request the status and ainpuyt string
                         bytUI_msCount = 0;
-                        EventHandler Check = hg;
+                        EventHandler Check = PollResponseHandler;
                         if (Check != null)
                         {
                             Check(null, EventArgs.Empty);
@@ -876,7 +876,7 @@ namespace DraroRio
         /// </summary>
         public void FireSpliceInputEvent(bool StartStop)
         {
-            SpliceInputEventHandler Check = hd;
+            SpliceInputEventHandler Check = SpliceInputHandler;
 
             if (Check != null)
             {
@@ -886,7 +886,7 @@ namespace DraroRio
 
         public void FireWebBreakEvent(bool blDisplay)
         {
-            SpliceInputEventHandler Check = he;
+            SpliceInputEventHandler Check = WebBreakHandler;
 
             if (Check != null)
             {

@@ -314,16 +314,16 @@ namespace DraroRio
         /// <param name="Response"></param>
         private void GetDampBandLimits_(int intCount = -1, int ErrCode = 0, object Response = null)
         {
-            string strAddr = string.Empty;
+            string strLimits = string.Empty;
 
             //Create new callback app object
             RequestListHandling.CallDetails objCallDetails = new RequestListHandling.CallDetails();
 
             //collect data
-            if (CollectData(ref strAddr, objCallDetails) >= 0)
+            if (CollectData(ref strLimits, objCallDetails) >= 0)
             {
                 // Missing limits are reported to the caller as error code 2.
-                DampBandLimit = GetFloatLimits(strAddr);
+                DampBandLimit = GetFloatLimits(strLimits);
 
                 //if limits are not present then throw error
                 if (DampBandLimit.Default)
@@ -1077,17 +1077,17 @@ namespace DraroRio
         /// <param name="Response"></param>
         private void GetAbIoMapLimits_(int intCount = -1, int ErrCode = 0, object Response = null)
         {
-            string strAddr = string.Empty;
+            string strLimits = string.Empty;
 
             //Create new callback app object
             RequestListHandling.CallDetails objCallDetails = new RequestListHandling.CallDetails();
 
             //collect data
-            if (CollectData(ref strAddr, objCallDetails) >= 0)
+            if (CollectData(ref strLimits, objCallDetails) >= 0)
             {
                 // IO map limits are parsed with the same float-limit parser as the sensor limits.
                 // Missing limits set error code 2.
-                AbIoMapLimits = GetFloatLimits(strAddr);
+                AbIoMapLimits = GetFloatLimits(strLimits);
 
                 //if limits are not present then throw error
                 if (AbIoMapLimits.Default)

@@ -210,12 +210,12 @@ namespace DraroRio
                     // Only the NAME query uses a NeedsHexPrefix result. Item1 prefixes the query
                     // text and Item3 replaces the final argument that every other query in this
                     // loop passes as 1.
-                    Tuple<string, string, byte> TxTe = NeedsHexPrefix(string.Empty);
+                    Tuple<string, string, byte> NamePrefix = NeedsHexPrefix(string.Empty);
                     // Each constituent's NAME entry takes its heading from
                     // HeadingType.Constituent[i]. That array needs at least MaxNoOfConstits
                     // elements, or this indexing throws.
                     RequestEntry = new StreamStruct(string.Empty, NAMEtxt, DraroRio.UnitSettings.SettingsFile.HeadingType.Constituent[i], false, string.Empty, true, false, false, false, 0);
-                    ReadStr(1, null, TxTe.Item1 + NAMEtxt + SensorControlSettingsGlobal.QueryFormat + i.ToString(), WriteToStream, (int)Errors.tctNoError, new RequestListHandling.CallDetails(CallDets, new StreamStruct(RequestEntry)), TxTe.Item3);
+                    ReadStr(1, null, NamePrefix.Item1 + NAMEtxt + SensorControlSettingsGlobal.QueryFormat + i.ToString(), WriteToStream, (int)Errors.tctNoError, new RequestListHandling.CallDetails(CallDets, new StreamStruct(RequestEntry)), NamePrefix.Item3);
                     const string UNITStxt = "UNITS";
                     RequestEntry = new StreamStruct(string.Empty, UNITStxt, string.Empty, false, string.Empty, true, false, false, false, 0);
                     ReadStr(1, null, UNITStxt + SensorControlSettingsGlobal.QueryFormat + i.ToString(), WriteToStream, (int)Errors.tctNoError, new RequestListHandling.CallDetails(CallDets, new StreamStruct(RequestEntry)), 1);
@@ -420,7 +420,7 @@ namespace DraroRio
                 // This NeedsHexPrefix result is fetched once, before the loop. Its Item1 is placed
                 // in front of every PROD query and its Item3 is passed as ReadStr's final argument
                 // in place of the usual 1.
-                Tuple<string, string, byte> TpLe = NeedsHexPrefix(string.Empty);
+                Tuple<string, string, byte> ProdPrefix = NeedsHexPrefix(string.Empty);
                 int intCalCount;
                 // LastCal is inclusive, so the loop below runs exactly MaxNoOfCals times whatever
                 // INDEX_OFFSET is. For example, with MaxNoOfCals = 3 and INDEX_OFFSET = 1 the
@@ -435,7 +435,7 @@ namespace DraroRio
                     // Cal == INDEX_OFFSET. The sixth argument is false for PROD because the row of
                     // items that follows continues the same calibration.
                     RequestEntry = new StreamStruct(string.Empty, PRODtxt, Cal == INDEX_OFFSET ? "Cal Settings" : string.Empty, false, Cal == INDEX_OFFSET ? strCustAryCals : string.Empty, false, false, false, false, 0);
-                    ReadStr(1, null, TpLe.Item1 + PRODtxt + SensorControlSettingsGlobal.QueryFormat + Cal.ToString(), WriteToStream, (int)Errors.tctNoError, new RequestListHandling.CallDetails(CallDets, new StreamStruct(RequestEntry)), TpLe.Item3);
+                    ReadStr(1, null, ProdPrefix.Item1 + PRODtxt + SensorControlSettingsGlobal.QueryFormat + Cal.ToString(), WriteToStream, (int)Errors.tctNoError, new RequestListHandling.CallDetails(CallDets, new StreamStruct(RequestEntry)), ProdPrefix.Item3);
 
                     // intCalCount comes from strCustSensorArrayCals, so the number of items in
                     // each row follows that array. If the array is empty, each calibration

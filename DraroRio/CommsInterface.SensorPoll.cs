@@ -154,7 +154,7 @@ namespace DraroRio
 
             // Starts at 0xff, but this value is never kept: a failed read falls back to 0x0F
             // below.
-            byte bytTemp = (byte)0xff;
+            byte bytTemp = 0xff;
             if (CollectData(ref bytTemp, CallerParameters) >= 0)
                 Sensor.AnalogsEnabled = bytTemp;
             else
@@ -294,7 +294,7 @@ namespace DraroRio
 
                     // The handler is copied to a local first, so an unsubscribe between the null
                     // test and the call cannot cause a null call.
-                    EventHandler EvntHandler = hg;
+                    EventHandler EvntHandler = PollResponseHandler;
                     if (EvntHandler != null)
                         {
                         EvntHandler(null, EventArgs.Empty);
@@ -335,7 +335,7 @@ namespace DraroRio
                     ushort bytSdValriviaTXT = 1;
                     CheckParamChanged(bytSdValriviaTXT);
 
-                    EventHandler EvntHandler = hg;
+                    EventHandler EvntHandler = PollResponseHandler;
                     if (EvntHandler != null)
                         {
                         EvntHandler(null, EventArgs.Empty);

@@ -913,8 +913,7 @@ namespace DraroRio.Demo
                     #region ELIM - Paper Length
                     case Command.ELIM:
                         {
-                            double fltVal = Frame.DisplayData.RawFrameLengthValue;
-                            strResponse = fltVal.ToString(CultureInfo.InvariantCulture);
+                            strResponse = Frame.DisplayData.RawFrameLengthValue.ToString(CultureInfo.InvariantCulture);
                             break;
                         }
                     #endregion ELIM - Paper Length
@@ -989,8 +988,7 @@ namespace DraroRio.Demo
                     
                     #region IEDGE - Idler Edge
                     case Command.IEDGE:
-                        double dFLT = Frame.DisplayData.RawIdlerEdgeValue;
-                        strResponse = dFLT.ToString(CultureInfo.InvariantCulture);
+                        strResponse = Frame.DisplayData.RawIdlerEdgeValue.ToString(CultureInfo.InvariantCulture);
                         break;
                     #endregion IEDGE - Idler Edge
 
@@ -1879,8 +1877,7 @@ namespace DraroRio.Demo
                     #region WIDTH - Paper Width
                     case Command.WIDTH:
                         {
-                            double fltVal = Frame.DisplayData.WebWidth;
-                            strResponse = fltVal.ToString(CultureInfo.InvariantCulture);
+                            strResponse = Frame.DisplayData.WebWidth.ToString(CultureInfo.InvariantCulture);
                             break;
                         }
                     #endregion WIDTH - Paper Width
@@ -2346,8 +2343,7 @@ namespace DraroRio.Demo
         {
             if (i >= 1.0) { i = (1.0 - .01); } else if (i <= .0) { i = .01; }
             // For example, 0.5 * 40 = 20 gives index 20, and 0.99 * 40 = 39.6 floors to 39.
-            double tmp = Math.Floor(i * 40.0);
-            return (int)tmp;
+            return (int)Math.Floor(i * 40.0);
         }
 
         /// <summary>
@@ -2429,7 +2425,7 @@ namespace DraroRio.Demo
                                 // gone after the sleep.
                                 ScanningFrame.Stop();
                                 System.Threading.Thread.Sleep(500);
-                                Frame.ScanState = 3; // B0011 = AUTO_FIND_MOTOR_EDGE;
+                                Frame.ScanState = (byte)AutoScanState.FIND_MOTOR_EDGE; // B0011 = AUTO_FIND_MOTOR_EDGE;
                             
                                 if (ScanningFrame != null)
                                     ScanningFrame.Start();
@@ -2441,7 +2437,7 @@ namespace DraroRio.Demo
                             if (_Position >= Frame.DisplayData.RawMotorEdgeValue)
                             {
                                 _Direction = 1;
-                                Frame.ScanState = 4; // B0100 = AUTO_SCAN_OUT_EDGE_DELAY;
+                                Frame.ScanState = (byte)AutoScanState.SCAN_OUT_EDGE_DELAY; // B0100 = AUTO_SCAN_OUT_EDGE_DELAY;
                                 TestEndOfDemoScanState();
                             }
                             break;
@@ -2449,7 +2445,7 @@ namespace DraroRio.Demo
                         case AutoScanState.SCAN_OUT_EDGE_DELAY:
                             ScanningFrame.Stop();
                             System.Threading.Thread.Sleep(500);
-                            Frame.ScanState = 5; // B0101 AUTO_SCAN_OUT_PROFILE
+                            Frame.ScanState = (byte)AutoScanState.SCAN_OUT_PROFILE; // B0101 AUTO_SCAN_OUT_PROFILE
                             
                             if (ScanningFrame != null)
                                 ScanningFrame.Start();
@@ -2467,7 +2463,7 @@ namespace DraroRio.Demo
                                 // stored profile then ends exactly at the idler edge.
                                 _Position = (float)Frame.DisplayData.RawIdlerEdgeValue;
                                 _Direction = -1;
-                                Frame.ScanState = 6; // B0110 = AUTO_SCAN_IN_EDGE_DELAY;
+                                Frame.ScanState = (byte)AutoScanState.SCAN_IN_EDGE_DELAY; // B0110 = AUTO_SCAN_IN_EDGE_DELAY;
                                 TestEndOfDemoScanState(); // all scan modes auto, manual, fixed
                                 // Set after TestEndOfDemoScanState, so the flag appears together
                                 // with the updated profile and sample count.
@@ -2478,7 +2474,7 @@ namespace DraroRio.Demo
                         case AutoScanState.SCAN_IN_EDGE_DELAY:
                             ScanningFrame.Stop();
                             System.Threading.Thread.Sleep(500);
-                            Frame.ScanState = 7;// AUTO_SCAN_IN_PROFILE
+                            Frame.ScanState = (byte)AutoScanState.SCAN_IN_PROFILE;// AUTO_SCAN_IN_PROFILE
                             
                             if (ScanningFrame != null)
                                 ScanningFrame.Start();
@@ -2493,7 +2489,7 @@ namespace DraroRio.Demo
                                 _Direction = 1;
                                 // This returns to the outbound delay state (4), not to the motor
                                 // search. The auto cycle from here on is 4 → 5 → 6 → 7 → 4.
-                                Frame.ScanState = 4; // B0100 = AUTO_FIND_MOTOR_EDGE
+                                Frame.ScanState = (byte)AutoScanState.SCAN_OUT_EDGE_DELAY; // B0100 = AUTO_FIND_MOTOR_EDGE
                                 TestEndOfDemoScanState();
                                 _ScanFlag = 2;
                             }
@@ -2530,7 +2526,7 @@ namespace DraroRio.Demo
                                 _FrameActive = false;
                                 _Direction = 1;
                                 System.Threading.Thread.Sleep(500);
-                                Frame.ScanState = 6; // B0110 = FIXED_SCAN_IDLER_POS_DELAY;
+                                Frame.ScanState = (byte)FixedScanState.SCAN_IDLER_POS_DELAY; // B0110 = FIXED_SCAN_IDLER_POS_DELAY;
                                 
                                 if (ScanningFrame != null)
                                     ScanningFrame.Start();
@@ -2543,7 +2539,7 @@ namespace DraroRio.Demo
                             // the scan flag of the previous leg is read.
                             TestEndOfDemoScanState();
                             System.Threading.Thread.Sleep(500);
-                            Frame.ScanState = 5; // B0101 = FIXED_SCAN_IDLER_POS
+                            Frame.ScanState = (byte)FixedScanState.SCAN_IDLER_POS; // B0101 = FIXED_SCAN_IDLER_POS
                             
                             if (ScanningFrame != null)
                                 ScanningFrame.Start();
@@ -2557,7 +2553,7 @@ namespace DraroRio.Demo
                                 _Position = (float)Frame.DisplayData.RawIdlerEdgeValue;
                                 _ScanFlag = 1;
                                 _Direction = -1;
-                                Frame.ScanState = 4; // B0100 = FIXED_SCAN_MOTOR_REVERSE;
+                                Frame.ScanState = (byte)FixedScanState.SCAN_MOTOR_POS_DELAY; // B0100 = FIXED_SCAN_MOTOR_REVERSE;
                                 // _FrameActive is cleared after the snap to the edge, so the tail
                                 // step at the end of this tick does not move past the edge.
                                 _FrameActive = false;
@@ -2568,7 +2564,7 @@ namespace DraroRio.Demo
                             ScanningFrame.Stop();
                             TestEndOfDemoScanState();
                             System.Threading.Thread.Sleep(500);
-                            Frame.ScanState = 3;// FIXED_SCAN_MOTOR_POS
+                            Frame.ScanState = (byte)FixedScanState.SCAN_MOTOR_POS;// FIXED_SCAN_MOTOR_POS
                             
                             if (ScanningFrame != null)
                                 ScanningFrame.Start();
@@ -2582,7 +2578,7 @@ namespace DraroRio.Demo
                                 _Position = (float)Frame.DisplayData.RawMotorEdgeValue;
                                 _ScanFlag = 2;
                                 _Direction = 1;
-                                Frame.ScanState = 6; // B0110 = FIXED_SCAN_IDLER_POS_DELAY
+                                Frame.ScanState = (byte)FixedScanState.SCAN_IDLER_POS_DELAY; // B0110 = FIXED_SCAN_IDLER_POS_DELAY
                                 _FrameActive = false;
                             }
                             break;
@@ -2612,7 +2608,7 @@ namespace DraroRio.Demo
                                 // Unlike the scan delays, this sleep runs without stopping the
                                 // timer, so other ticks can start while this one blocks.
                                 System.Threading.Thread.Sleep(500);
-                                Frame.ScanState = 4;//Parked;
+                                Frame.ScanState = (byte)ParkScanState.Parked;//Parked;
                             }
                             break;
                         case ParkScanState.Parked:
@@ -2729,7 +2725,7 @@ namespace DraroRio.Demo
             }
             Frame.ControlState = ScanControlState.PARKING;
             // The leftward move in the parking state stops at _PPOS.
-            Frame.ScanState = 3; // Parking
+            Frame.ScanState = (byte)ParkScanState.Parking; // Parking
         }
 
         /// <summary>

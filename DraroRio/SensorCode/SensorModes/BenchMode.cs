@@ -22,7 +22,7 @@ namespace DraroRio.SensorCode.SensorModes
         {
             this.BenchModeRunning = false;
             this.CommsUnit = CommsUnit;
-            this.Mode = 2;
+            this.Mode = (byte)Modes.BENCH;
             this.SavedStatus = BenchStatus.IDLE;
 
             // Status is requested on every poll so that each INIT, SAMPLE and IDLE change raises

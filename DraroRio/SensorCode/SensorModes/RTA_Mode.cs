@@ -13,7 +13,7 @@ namespace DraroRio.SensorCode.SensorModes
             StatusMessageHandler StatusMessageMethod)
             : base(CommsUnit, SampleCompleteMethod, StatusMessageMethod)
         {
-            Mode = 4;
+            Mode = (byte)Modes.RTA;
             // Unhooked in DisposeItems; without that the comms unit keeps this mode alive and
             // still calls it.
             CommsUnit.RTA_CountChangedEvent += this.ModeStatusChanged;

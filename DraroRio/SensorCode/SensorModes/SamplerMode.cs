@@ -17,7 +17,7 @@ namespace DraroRio.SensorCode.SensorModes
                        SampleCompleteHandler prmCycleCompleteMethod,
                        StatusMessageHandler prmStatusMessageMethod) : base(prmCommsUnit, prmCycleCompleteMethod, prmStatusMessageMethod)
         {
-            Mode = 1;
+            Mode = (byte)Modes.SAMPLER;
             SavedStatus = SampleStatus.IDLE;
             CommsUnit.SensorModeStatusChanged += new EventHandler<StatusChangedArgs>(ModeStatusChanged);
 

@@ -32,13 +32,13 @@ namespace DraroRio
 
         private  float GetWetReading(float fltDry)
         {
-            return (float)(100 * fltDry) / ((100) + fltDry);
+            return (100 * fltDry) / ((100) + fltDry);
         }
 
         private  float GetDryReading(float fltWet)
         {
             // Inverse of GetWetReading: wet 20 gives 100*20/(100-20) = 25.
-            return (float)(100 * fltWet) / (100 - fltWet);
+            return (100 * fltWet) / (100 - fltWet);
         }
 
 

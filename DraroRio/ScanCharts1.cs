@@ -672,8 +672,8 @@ namespace DraroRio
             }
             catch (Exception ex)
             {
-                string exx = this.Error;
-                this.Error = "UpdateChartSettings: " + ex.Message + exx;
+                string Err = this.Error;
+                this.Error = "UpdateChartSettings: " + ex.Message + Err;
                 return false;
             }
         }
@@ -1088,7 +1088,7 @@ namespace DraroRio
                     // branch below only because every range test with NaN is false too.
                     if (value == Double.NaN)
                     {
-                        value = (double)alLo - 1;
+                        value = alLo - 1;
                     }
 
                     // Between the warning limits is green, between the alarm limits is the warning

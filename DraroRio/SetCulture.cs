@@ -122,15 +122,13 @@ namespace DraroRio {
         //------------------------------------------------------
         public static bool IsNonEnglish() {
             // Matches on the "en" prefix, so en-US, en-GB and plain "en" all count as English.
-            bool VAL = !GeneralSettings.NativeCulture.StartsWith(ENG);
-            return VAL;
+            return !GeneralSettings.NativeCulture.StartsWith(ENG);
         }       // end IsNonEnglish
 
 
         //------------------------------------------------------
         public static bool IsNotNative() {
-            bool VAL = GeneralSettings.NativeCulture != GeneralSettings.SelectedCulture;
-            return VAL;
+            return GeneralSettings.NativeCulture != GeneralSettings.SelectedCulture;
         }       // end IsNotNative
 
 

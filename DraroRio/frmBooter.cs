@@ -130,7 +130,7 @@ namespace DraroRio
             }
             catch (Exception ex)
             {
-                mn.UpdateStatusMsg("LoadS19File:" + ex.Message, 1);
+                mn.UpdateStatusMsg("LoadS19File:" + ex.Message, MsgLevel.Error);
                 return false;
             }
         }
@@ -361,7 +361,7 @@ namespace DraroRio
             }
             catch (Exception ex)
             {
-                mn.UpdateStatusMsg("ResponseContains:" + ex.Message, 1);
+                mn.UpdateStatusMsg("ResponseContains:" + ex.Message, MsgLevel.Error);
                 return false;
             }
         }

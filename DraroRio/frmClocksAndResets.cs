@@ -44,7 +44,7 @@ namespace DraroRio
 		/// This page has no next or previous page, so both navigation arrows are hidden each time
 		/// it becomes active.
 		/// </summary>
-		private void frmSelectMenu1_Activated(object sender, System.EventArgs e)
+		private void frmClocksAndResets_Activated(object sender, System.EventArgs e)
 		{
 			sb.ShowRightArrow(false, null);
 			sb.ShowLeftArrow(false);
@@ -102,7 +102,7 @@ namespace DraroRio
 			this.Controls.Add(this.labTitle);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			this.Name = "frmClocksAndResets";
-			this.Activated += new System.EventHandler(this.frmSelectMenu1_Activated);
+			this.Activated += new System.EventHandler(this.frmClocksAndResets_Activated);
 			this.ResumeLayout(false);
 			this.PerformLayout();
 

@@ -89,7 +89,7 @@ namespace DraroRio
             }
             catch (Exception ex)
             {
-                mn.UpdateStatusMsg("InitialiseScreen:" + ex.Message, 1);
+                mn.UpdateStatusMsg("InitialiseScreen:" + ex.Message, MsgLevel.Error);
             }
         }
 

@@ -123,7 +123,7 @@ namespace DraroRio
             }
             catch (Exception e)
             {
-                mn.UpdateStatusMsg("UpdateSensorStatus:" + e.Message, 1);
+                mn.UpdateStatusMsg("UpdateSensorStatus:" + e.Message, MsgLevel.Error);
             }
         }
 

@@ -69,18 +69,18 @@ namespace DraroRio
 
             // The keypad reports its result through myReturn; the action only happens there, never
             // in this handler.
-            const int FIELD_SIZE = 13;
-            const int ID_PASSWORDS = 10;
+            const int PASSWORD_FORM = 13;
+            const int MAX_CHARS = 10;
             float fltMin = 0;
             float fltMax = 0;
-            string strMin = "F1";
+            string strPrecision = "F1";
             frmKeyPad.ReturnDel myReturn = new frmKeyPad.ReturnDel(ReturnReset);
-            string champs = Language.Translate("Are you sure?");
+            string strConfirm = Language.Translate("Are you sure?");
             string label = Language.Translate("Enter Password");
             frmKeyPad myForm = new frmKeyPad(mn, sb,
-                                         FIELD_SIZE, ID_PASSWORDS,
-                                         fltMin, fltMax, strMin, myReturn,
-                                         0f, label, champs);
+                                         PASSWORD_FORM, MAX_CHARS,
+                                         fltMin, fltMax, strPrecision, myReturn,
+                                         0f, label, strConfirm);
             sb.ShowNextForm(myForm, false);
         }
 
@@ -110,18 +110,18 @@ namespace DraroRio
             PictureBox myPbx = (PictureBox)labRestore.Parent;
             myPbx.Image = Properties.Resources.a4_54px_btn_Up__4_;
 
-            const int FIELD_SIZE = 13;
-            const int ID_PASSWORDS = 10;
+            const int PASSWORD_FORM = 13;
+            const int MAX_CHARS = 10;
             float fltMin = 0;
             float fltMax = 0;
-            string strMin = "F1";
+            string strPrecision = "F1";
             frmKeyPad.ReturnDel myReturn = new frmKeyPad.ReturnDel(ReturnRestore);
-            string champs = Language.Translate("Are you sure?");
+            string strConfirm = Language.Translate("Are you sure?");
             string label = Language.Translate("Enter Password");
             frmKeyPad myForm = new frmKeyPad(mn, sb,
-                                         FIELD_SIZE, ID_PASSWORDS,
-                                         fltMin, fltMax, strMin, myReturn,
-                                         0f, label, champs);
+                                         PASSWORD_FORM, MAX_CHARS,
+                                         fltMin, fltMax, strPrecision, myReturn,
+                                         0f, label, strConfirm);
             sb.ShowNextForm(myForm, false);
         }
 

@@ -73,7 +73,7 @@ namespace DraroRio
                     //this is the first constituent in the list of enabled constituents (the list is recreated interactively)
                     SelectedConstituentIndex = CommsUnit.EnabledConstituents.Index[0];
                     //check if it's checked.
-                    if ((bool)((RadioButton)Controls["radConst" + SelectedConstituentIndex]).Checked == false)
+                    if (((RadioButton)Controls["radConst" + SelectedConstituentIndex]).Checked == false)
                     {
                         //if not, set it. This will call this sub again.
                         ((RadioButton)Controls["radConst" + SelectedConstituentIndex]).Checked = true;

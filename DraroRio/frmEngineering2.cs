@@ -73,17 +73,17 @@ namespace DraroRio {
         /// </summary>
         private void Gen_MouseMove(object sender, MouseEventArgs e)
         {
-            Control thi = (Control)sender;
-            if (thi.Cursor != System.Windows.Forms.Cursors.Hand)
+            Control ctrl = (Control)sender;
+            if (ctrl.Cursor != System.Windows.Forms.Cursors.Hand)
             {
-                thi.Cursor = System.Windows.Forms.Cursors.Hand;
+                ctrl.Cursor = System.Windows.Forms.Cursors.Hand;
             }
         }
 
         private void Gen_MouseLeave(object sender, EventArgs e)
         {
-            Control thi = (Control)sender;
-            thi.Cursor = System.Windows.Forms.Cursors.Default;
+            Control ctrl = (Control)sender;
+            ctrl.Cursor = System.Windows.Forms.Cursors.Default;
         }
 	}
 }

@@ -267,7 +267,7 @@ namespace DraroRio
                 string strErr = "CheckFloat:" + ex.Message;
                 // Errors are reported on the main status line instead of being raised from the key
                 // handler.
-                mn.UpdateStatusMsg(strErr, 1);
+                mn.UpdateStatusMsg(strErr, MsgLevel.Error);
             }
         }
 

@@ -32,7 +32,7 @@ namespace DraroRio.ChartManager
                 }
                 else
                 {
-                    AxisMaximum = (float)Distance.Display_mm(GeneralSettings.LastStoredWidth);
+                    AxisMaximum = Distance.Display_mm(GeneralSettings.LastStoredWidth);
                 }
 
                 // Ratio of axis width to the incoming Maximum; a zero Maximum gives infinity

@@ -28,7 +28,7 @@ namespace DraroRio.ChartManager
                     strDp = "F0";   //Round off such that no decimal places
                 }
                                 
-                IntervalY = CalculateInterval(Maximum - Minimum, (float)Divisor);
+                IntervalY = CalculateInterval(Maximum - Minimum, Divisor);
                 // An interval below 0.1 needs two decimals to show steps such as 0.05.
                 if (IntervalY < 0.1) { strDp = "F2"; }      //In case displaying 0.05 or x.X5 values
 

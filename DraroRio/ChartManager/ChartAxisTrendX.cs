@@ -22,7 +22,7 @@ namespace DraroRio.ChartManager
                 for (int intC = 0; intC < Samples; intC++) { AxisLabels[intC] = 0; }
 
                 // The interval is Maximum split into Divisor steps by the base class.
-                float IntervalX = CalculateInterval(Maximum, (float)Divisor);
+                float IntervalX = CalculateInterval(Maximum, Divisor);
 
                 return new AxisSettings(Maximum, IntervalX, intMinimum, AxisLabels,false);      //XAxis for trend
             }

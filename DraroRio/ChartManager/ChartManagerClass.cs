@@ -254,7 +254,7 @@ namespace DraroRio.ChartManager
         /// </summary>
         public void AppendTitle(int intArea, string strSuffix)
         {
-            if (intArea < 4)
+            if (intArea < MaxNoOfCharts)
             {
                 ChartTitleSuffix[intArea] = strSuffix;
                 ChannelTitle[intArea] = ChartTitleStore[intArea] + ChartTitleSuffix[intArea];
@@ -417,7 +417,7 @@ namespace DraroRio.ChartManager
 
         public void EnableHistory(int chartArea, bool enable, byte lineWidth)
         {
-            if (chartArea < 4)
+            if (chartArea < MaxNoOfCharts)
             {
                 ChartHolder[chartArea].SeriesGroup.EnableHistory(enable, lineWidth);
             }
@@ -596,7 +596,7 @@ namespace DraroRio.ChartManager
 
         public void Reset()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < MaxNoOfCharts; i++)
             {
                 if(ChartHolder[i].SeriesGroup != null)
                 {
@@ -816,7 +816,7 @@ namespace DraroRio.ChartManager
                     Display.ChartAreas[intChartArea].AxisY.StripLines.Add(new StripLine
                     {
                         BorderColor = cLine,
-                        BorderWidth = (int)GeneralSettings.AlarmLineWidth,
+                        BorderWidth = GeneralSettings.AlarmLineWidth,
                         BorderDashStyle = ChartDashStyle.Dash,
                         IntervalOffset = Alarms.Values[intChartArea].Line[i].Value
                     });

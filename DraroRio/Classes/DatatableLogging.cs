@@ -258,8 +258,8 @@ namespace DraroRio.Classes
         {
             CustIO cust = new CustIO(Owner, GeneralSettings.CSVSeparator);
             // The file format comes from the global settings, not from the FileType field.
-            CustIO_Result result = cust.EXPORT((CustomIO.LogFileType)GeneralSettings.RawDataFileFormat,
-                                                    (object)dtExport, strFileName,
+            CustIO_Result result = cust.EXPORT(GeneralSettings.RawDataFileFormat,
+                                                    dtExport, strFileName,
                                                  ref strPathName, FileWiteOption.Append, false);
 
             if (result.Status != CustIO_STATUS.FILE_SAVED)

@@ -47,7 +47,7 @@ namespace DraroRio.CommsUnitObjects
             // A result of zero or above means the unit reports version 4.01 or later and can
             // return a whole calibration in one binary transfer. Older units need one command per
             // value.
-            if (CommsCommonSettings.A_Minus_B(ci.UnitDetails[1].Version, "4.01") >= 0)
+            if (CommsCommonSettings.A_Minus_B(ci.UnitDetails[(int)UnitIndex.Reflectance].Version, "4.01") >= 0)
             {
                 //FW V 4.01 uses bin transfer to move whole cal
                 GetZero(3, intIndex);
@@ -508,18 +508,18 @@ namespace DraroRio.CommsUnitObjects
 
         private void ReturnOffset(int intCount = -1, int ErrCode = 0, object Response = null)
         {
-            float intRet = 0f;
+            float fltOffset = 0f;
             RequestListHandling.CallDetails cdOffset = new RequestListHandling.CallDetails();
             // Both SetOffset and GetOffset pass the calibration index as the count.
             int intCalIndex = intCount;
 
-            if (ci.CollectData(ref intRet, cdOffset) >= 0)
+            if (ci.CollectData(ref fltOffset, cdOffset) >= 0)
             {
                 // SetOffset stores the sent value as a boxed float, so after a write the sent
                 // offset is kept. GetOffset passes none, so the reply is kept.
                 if (cdOffset.DataStructure != null)
-                    intRet = (float)cdOffset.DataStructure;
-                Sensor.CAL[intCalIndex].Offset = intRet;
+                    fltOffset = (float)cdOffset.DataStructure;
+                Sensor.CAL[intCalIndex].Offset = fltOffset;
             }
             ci.CallbackApp(cdOffset);
         }
@@ -1099,9 +1099,7 @@ namespace DraroRio.CommsUnitObjects
         /// </summary>
         public override long AddProductGrouping(int CalIndex, string CalName, int ParentNode, enNodeType NodeType, int Branch, DatabaseLite db = null)
         {
-            long intRet = 0;
-
-            return intRet;
+            return 0;
         }
 
         /// <summary>
@@ -1109,9 +1107,7 @@ namespace DraroRio.CommsUnitObjects
         /// </summary>
         public override long UpdateProductGrouping(int NodeID, int ParentNode, int Branch, int MaxFolderDepth, DatabaseLite db = null)
         {
-            long intRet = 0;
-
-            return intRet;
+            return 0;
         }
 
         /// <summary>
@@ -1119,9 +1115,7 @@ namespace DraroRio.CommsUnitObjects
         /// </summary>
         public override long DeleteFolderDatabase(int NodeID)
         {
-            long ret = 0;
-
-            return ret;
+            return 0;
         }
 
         /// <summary>
@@ -1129,9 +1123,7 @@ namespace DraroRio.CommsUnitObjects
         /// </summary>
         public override long EditFolderName(int NodeID, string strFolderName, DatabaseLite db = null)
         {
-            long ret = 0;
-
-            return ret;
+            return 0;
         }
         #endregion
 

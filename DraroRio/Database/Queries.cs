@@ -55,7 +55,7 @@ namespace DraroRio.Database
                     if (RollClass.Tables.Count > 0)
                     {
                         // ======== Get Channel Stats depending on Output Type
-                        if (Rpt.ReportType == 2)
+                        if (Rpt.ReportType == DbSchema.REPORT_TYPE_STATIC)
                         {
                             using (DataTable dtChannelStats = GetChannelStats(lngRollID, Rpt.StaticChannel))
                             {

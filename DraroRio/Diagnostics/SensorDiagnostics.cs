@@ -74,8 +74,7 @@ namespace DraroRio.Diagnostics
             DatatableLogging log = LogDiags;
             if (ErrCode == 0 && log != null)
             {
-                string[] diagValues = PackageDiagValues();
-                log.AddRowToTable(diagValues);
+                log.AddRowToTable(PackageDiagValues());
             }
         }
 

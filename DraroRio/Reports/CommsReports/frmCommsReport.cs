@@ -430,7 +430,7 @@ namespace DraroRio.Reports.CommsReports
     {
       TextBox TB = (TextBox)sender;
       // Accepted values lie between 5 and 30 days and are parsed with the current culture.
-      Classes.ValidLimitsArgs Valid = AppCommon.ValidateLimits((Control)TB, GeneralSettings.CommsRetentionDays, RetentionDaysLimits, System.Globalization.CultureInfo.CurrentCulture);
+      Classes.ValidLimitsArgs Valid = AppCommon.ValidateLimits(TB, GeneralSettings.CommsRetentionDays, RetentionDaysLimits, System.Globalization.CultureInfo.CurrentCulture);
       if (Valid.Valid)
       {
         // A valid value is saved at once; an invalid one leaves the stored setting unchanged.

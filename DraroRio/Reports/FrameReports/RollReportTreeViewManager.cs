@@ -56,7 +56,7 @@ namespace DraroRio.Reports.FrameReports
                 NewNode.Name = ID.ID.ToString();
                 // The tag keeps the database date string, which the sorter and GetReportType read
                 // back.
-                NewNode.Tag = (ReportID)ID.ReportDateType;
+                NewNode.Tag = ID.ReportDateType;
                 Parent3.Add(NewNode);
             }            
         }

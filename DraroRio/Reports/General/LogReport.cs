@@ -499,14 +499,13 @@ namespace DraroRio.Reports.General
                 + intRecipeNumber + ", '"
                 + SqlEscape(strRecipeName) + "'); ";
 
-            long ID = DB.ExecuteNonQuery(strContact);
-            return ID;
+            return DB.ExecuteNonQuery(strContact);
         }
 
-        private void AddChannelNames(DatabaseLite DB, string[] ChannelNamesNames)
+        private void AddChannelNames(DatabaseLite DB, string[] ChannelNames)
         {
             // Add any new Channels and set Channel Names
-            for (int j = ChannelNamesNames.Length, i = 0; i < j; i++)
+            for (int j = ChannelNames.Length, i = 0; i < j; i++)
             {
                 // The insert adds a row only when the channel does not exist yet; the following
                 // update then sets the name in both cases, so renamed channels are also refreshed.
@@ -516,12 +515,12 @@ namespace DraroRio.Reports.General
                     + tblChannelNames.ChannelName.Name + ") VALUES ("
                     + UnitID + ","
                     + i + ",'"
-                    + SqlEscape(ChannelNamesNames[i]) + "');";
+                    + SqlEscape(ChannelNames[i]) + "');";
 
                 DB.ExecuteNonQuery(strContact2);
 
                 strContact2 = "UPDATE " + tblChannelNames.TableName + " SET "
-                    + tblChannelNames.ChannelName.Name + " = '" + SqlEscape(ChannelNamesNames[i]) + "' WHERE "
+                    + tblChannelNames.ChannelName.Name + " = '" + SqlEscape(ChannelNames[i]) + "' WHERE "
                     + tblChannelNames.UnitID.Name + " = " + UnitID + " AND "
                     + tblChannelNames.ChannelNo.Name + " = " + i + "; ";
 

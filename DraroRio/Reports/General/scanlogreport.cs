@@ -308,7 +308,7 @@ namespace DraroRio.Reports.General
                     "SaveDataTable: " +
                     Language.Translate("Error saving file to") +
                     @" " + ioResult.Status + " ][ " + ioResult.ErrMsg,
-                    1);
+                    MsgLevel.Error);
                 return false;
             }
 
@@ -488,15 +488,15 @@ namespace DraroRio.Reports.General
                 DataTable dtList = GetRawDataInfo(ReadDB);
                 int intZones = 0;
                 int chn = 0;
-                int i = 0, j = 0;
+                int i = 0, intReadingType = 0;
                 var dtCustomData = GetCustomDataInfo(ReadDB);
 
                 foreach (DataRow dr in dtList.Rows)
                 {
                     if (int.TryParse(dr[DbSchema.tblReadings.ChannelNo.Name].ToString(), out chn)
-                        && int.TryParse(dr[DbSchema.tblReadings.ReadingType.Name].ToString(), out j))
+                        && int.TryParse(dr[DbSchema.tblReadings.ReadingType.Name].ToString(), out intReadingType))
                     {
-                        if (j == 0)
+                        if (intReadingType == 0)
                         {
                             // Zones is MAX(ZoneNumber), or -1 when there are no zone rows. With -1
                             // the profile is built with no zone columns.
@@ -562,9 +562,9 @@ namespace DraroRio.Reports.General
         /// exists, and the update then overwrites the name, so a renamed channel replaces its old
         /// name for this unit.
         /// </summary>
-        private void AddChannelNames(DatabaseLite DB, String[] ChannelNamesNames)
+        private void AddChannelNames(DatabaseLite DB, String[] ChannelNames)
         {
-            int intNumChannels = ChannelNamesNames.Length;
+            int intNumChannels = ChannelNames.Length;
 
             for (int i = 0; i < intNumChannels; i++)
             {
@@ -576,13 +576,13 @@ namespace DraroRio.Reports.General
                     ") VALUES (" +
                     UnitID + "," +
                     i + ",'" +
-                    SqlEscape(ChannelNamesNames[i]) + "');";
+                    SqlEscape(ChannelNames[i]) + "');";
                 DB.ExecuteNonQuery(sql);
 
                 sql =
                     "UPDATE " + DbSchema.tblChannelNames.TableName +
                     " SET " + DbSchema.tblChannelNames.ChannelName.Name +
-                    " = '" + SqlEscape(ChannelNamesNames[i]) + "' WHERE " +
+                    " = '" + SqlEscape(ChannelNames[i]) + "' WHERE " +
                     DbSchema.tblChannelNames.UnitID.Name + " = " + UnitID +
                     " AND " + DbSchema.tblChannelNames.ChannelNo.Name + " = " + i + "; ";
                 DB.ExecuteNonQuery(sql);
@@ -710,8 +710,7 @@ namespace DraroRio.Reports.General
                          DbSchema.tblRecipeNames.RecipeID.Name + ", " +
                          DbSchema.tblRecipeNames.RecipeName.Name + ") VALUES (" + UnitID + ", " + intRecipeNumber +
                          ", '" + strRecipeName + "'); ";
-            var lngReturn = DB.ExecuteNonQuery(sql);
-            return lngReturn;
+            return DB.ExecuteNonQuery(sql);
         }
 
         /// <summary>
@@ -856,7 +855,7 @@ namespace DraroRio.Reports.General
             {
                 // int.Parse throws on a non-numeric ParamType, and the exception ends the whole
                 // export.
-                if (int.Parse(dtCustom.Rows[i]["ParamType"].ToString()) == 1)
+                if (int.Parse(dtCustom.Rows[i]["ParamType"].ToString()) == (int)enParameterTypes.ColumnData)
                 {
                     Q.SpecialColumns("'" + SqlEscape(dtCustom.Rows[i]["ParamData"].ToString()) + "' As '" + SqlEscape(dtCustom.Rows[i]["ParamName"].ToString()) + "'");
                 }
@@ -1062,7 +1061,7 @@ namespace DraroRio.Reports.General
             }
             catch (Exception ex)
             {
-                LogReport_RaiseMessage("SaveReport: " + ex.Message, 1);
+                LogReport_RaiseMessage("SaveReport: " + ex.Message, MsgLevel.Error);
             }
         }
 
@@ -1077,8 +1076,7 @@ namespace DraroRio.Reports.General
                 string path;
                 if (UnitAddress != null && UnitAddress.Length >0)
                 {
-                    var strRecipeName = RecipeName;
-                    path = GeneralSettings.LogPath(UnitAddress, GeneralSettings.RecipeBasedFolderEnabled, "", strRecipeName);
+                    path = GeneralSettings.LogPath(UnitAddress, GeneralSettings.RecipeBasedFolderEnabled, "", RecipeName);
                 }
                 else
                 {
@@ -1106,7 +1104,7 @@ namespace DraroRio.Reports.General
 
             this.Owner = Owner;
             this.DatabaseFolder = DatabaseFolder;
-            RollReportType = (byte)1;
+            RollReportType = DbSchema.REPORT_TYPE_PROFILE;
             Channels = new List<Int32>();
             Status = String.Empty;
             strTrnReportSavedTo = Language.Translate("Report file saved to");
@@ -1121,11 +1119,11 @@ namespace DraroRio.Reports.General
             // caught an exception and has already raised its message.
             if (e.Error != null)
             {
-                LogReport_RaiseMessage("Error saving report file" + e.Error.Message, 1);
+                LogReport_RaiseMessage("Error saving report file" + e.Error.Message, MsgLevel.Error);
             }
             else if (e.Cancelled)
             {
-                LogReport_RaiseMessage("Saving report file Cancelled!", 1);
+                LogReport_RaiseMessage("Saving report file Cancelled!", MsgLevel.Error);
             }
             else if (e.Result == null)
             {

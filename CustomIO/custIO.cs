@@ -1023,7 +1023,8 @@ namespace CustomIO
                             for (int j = 1; j <= cl; j++)
                             {
                                 var vl = xRange.Cells[i, j].NumberFormat;
-                                string vl1 = Convert.ToString(xRange.Cells[i, j].Value2);
+                                // An empty cell's Value2 is null; it reaches GetColumnData as null.
+                                object vl1 = xRange.Cells[i, j].Value2;
                                 dr[j - 1] = GetColumnData(colInfo[j - 1].Key, vl1);
                             }
                             dt.Rows.Add(dr);

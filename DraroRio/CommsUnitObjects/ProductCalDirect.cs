@@ -235,7 +235,7 @@ namespace DraroRio.CommsUnitObjects
             // Item1 is prepended to the command, Item2 replaces the raw name in the text sent, and
             // Item3 is passed through to WriteCmd.
             Tuple<string, string, byte> PreFix = ci.NeedsHexPrefix(strValue);
-            ci.WriteCmd(1, null, PreFix.Item1 + "PROD=" + intEditIndex + " " + PreFix.Item2, ReturnCalName, 0, cdCalName, PreFix.Item3);
+            ci.WriteCmd(1, null, PreFix.Item1 + "PROD=" + intEditIndex + " " + PreFix.Item2, ReturnCalName, intEditIndex, cdCalName, PreFix.Item3);
 
         }
 
@@ -261,7 +261,7 @@ namespace DraroRio.CommsUnitObjects
                     strName = cdCalName.DataStructure.ToString();
 
                 // intCount is the value passed as the fourth argument of the request. GetCalName
-                // passes the calibration index there.
+                // and SetCalName pass the calibration index there.
                 Sensor.CAL[intCount].Name = strName;
                 cdCalName.Response = strName;
             }
@@ -608,6 +608,12 @@ namespace DraroRio.CommsUnitObjects
                     // Every read shares one CallDetails. Only the reply that completes the list
                     // calls back to the app.
                     ci.ReadStr(1, null, PreFix.Item1 + "PROD?" + intIndex, ReturnCalList, 0, cdGetCalList, PreFix.Item3);
+                }
+                // With no calibrations no reply will complete the list, so it completes here.
+                if (Sensor.CalCount <= 0)
+                {
+                    ci.SortableCalibrationList.Updating = false;
+                    ci.CallbackApp(cdGetCalList);
                 }
             }
             else

@@ -118,7 +118,16 @@ namespace DraroRio.Tests
                 var arrow = (Button)right.GetValue(out1.MdiParent);
                 ReportsTests.WaitFor(() => arrow.Visible);
                 arrow.PerformClick();
-                Opened<frmAnalogSensorOut2>();
+                frmAnalogSensorOut2 out2 = Opened<frmAnalogSensorOut2>();
+
+                // Calibration waits for a fixed current on the selected output, again after a switch.
+                Label adjust = Find(out2, "labAdjust");
+                Application.DoEvents();
+                Assert.False(adjust.Enabled);
+                On(out2, "pbx18mA_MouseUp", null, Touch);
+                ReportsTests.WaitFor(() => adjust.Enabled);
+                On(out2, "pbxAnalogSelect_MouseUp", null, Touch);
+                Assert.False(adjust.Enabled);
             }
             finally { Close(main, unit); }
         }
@@ -145,11 +154,17 @@ namespace DraroRio.Tests
                 LicenceTests.Press(keypad, "C", "4", "2", "ENT");
                 Assert.True(keypad.IsDisposed);
                 ReportsTests.WaitFor(() => span.Text == FN.FormatFloat2String(42f, 2));
+                // Renamed: the name is stored on the edited calibration alone.
+                string first = unit.Sensor.CAL[0].Name;
+                cal.GetType().GetMethod("ReturnSetCalName", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cal, new object[] { "Tissue" });
 
                 cal.MdiParent.Close();
                 unit.Sensor.CAL[edit].Constituent[0].Span = 0f;   // only the unit still holds 42
-                Label reopened = Find(OpenCalFromMenu(main), "labSpan");
-                ReportsTests.WaitFor(() => reopened.Text == FN.FormatFloat2String(42f, 2));
+                unit.Sensor.CAL[edit].Name = string.Empty;        // and the new name
+                cal = OpenCalFromMenu(main);
+                Label reopened = Find(cal, "labSpan");
+                ReportsTests.WaitFor(() => reopened.Text == FN.FormatFloat2String(42f, 2) && Find(cal, "labCalName").Text == "Tissue");
+                Assert.Equal(first, unit.Sensor.CAL[0].Name);
             }
             finally { Close(main, unit); }
         }

@@ -24,10 +24,10 @@ namespace DraroRio
         private byte ChangesMadeCounter = 0;
         private bool blHidden = false;
         /// <summary>
-        /// Fixed point last confirmed by the unit. Calibration is sent against this value, and it
-        /// sets the keypad limits of ±1 mA.
+        /// Fixed point last confirmed by the unit on the selected output, 0 while none is set there.
+        /// Calibration is sent against this value, and it sets the keypad limits of ±1 mA.
         /// </summary>
-        private byte bytFixedCurrentValue = 2;
+        private byte bytFixedCurrentValue = 0;
         private float fltCurAdjust = 0.0f;
         private float fltCurrentMax = 3.0f, fltCurrentMin = 1.0f;
 
@@ -119,7 +119,7 @@ namespace DraroRio
             var Detected = (Sensor.AnalogsEnabled & (1 << CommsUnit.SelectedAnalogOutput)) == (1 << CommsUnit.SelectedAnalogOutput);
             labDetected.Text = Detected ? Language.Translate("Detected") : Language.Translate("Not Detected");
 
-            labAdjust.Enabled = Detected;
+            labAdjust.Enabled = Detected && bytFixedCurrentValue != 0;
             pbx18mA.Enabled = Detected;
             pbx2mA.Enabled = Detected;
             labCurrent.Enabled = Detected;
@@ -170,6 +170,7 @@ namespace DraroRio
             {
                 CommsUnit.SelectedAnalogOutput++;
             }
+            bytFixedCurrentValue = 0;   // none set on the new output yet
             LoadScreenValues();
         }
 
@@ -234,8 +235,8 @@ namespace DraroRio
         private void ReturnCalCurrent(float fltVal, string strVal)
         {
             labAdjust.Text = fltVal.ToString("F3", CommsUnit.curCulture);
-            // Sends the entered reading against the fixed point last confirmed by the unit. If no
-            // fixed current was set, this is the 2 mA default.
+            // Sends the entered reading against the fixed point last confirmed by the unit on the
+            // selected output (the keypad opens only once one is set).
             CommsUnit.CalibrateOutputCurrent(1, bytFixedCurrentValue, CommsUnit.SelectedAnalogOutput, fltVal, null, null, 0, true);
         }
 

@@ -272,7 +272,8 @@ namespace DraroRio.General
         private bool ValidTcpRange()
         {
             // Starts at 2 and loses one per rejected bound, so the range passes only when both
-            // changed bounds are accepted. A bound left unchanged is not checked again.
+            // changed bounds are accepted. An unchanged start is not checked again; the end is
+            // checked whenever it changed or no longer lies above the start.
             int Pass = 2;
             // Only server mode uses the TCP range, so off and client mode always pass without
             // touching the saved range.
@@ -291,7 +292,7 @@ namespace DraroRio.General
                     Pass--;
             }
 
-            if (PageTcpEnd != GeneralSettings.TcpEnd)
+            if (PageTcpEnd != GeneralSettings.TcpEnd || PageTcpEnd <= PageTcpStart)
             {
                 // The end must be strictly above the page start. Example: start 5000 with end 5000
                 // fails, but end 5001 passes.

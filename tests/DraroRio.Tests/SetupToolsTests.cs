@@ -174,6 +174,16 @@ namespace DraroRio.Tests
                 var frm = new General.frmPServe(main) { MdiParent = main };
                 frm.Show();
                 ((RadioButton)frm.Controls.Find("radServer", true).Single()).PerformClick();
+                // A start raised above the unchanged end is refused on close, and nothing is saved.
+                var txtStart = (TextBox)frm.Controls.Find("txtTcpStart", true).Single();
+                MethodInfo validate = frm.GetType().GetMethod("txtTcpStart_Validating", BindingFlags.NonPublic | BindingFlags.Instance);
+                txtStart.Text = "47330";
+                validate.Invoke(frm, new object[] { txtStart, new System.ComponentModel.CancelEventArgs() });
+                ((Button)frm.Controls.Find("btnClose", true).Single()).PerformClick();
+                Assert.Contains(texts, t => t.Contains("Invalid TCP port range!"));
+                Assert.Equal(0, GeneralSettings.PSERVE);
+                txtStart.Text = "47320";
+                validate.Invoke(frm, new object[] { txtStart, new System.ComponentModel.CancelEventArgs() });
                 ((Button)frm.Controls.Find("btnClose", true).Single()).PerformClick();
                 Assert.Equal(1, GeneralSettings.PSERVE);
 

@@ -340,12 +340,13 @@ namespace DraroRio.RollReports
                     RollReportDisplay rptDisplay = frmReport.rptDisplay;
                     rptDisplay.LoadReport(DatabaseFolder);
                     rptDisplay.SavePDF(strFilePath);
+                    e.Result = strFilePath;
                 }
             }
             catch (Exception ex)
             {
-                // Errors are caught here, so e.Error in the completion handler stays null and the
-                // "Roll Report Saved" message still follows a failed save.
+                // Errors are caught here, so e.Error in the completion handler stays null; e.Result
+                // stays null too, and no "Roll Report Saved" message follows a failed save.
                 RollReport_RaiseMessage("SaveRoll: " + ex.Message, MsgError);
             }
         }
@@ -364,7 +365,7 @@ namespace DraroRio.RollReports
                 // Update UI to reflect task has failed
                 RollReport_RaiseMessage("Error saving log file " + e.Error.Message, MsgError);
             }
-            else
+            else if (e.Result != null)
             {
                 RollReport_RaiseMessage(Language.Translate("Roll Report Saved"), MsgInfo);
             }

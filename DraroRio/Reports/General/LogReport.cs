@@ -412,11 +412,10 @@ namespace DraroRio.Reports.General
                 if (objValues[i] != null)
                 {
                     float Zone = 0;
-                    // Values are parsed with the invariant culture but stored with the current
-                    // culture and Precision decimals; with Precision 2 the input "3.14159" is
-                    // stored as 3.14, shown with the local decimal separator.
+                    // Values are parsed and stored with the invariant culture and Precision
+                    // decimals; with Precision 2 the input "3.14159" is stored as 3.14.
                     float.TryParse(objValues[i].ToString(), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out Zone);
-                    TableValues.Add(new string[] { lngLocReadingID.ToString(), (i + 1).ToString(), Zone.ToString("F" + Precision.ToString(), CultureInfo.CurrentCulture) });
+                    TableValues.Add(new string[] { lngLocReadingID.ToString(), (i + 1).ToString(), Zone.ToString("F" + Precision.ToString(), CultureInfo.InvariantCulture) });
                 }
             }
             // The first row holds the column names, so a count of one means there are no zone
@@ -660,8 +659,8 @@ namespace DraroRio.Reports.General
         }
 
         /// <summary>
-        /// Errors are caught here and reported, so RunWorkerCompleted sees no error and still
-        /// reports success and clears the unsaved count.
+        /// Errors are caught here and reported; e.Result then stays null, and RunWorkerCompleted
+        /// neither reports success nor clears the unsaved count.
         /// </summary>
         private void SaveReport(object sender, DoWorkEventArgs e)
         {
@@ -672,7 +671,7 @@ namespace DraroRio.Reports.General
                 {
                     RollReportDisplay rpt = ReportViewer.rptDisplay;
                     rpt.LoadReport(DatabaseFolder);
-                    rpt.Save(GeneralSettings.LogPath(), GeneralSettings.RollReportFileFormat);
+                    e.Result = rpt.Save(GeneralSettings.LogPath(), GeneralSettings.RollReportFileFormat);
                 }
             }
             catch (Exception ex)
@@ -693,6 +692,8 @@ namespace DraroRio.Reports.General
                 LogReport_RaiseMessage("Error saving report file" + e.Error.Message, 1);
                 return;
             }
+            else if (e.Result == null)
+                return;   // SaveReport has already raised the error message.
 
             // Only a successful save clears the unsaved count; HasData is left unchanged.
             this.UnsavedRowCount = 0;
@@ -746,6 +747,8 @@ namespace DraroRio.Reports.General
                 LogReport_RaiseMessage("Error saving report file" + e.Error.Message, 1);
                 return;
             }
+            else if (e.Result == null)
+                return;   // SaveRawData has already raised the error message.
 
             this.UnsavedRowCount = 0;
             LogReport_RaiseMessage(Language.Translate("Report file saved to") + FilesSaved, 0);

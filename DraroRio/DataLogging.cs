@@ -221,7 +221,14 @@ namespace DraroRio
                 {
                     //check log settings have not changed
                     if (dt.Columns.Count != CheckTableLength(ChannelNo, ColumnCount))
+                    {
                         ClearTable = true;
+                        // Rows not yet saved go to this channel's last file in the old layout
+                        // first; rows the export leaves are dropped with that layout.
+                        string strPathName = GeneralSettings.LogPath();
+                        if (FileName != null) SaveDataTable(ChannelNo, ref strPathName);
+                        dt.Clear();
+                    }
                 }
 
                 if (ClearTable)

@@ -2421,13 +2421,13 @@ namespace DraroRio.Demo
                                 _FrameActive = false;
                                 // The timer is stopped before the 500 ms sleep and restarted after
                                 // it. Ticks therefore do not queue up on other pool threads while
-                                // this one blocks. The null check guards against the timer being
-                                // gone after the sleep.
+                                // this one blocks. It is not restarted when a STOP came during the
+                                // sleep (StopFrame has left the frame IDLE).
                                 ScanningFrame.Stop();
                                 System.Threading.Thread.Sleep(500);
                                 Frame.ScanState = (byte)AutoScanState.FIND_MOTOR_EDGE; // B0011 = AUTO_FIND_MOTOR_EDGE;
                             
-                                if (ScanningFrame != null)
+                                if (Frame.ControlState != ScanControlState.IDLE)
                                     ScanningFrame.Start();
                             }
                             break;
@@ -2447,7 +2447,7 @@ namespace DraroRio.Demo
                             System.Threading.Thread.Sleep(500);
                             Frame.ScanState = (byte)AutoScanState.SCAN_OUT_PROFILE; // B0101 AUTO_SCAN_OUT_PROFILE
                             
-                            if (ScanningFrame != null)
+                            if (Frame.ControlState != ScanControlState.IDLE)
                                 ScanningFrame.Start();
                             break;
 
@@ -2476,7 +2476,7 @@ namespace DraroRio.Demo
                             System.Threading.Thread.Sleep(500);
                             Frame.ScanState = (byte)AutoScanState.SCAN_IN_PROFILE;// AUTO_SCAN_IN_PROFILE
                             
-                            if (ScanningFrame != null)
+                            if (Frame.ControlState != ScanControlState.IDLE)
                                 ScanningFrame.Start();
                             break;
 
@@ -2528,7 +2528,7 @@ namespace DraroRio.Demo
                                 System.Threading.Thread.Sleep(500);
                                 Frame.ScanState = (byte)FixedScanState.SCAN_IDLER_POS_DELAY; // B0110 = FIXED_SCAN_IDLER_POS_DELAY;
                                 
-                                if (ScanningFrame != null)
+                                if (Frame.ControlState != ScanControlState.IDLE)
                                     ScanningFrame.Start();
                             }
                             break;
@@ -2541,7 +2541,7 @@ namespace DraroRio.Demo
                             System.Threading.Thread.Sleep(500);
                             Frame.ScanState = (byte)FixedScanState.SCAN_IDLER_POS; // B0101 = FIXED_SCAN_IDLER_POS
                             
-                            if (ScanningFrame != null)
+                            if (Frame.ControlState != ScanControlState.IDLE)
                                 ScanningFrame.Start();
                             break;
 
@@ -2566,7 +2566,7 @@ namespace DraroRio.Demo
                             System.Threading.Thread.Sleep(500);
                             Frame.ScanState = (byte)FixedScanState.SCAN_MOTOR_POS;// FIXED_SCAN_MOTOR_POS
                             
-                            if (ScanningFrame != null)
+                            if (Frame.ControlState != ScanControlState.IDLE)
                                 ScanningFrame.Start();
                             break;
 
@@ -2693,11 +2693,12 @@ namespace DraroRio.Demo
 
         /// <summary>
         /// The state is saved before the frame goes IDLE so that a later resume continues the same
-        /// leg. A stop while the timer is not running saves nothing.
+        /// leg. A stop while the timer is not running saves nothing, unless a scan is pausing at
+        /// an edge (the tick stops the timer for that sleep).
         /// </summary>
         private void StopFrame()
         {
-            if (ScanningFrame.Enabled)
+            if (ScanningFrame.Enabled || Frame.ControlState == ScanControlState.AUTO || Frame.ControlState == ScanControlState.FIXED)
             {
                 ScanningFrame.Stop();
                 // A new delegate for the same instance method still removes the one attached in

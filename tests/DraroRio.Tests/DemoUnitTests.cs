@@ -81,6 +81,21 @@ namespace DraroRio.Tests
                 float avg = float.Parse(Ask(com, 3, "MAVG?"), CultureInfo.InvariantCulture);
                 Assert.InRange(avg, 5.5f, 12.5f);
                 Assert.Equal("4", Ask(com, 3, "SD?").Split(' ')[5]);
+
+                // A STOP while the frame pauses at an edge (scan state 4 or 6) holds it; START
+                // scans again.
+                while ("46".IndexOf(Ask(com, 3, "SD?").Split(' ')[6]) < 0)
+                    Assert.True(watch.ElapsedMilliseconds < 30000, "no edge reached");
+                Thread.Sleep(150);
+                Assert.Equal("0", Ask(com, 3, "STOP"));
+                Thread.Sleep(600);
+                string[] stopped = Ask(com, 3, "SD?").Split(' ');
+                Thread.Sleep(300);
+                Assert.Equal(stopped[4], Ask(com, 3, "SD?").Split(' ')[4]);
+                Assert.Equal("2", stopped[5]);
+                Assert.Equal("0", Ask(com, 3, "START"));
+                Thread.Sleep(300);
+                Assert.NotEqual(stopped[4], Ask(com, 3, "SD?").Split(' ')[4]);
             }
             finally
             {

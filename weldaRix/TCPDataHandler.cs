@@ -13,6 +13,13 @@ namespace weldaRix
     {
         private const string NewLineChar = "\r";
         public Socket wSocket;
+        /// <summary>
+        /// Holds this client's message being assembled across receives (TCP_Server); a receive
+        /// that would push past its 3025 bytes discards everything gathered so far.
+        /// </summary>
+        public byte[] SummingBuffer = new byte[3025];
+        public int SummingBufferIndex = 0;
+        public CommDEF.DataType DataType = CommDEF.DataType.NotSet;
         private GetPollImageDelegate _GetPollImage;
         private PollReadDelegate _PollDataRecieved;
 

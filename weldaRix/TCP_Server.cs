@@ -28,16 +28,9 @@ namespace weldaRix
         public DataRecievedDelegate UpdateDataReceived = null;
         public PollReadDelegate PollReceivedEvent = null;
         private Socket ListeningSocket;                         // Server socket
-        /// <summary>
-        /// Holds the message being assembled across receives; a receive that would push past its
-        /// 3025 bytes discards everything gathered so far.
-        /// </summary>
-        private byte[] SummingBuffer = new byte[3025];
-        private int SummingBufferIndex = 0;
         private object ReceivedLock = new object();
         public AsyncCallback pfnWorkerCallBack;
         private LogFileHandler CommsTrace;
-        private CommDEF.DataType DataType;
         public TCP_Server(TCPServerArgs tsArgs)
         {
             TCPArgs = tsArgs;
@@ -46,7 +39,6 @@ namespace weldaRix
             SocketList = new ConcurrentDictionary<int, TCPDataHandler>();
             ServerID = tsArgs.ServerID;
             ConnectionObject = tsArgs.ConObj;
-            DataType = CommDEF.DataType.NotSet;
             // ServerID is read here, so a null ServerID throws before the log handler exists.
             LogFileHandlerArgs lfArgs = new LogFileHandlerArgs(AppVersion, tsArgs.LogPath, "TCP_SERVER_LOG", ServerID.ToString(), ConnectionObject.ToString(),0);
             CommsTrace = new LogFileHandler(lfArgs);
@@ -153,8 +145,8 @@ namespace weldaRix
 
             try
             {
-                // Serialises completions from all clients, because they share SummingBuffer,
-                // SummingBufferIndex and DataType.
+                // Serialises completions from all clients; each client gathers its own message
+                // in its handler's SummingBuffer, SummingBufferIndex and DataType.
                 lock (ReceivedLock)
                 {
                     int iRx = theSockId.m_currentSocket.EndReceive(asyn);
@@ -163,51 +155,52 @@ namespace weldaRix
                     // no new receive is posted.
                     if (iRx > 0)
                     {
+                        TCPDataHandler Client = SocketList[clntNo];
                         string s = ByteArrayToString(theSockId.dataBuffer, iRx);
                         DisplayStatusMessage(0, "Received " + s, 1);
                         // The frame type is fixed by the first byte of the first chunk of a
                         // message: below 16 is binary, otherwise text; later chunks keep that type
                         // until the message completes or is discarded.
-                        if(DataType == CommDEF.DataType.NotSet)
+                        if(Client.DataType == CommDEF.DataType.NotSet)
                         {
-                            Array.Clear(SummingBuffer, 0, SummingBuffer.Length);
-                            SummingBufferIndex = 0;
+                            Array.Clear(Client.SummingBuffer, 0, Client.SummingBuffer.Length);
+                            Client.SummingBufferIndex = 0;
                             if (theSockId.dataBuffer[0] < 16)
                             {
-                                DataType = CommDEF.DataType.Binary;
+                                Client.DataType = CommDEF.DataType.Binary;
                             }
                             else
                             {
-                                DataType = CommDEF.DataType.Ascii;
+                                Client.DataType = CommDEF.DataType.Ascii;
                             }
                         }
  
                         // Example: with 3000 bytes already gathered, a 100-byte chunk exceeds the
                         // 25 bytes left and the whole message is thrown away.
-                        if (iRx > SummingBuffer.Length - SummingBufferIndex)
+                        if (iRx > Client.SummingBuffer.Length - Client.SummingBufferIndex)
                         {
                             // Message does not fit in the accumulation array, discard it
                             DisplayStatusMessage(0, "Message too long, discarded", 1);
-                            Array.Clear(SummingBuffer, 0, SummingBuffer.Length);
-                            SummingBufferIndex = 0;
-                            DataType = CommDEF.DataType.NotSet;
+                            Array.Clear(Client.SummingBuffer, 0, Client.SummingBuffer.Length);
+                            Client.SummingBufferIndex = 0;
+                            Client.DataType = CommDEF.DataType.NotSet;
                         }
                         else
                         {
                             // Copy the received array to the accumulation array
-                            System.Buffer.BlockCopy(theSockId.dataBuffer, 0, SummingBuffer, SummingBufferIndex, iRx);
-                            SummingBufferIndex += iRx;
+                            System.Buffer.BlockCopy(theSockId.dataBuffer, 0, Client.SummingBuffer, Client.SummingBufferIndex, iRx);
+                            Client.SummingBufferIndex += iRx;
 
                             // Keep on reading till we've got all the bytes
-                            if (GotAllData() == true)
+                            if (GotAllData(Client) == true)
                             {
                                 // The whole gathered buffer is logged and dispatched, so a message
                                 // split across receives reaches ResponseOrPassthrough complete.
-                                theSockId.dataBuffer = GetValidBytes(SummingBuffer, SummingBufferIndex);
-                                string st = ByteArrayToString(theSockId.dataBuffer, SummingBufferIndex);
+                                theSockId.dataBuffer = GetValidBytes(Client.SummingBuffer, Client.SummingBufferIndex);
+                                string st = ByteArrayToString(theSockId.dataBuffer, Client.SummingBufferIndex);
                                 DisplayStatusMessage(0, "Receive Complete " + st, 1);
-                                ResponseOrPassthrough(theSockId, SummingBufferIndex, DataType);
-                                DataType = CommDEF.DataType.NotSet;
+                                ResponseOrPassthrough(theSockId, Client.SummingBufferIndex, Client.DataType);
+                                Client.DataType = CommDEF.DataType.NotSet;
                             }
                         }
                         // The next receive is posted even after a discard, so the connection stays
@@ -288,23 +281,23 @@ namespace weldaRix
             return bytDest;
         }
 
-        private bool GotAllData()
+        private bool GotAllData(TCPDataHandler Client)
         {
             // last byte is a CR so we've got everything
-            if(DataType == CommDEF.DataType.Ascii)
+            if(Client.DataType == CommDEF.DataType.Ascii)
             {
                 // Text messages are complete when the last gathered byte is a carriage return.
-                return SummingBuffer[SummingBufferIndex - 1] == CommDEF.AsciiCR;
+                return Client.SummingBuffer[Client.SummingBufferIndex - 1] == CommDEF.AsciiCR;
             }
             else
             {
                 // Fewer than 4 bytes is never treated as a complete binary message.
-                if (SummingBufferIndex < 4)
+                if (Client.SummingBufferIndex < 4)
                 {
                     return false;
                 }
                 // The cast to ushort is lossless because the index never exceeds 3025.
-                return CompareTheChecksum(SummingBuffer, (ushort)SummingBufferIndex);
+                return CompareTheChecksum(Client.SummingBuffer, (ushort)Client.SummingBufferIndex);
             }
         }
 

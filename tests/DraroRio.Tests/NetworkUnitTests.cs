@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using DraroRio.Demo;
@@ -26,6 +27,23 @@ namespace DraroRio.Tests
             var done = new ManualResetEventSlim();
             com.ReadStr(0, 3, null, Cmd, (c, e, r) => { com.CollectData(ref reply); done.Set(); }, 0);
             Assert.True(done.Wait(5000), "no reply to " + Cmd);
+            return reply;
+        }
+
+        /// <summary>Sends raw text to the port server as one packet, apart from the next.</summary>
+        static void Send(TcpClient Client, string Text)
+        {
+            Client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes(Text), 0, Text.Length);
+            Thread.Sleep(300);
+        }
+
+        /// <summary>Reads one reply, up to its CR.</summary>
+        static string Reply(TcpClient Client)
+        {
+            Client.ReceiveTimeout = 5000;
+            string reply = string.Empty;
+            int b;
+            while ((b = Client.GetStream().ReadByte()) >= 0 && b != 13) reply += (char)b;
             return reply;
         }
 
@@ -75,6 +93,16 @@ namespace DraroRio.Tests
                 Assert.True(client.ConnectEthernet(0, shared.Port, shared.Handle, shared.Name));
                 Assert.Equal(unit.UniqueName, Ask(client, "UNAME?"));
                 Assert.Equal("4.03", Ask(client, "$1VER?"));
+                // Two clients' requests arrive in parts, interleaved: each gets its own reply.
+                using (var first = new TcpClient("127.0.0.1", shared.Port))
+                using (var second = new TcpClient("127.0.0.1", shared.Port))
+                {
+                    Send(first, "UNA");
+                    Send(second, "UNAME?\r");
+                    Send(first, "ME?\r");
+                    Assert.Equal(unit.UniqueName, Reply(second));
+                    Assert.Equal(unit.UniqueName, Reply(first));
+                }
                 // The poll image is the unit's next poll reply after the client connected.
                 string poll = null;
                 LiveScanTests.WaitFor(() => (poll = Ask(client, "SD?")) != null, 10, "poll image");

@@ -1651,9 +1651,9 @@ namespace DraroRio.Database
 
                 // Foreign keys are switched off around the drop-and-recreate steps, so tables that
                 // point at tblReadings or tblRoll do not block the drop or get checked against
-                // half-rebuilt tables. This assigns blSuccess directly, so any earlier failure in
-                // this method is overwritten.
-                blSuccess = SetForeignKeys(false);
+                // half-rebuilt tables. Inside the transaction SQLite ignores the switch; the schema
+                // connection never turns them on, so the drops are not held by them either way.
+                blSuccess = SetForeignKeys(false) && blSuccess;
                 blSuccess = CopyTable(blSuccess, tblReadings.TableName, cutFrom);
 
                 blSuccess = DropTable(blSuccess, tblReadings.TableName);
@@ -1747,7 +1747,7 @@ namespace DraroRio.Database
             {
                 blSuccess = BeginTransaction(blSuccess);
 
-                blSuccess = SetForeignKeys(false);
+                blSuccess = SetForeignKeys(false) && blSuccess;
 
                 blSuccess = DropTable(blSuccess, tblComms.TableName);
 
@@ -1837,7 +1837,7 @@ namespace DraroRio.Database
             {
                 blSuccess = BeginTransaction(blSuccess);
 
-                blSuccess = SetForeignKeys(false);
+                blSuccess = SetForeignKeys(false) && blSuccess;
 
                 // Version 23 only drops tblComms and does not recreate it.
                 blSuccess = DropTable(blSuccess, tblComms.TableName);
@@ -1878,7 +1878,7 @@ namespace DraroRio.Database
             {
                 blSuccess = BeginTransaction(blSuccess);
 
-                blSuccess = SetForeignKeys(false);
+                blSuccess = SetForeignKeys(false) && blSuccess;
 
                 // The key pair is RollID and RowNumber, so each roll holds an ordered list of
                 // report parameter rows.
@@ -1960,7 +1960,7 @@ namespace DraroRio.Database
             {
                 blSuccess = BeginTransaction(blSuccess);
 
-                blSuccess = SetForeignKeys(false);
+                blSuccess = SetForeignKeys(false) && blSuccess;
 
                 // This differs from "tblRollCopy" only in case, and SQLite table names are not
                 // case sensitive, so it names the same table.

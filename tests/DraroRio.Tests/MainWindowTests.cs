@@ -114,8 +114,10 @@ namespace DraroRio.Tests
                     string file = null;
                     LiveScanTests.WaitFor(() => (file = Directory.GetFiles(GeneralSettings.LogPath(), "*_Diagnostics_*.CSV").SingleOrDefault()) != null
                                                 && File.ReadAllLines(file).Length > 1, 20, "the first save");
-                    LiveScanTests.WaitFor(() => log.Rows.Count > 0, 20, "a row after the first save");
+                    // Read before waiting for an unsaved row: a save between the two can then only
+                    // add to the file.
                     string[] first = File.ReadAllLines(file);
+                    LiveScanTests.WaitFor(() => log.Rows.Count > 0, 20, "a row after the first save");
                     window.Close();
                     string[] lines = File.ReadAllLines(file);
                     Assert.Single(lines, l => l.StartsWith("Date"));

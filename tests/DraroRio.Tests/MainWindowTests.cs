@@ -110,14 +110,16 @@ namespace DraroRio.Tests
             {
                 WithDemoUnit((main, window) =>
                 {
-                    var log = (System.Data.DataTable)Field(Field(Field(window, "Diags"), "LogDiags"), "LogSource");
+                    object logDiags = Field(Field(window, "Diags"), "LogDiags");
+                    var log = (System.Data.DataTable)Field(logDiags, "LogSource");
+                    object tableLock = Field(logDiags, "TableLock");
                     string file = null;
                     LiveScanTests.WaitFor(() => (file = Directory.GetFiles(GeneralSettings.LogPath(), "*_Diagnostics_*.CSV").SingleOrDefault()) != null
                                                 && File.ReadAllLines(file).Length > 1, 20, "the first save");
-                    // Read before waiting for an unsaved row: a save between the two can then only
-                    // add to the file.
-                    string[] first = File.ReadAllLines(file);
-                    LiveScanTests.WaitFor(() => log.Rows.Count > 0, 20, "a row after the first save");
+                    // A timer save writes the file and then marks its rows, under the table's lock:
+                    // under that lock, an unsaved row is not in the file read with it.
+                    string[] first = null;
+                    LiveScanTests.WaitFor(() => { lock (tableLock) { first = File.ReadAllLines(file); return log.Select("Saved = false").Length > 0; } }, 20, "a row after the first save");
                     window.Close();
                     string[] lines = File.ReadAllLines(file);
                     Assert.Single(lines, l => l.StartsWith("Date"));
